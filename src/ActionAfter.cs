@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Implementers provide an action to run and a reset through Reboot.
+/// </summary>
+public interface ActionAfter
+{
+	void DoIt();
+	void Reboot();
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Collections;
+using Script.Enemy;
+using Script.Object;
+using UnityEngine;
+using UnityEngine.Serialization;
+using Object = UnityEngine.Object;
+
+public class FrostOnGround : Frost
+{
+    private float rundomNumTimer = 0.3f;
+
+    /// <summary>
+    /// Empty override, so the base Awake logic does not run.
+    /// </summary>
+    public override void Awake()
+    {
+    }
+
+    public override void Start()
+    {
+        RandomNum = UnityEngine.Random.value;
+        boxCollider = GetComponent<Collider>();
+        StartCoroutine(WaitForRemoveObj());
+    }
+
+    public override void setVelosity(Vector3 someVec)
+    {
+        velosity = someVec.normalized;
+        RotateBullet();
+    }
+
+    public override void RotateBullet()
+    {
+        // Yaw from the angle to +X. It is negated when z > 0 because Unity's Y rotation is
+        // clockwise from above: velosity (0,0,1) gives -90°, which turns local +X to world +Z.
+        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        if (velosity.z > 0f) num = -num;
+        transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        transform.Rotate(0f, num, 0f);
+    }
+
+    public override void Update()
+    {
+        rundomNumTimer -= Time.deltaTime;
+        // The collider is off for one frame every 0.3 s. Turning it back on raises OnTriggerEnter
+        // again for anything still inside, so standing in the patch repeats the damage with a
+        // fresh RandomNum.
+        if (rundomNumTimer < 0f)
+        {
+            rundomNumTimer = 0.3f;
+            RandomNum = UnityEngine.Random.value;
+            boxCollider.enabled = false;
+        } else {
+            boxCollider.enabled = true;
+        }
+    }
+
+    private IEnumerator WaitForRemoveObj()
+    {
+        // After EndTimer, hits and emission stop, but the object lives 0.7 s more so emitted
+        // particles can fade.
+        yield return new WaitForSeconds(EndTimer);
+        boxCollider.enabled = false;
+        foreach (var particleSystem in GetComponentsInChildren<ParticleSystem>())
+        {
+            var emissionModule = particleSystem.emission;
+            emissionModule.enabled = false;
+        }
+
+        Object.Destroy(gameObject, 0.7f);
+    }
+
+    public override void OnTriggerEnter(Collider collider)
+    {
+        if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
+        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        if (component != null)
+        {
+            // The buff is applied only when the damage call reports success. The return keeps an
+            // enemy from also being treated as a HitObject.
+            if (component.TakeDamageBg(Damage, RandomNum, false))
+                if (buff != null)
+                    component.AddBuff(buff);
+            return;
+        }
+
+        var component2 = (HitObject)collider.gameObject.GetComponent(typeof(HitObject));
+        if (component2 != null && component2.ifUsable)
+        {
+            if (component2.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
+            {
+                var gameObject = Instantiate(HitEffect,
+                    collider.gameObject.transform.position + Vector3.up * 1f,
+                    new Quaternion(0f, 1f, 0f, UnityEngine.Random.Range(0f, 3.14f)));
+            }
+
+            return;
+        }
+    }
+}

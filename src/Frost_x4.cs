@@ -1,0 +1,66 @@
+using System;
+using System.Collections;
+using Script.Enemy;
+using Script.Object;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class Frost_x4 : Frost
+{
+    /// <summary>
+    /// Empty override, so the base Awake logic does not run.
+    /// </summary>
+    public override void Awake()
+    {
+    }
+
+    public override void Start()
+    {
+        RandomNum = UnityEngine.Random.value;
+        boxCollider = GetComponent<SphereCollider>();
+        SoundManager.Instance.PlaySoundByName("snd_ggFrostAttack", transform.position);
+        // The sound plays once at spawn. There is no re-enable tick here, so each collider is hit
+        // once per entry.
+        StartCoroutine(WaitForRemoveObj());
+    }
+
+    public override void setVelosity(Vector3 someVec)
+    {
+        velosity = someVec.normalized;
+        RotateBullet();
+    }
+
+    public override void RotateBullet()
+    {
+        // Same yaw rule as FrostOnGround: the angle from +X is negated for positive z.
+        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        if (velosity.z > 0f) num = -num;
+        transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        transform.Rotate(0f, num, 0f);
+    }
+
+    private IEnumerator WaitForRemoveObj()
+    {
+        yield return new WaitForSeconds(EndTimer);
+        boxCollider.enabled = false;
+        foreach (var particleSystem in GetComponentsInChildren<ParticleSystem>())
+        {
+            var emissionModule = particleSystem.emission;
+            emissionModule.enabled = false;
+        }
+
+        // The object is removed about one frame later, so the particles barely outlive the hit
+        // window.
+        Destroy(gameObject, Time.deltaTime);
+    }
+
+    public override void OnTriggerEnter(Collider collider)
+    {
+        if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
+        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        // The buff is added only when TakeDamage returns true.
+        if (component != null && component.TakeDamage(Damage, RandomNum, ShockTime, -1, true))
+            if (buff != null)
+                component.AddBuff(buff);
+    }
+}

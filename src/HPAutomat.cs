@@ -1,0 +1,10 @@
+using MultiСArma.DialogRelized;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to CollideAndUseZone. Only its type differs.
+/// </summary>
+public class HPAutomat : CollideAndUseZone
+{
+
+}

@@ -1,0 +1,64 @@
+using Script.Enemy;
+using Script.Object;
+using UnityEngine;
+using UnityEngine.Serialization;
+
+public class Kick : BaseMagic
+{
+    private bool ifEnd;
+    private float kickTime = 0.1f;
+
+    public float kickPower = 2.2f;
+
+    public override void setVelosity(Vector3 someVec)
+    {
+        velosity = someVec.normalized;
+        RotateBullet();
+    }
+
+    public override void RotateBullet()
+    {
+        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        // The sign test is opposite to the other bullets. After the 90° X tilt, heading is applied
+        // on Z, which turns the other way.
+        if (velosity.z < 0f) num = -num;
+        transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+        transform.Rotate(90f, 0f, num);
+    }
+
+    public override void Update()
+    {
+        if (ifEnd) return;
+        // Kick hits only for 0.1 s. The object stays 0.3 s longer but ignores triggers through
+        // ifEnd.
+        if (kickTime <= 0f)
+        {
+            Destroy(gameObject, 0.3f);
+            ifEnd = true;
+        }
+
+        kickTime -= Time.deltaTime;
+    }
+
+    public override void OnTriggerEnter(Collider collider)
+    {
+        if (ifEnd) return;
+        if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
+        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        if (component != null)
+        {
+            // Any object with HealthEnemy must also carry EnemyControllerBase, or this throws.
+            var component2 = collider.gameObject.GetComponent<EnemyControllerBase>();
+            // The impulse is the unit direction times kickPower, for example length 2.2 by
+            // default.
+            component2.addImpulseFromEnemy(velosity * kickPower, RandomNum, kickPower);
+        }
+
+        var component3 = (MovingObject)collider.gameObject.GetComponent(typeof(MovingObject));
+        if (component3 != null)
+        {
+            component3.addImpulse(velosity * kickPower, RandomNum);
+            return;
+        }
+    }
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+
+public class MGColonna : MGHitObject, CanTakeDamage 
+{
+	CapsuleCollider capCollider;
+	UnityEngine.AI.NavMeshObstacle navMesh;
+	int upState;
+
+	int[] rulesColor;
+	int nowHitNum;
+
+	void Awake()
+	{
+		capCollider = GetComponent<CapsuleCollider>();
+		capCollider.isTrigger = true;
+		navMesh = GetComponent<UnityEngine.AI.NavMeshObstacle>();
+		navMesh.enabled = false;
+	}
+	
+	void LateUpdate()
+	{
+		anima.SetInteger("stateUP", upState);
+	}
+
+	public void UpIt()
+	{
+		upState = 1;
+		nowHitNum = 0;
+
+		capCollider.isTrigger = false;
+		navMesh.enabled = true;
+	}
+
+	public override bool TakeDamage (int damage, float attackNum, float _stanTime, int someIntColor, bool ifFrost=false) 
+	{
+		//бесконечные
+		if (rulesColor == null) 
+		{
+			nowHitNum++;
+
+			upState = -1;
+
+			capCollider.isTrigger = true;
+			navMesh.enabled = false;
+
+			return true;
+		}
+
+		// Once the sequence is used up, further hits are refused.
+		if (nowHitNum == rulesColor.Length) {
+			return false;
+		}
+
+		// HitFromObject runs on every hit. With 3 colours, hits 0 and 1 keep it up only if the
+		// zone returns true; hit 2 always lowers it.
+		if (mgZone.HitFromObject(mgObjectNum, rulesColor[nowHitNum] == someIntColor, nowHitNum == rulesColor.Length-1) 
+			& nowHitNum < rulesColor.Length-1) 
+		{
+			nowHitNum++;
+			return true;
+		}
+		else 
+		{
+			nowHitNum++;
+
+			upState = -1;
+
+			capCollider.isTrigger = true;
+			navMesh.enabled = false;
+
+			return true;
+		}
+	}
+
+	public override bool TakeDamageBg (int damage, float attackNum, bool ifShowNumber = false) 
+	{
+		return false;
+	}
+
+	public void DoMove (int[] someInts, int someInt) 
+	{
+		rulesColor = someInts;
+		// someInt must index someInts; the trigger name is that colour number as text.
+		anima.SetTrigger(someInts[someInt].ToString());
+	}
+
+	public void ResetAllStates () 
+	{
+		
+	}
+}

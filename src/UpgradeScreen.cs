@@ -1,0 +1,205 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+public class UpgradeScreen : UpgradeScrBase 
+{
+	public Transform Energy_gg;
+
+	public Text energyText;
+
+	[Space(10)]
+	public Transform Energy_Attack1;
+	public But_imgChanger energy_Attack1_Img;
+	public Button Energy_Attack1_but;
+
+
+	[Space(10)]
+	public Transform Energy_Attack2;
+
+	public But_imgChanger energy_Attack2_Img;
+	public Button Energy_Attack2_but;
+
+	[Space(10)]
+	public Transform Energy_Attack3;
+
+	public But_imgChanger energy_Attack3_Img;
+	public Button Energy_Attack3_but;
+
+
+	PlayerCotroller _character;
+	bool ifUpgrading;
+
+	bool ifPressed_A = false;
+	float smallUpgradeTimer = .1f;
+	float smallUpgradeTime = .1f; 
+
+	// Use this for initialization
+	void Start () 
+	{  
+		_character = GameManager.Instance.Player;
+
+		// Syncs the money label and the attack-1 bar, then sets the button image for the current
+		// level.
+		CalcAllEnergy(GameManager.Instance.levelOf_Attack1, GameManager.Instance.prices_attack1, 
+			          GameManager.Instance.expa_Attack1, energy_Attack1_Img, Energy_Attack1);
+
+		// Sets the bar without smoothing so Update's lerp starts from the correct length.
+		UpdateEnergyAttNoLerp(GameManager.Instance.levelOf_Attack1, GameManager.Instance.prices_attack1, GameManager.Instance.expa_Attack1, energy_Attack1_Img, Energy_Attack1);
+	
+				UpdateEnergyNoLerp();
+	}
+
+	void UpdateEnergyNoLerp()
+	{
+		energyText.text = GameManager.Instance.dreamMoney.ToString();
+	}
+
+
+	void Update () 
+	{
+		energyText.text = GameManager.Instance.dreamMoney.ToString();
+
+		UpdateEnergyAttLerp(GameManager.Instance.levelOf_Attack1, GameManager.Instance.prices_attack1, 
+		                    GameManager.Instance.expa_Attack1, energy_Attack1_Img, Energy_Attack1);
+
+		// Upgrade handling is skipped while nothing has focus.
+		if(GUIManager.Instance.eventSystem.currentSelectedGameObject == null)
+			return;
+		string str = GUIManager.Instance.eventSystem.currentSelectedGameObject.name;
+
+		//upgrading attacks
+		if(ifUpgrading)
+		{
+			// Upgrading stops when money drops below 2 and stays off until X is pressed again.
+			if(GameManager.Instance.dreamMoney < 2)
+			{		
+				ifUpgrading = false;
+				return;
+			}
+
+			print(str);
+
+			// The focused button's GameObject name selects the attack, so scene names must match
+			// these strings.
+			switch(str)
+			{
+			case "But_Upgrade_att1":
+					UpgradeAtack1();
+			break;
+			case "But_Upgrade_att2":
+					UpgradeAtack2();
+			break;
+			case "But_Upgrade_att3":
+					UpgradeAtack3();
+			break;
+			}
+
+			// Saves on every frame spent upgrading while X is held.
+			GameManager.Instance.BetweenSceneData_Save();
+		}
+		else
+		{
+			smallUpgradeTimer = .1f;
+			smallUpgradeTime = .1f;
+		}
+
+
+
+
+
+
+	}
+
+	void UpgradeAtack1()
+	{
+	}
+
+	void UpgradeAtack2()
+	{
+	}
+
+	void UpgradeAtack3()
+	{
+	}
+
+
+	#region  logic 4 linear
+
+	void CalcAllEnergy(int someLev, int[] somePrices, int someExpa, But_imgChanger someImg,
+	                   Transform someLine )
+	{
+		if(energyText.text != GameManager.Instance.dreamMoney.ToString())
+		{
+			UpdateEnergyNoLerp();
+		}
+
+		// The bar is recomputed only when the image's level differs from the current level.
+		if(someImg.nowImgNum != someLev)
+		{
+			UpdateEnergyAttNoLerp(someLev,somePrices,someExpa,someImg,someLine);
+		}
+		
+		someImg.ChangeImage(someLev);	
+	}
+
+	void UpdateEnergyAttNoLerp(int someLev, int[] somePrices, int someExpa, But_imgChanger someImg,
+	                     Transform someLine )
+	{
+		if(somePrices.Length == someLev+1)
+		{
+			someLine.localScale = new Vector3(1,1,1);
+			return;
+		}
+		// Shows progress between the current and next price. For example, prices 100 and 300 with
+		// expa 200 give (200-100)/(300-100) = 0.5.
+		int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+
+		int deltaExpa = someExpa - somePrices[ someLev ];
+
+		someLine.localScale = new Vector3((float)deltaExpa / deltaMoney ,1,1);
+	}
+
+	void UpdateEnergyAttLerp(int someLev, int[] somePrices, int someExpa, But_imgChanger someImg,
+	                         Transform someLine )  
+	{
+
+		if(somePrices.Length == someLev+1)
+		{
+			someLine.localScale = new Vector3(1,1,1);
+			return;
+		}
+			int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+
+			int deltaExpa = someExpa - somePrices[ someLev ];
+
+			// Closes about deltaTime*6 of the remaining gap each frame, so the bar eases toward
+			// its target.
+			someLine.localScale = new Vector3(Mathf.Lerp(someLine.localScale.x, 
+			                                             (float)deltaExpa / deltaMoney , 
+			                                             Time.deltaTime*6),1,1);
+
+	}
+
+	#endregion
+
+
+
+
+	public override void SendCommand(string someStr)
+	{
+		if(someStr == "Xpressed")
+		{
+			// Holding X keeps upgrading on every frame, and releasing X stops it.
+			ifUpgrading = true;
+		}
+		else
+		if(someStr == "Xreleased")
+		{
+			ifUpgrading = false;
+		}
+	}
+
+
+
+}
