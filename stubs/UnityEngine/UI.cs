@@ -1,0 +1,139 @@
+// Stand-in for UnityEngine.UI, UnityEngine.EventSystems, UnityEngine.Events and UnityEngine.Assertions: plain holders; Button.onClick is a working event and EventSystem keeps the selection.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [Serializable]
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void RemoveListener(UnityAction call) => listeners.Remove(call);
+
+        public void RemoveAllListeners() => listeners.Clear();
+
+        public void Invoke()
+        {
+            foreach (UnityAction a in listeners.ToArray()) a();
+        }
+    }
+}
+
+namespace UnityEngine.Assertions
+{
+    public static class Assert
+    {
+        public static void IsTrue(bool condition)
+        {
+            if (!condition) Debug.LogError("Assertion failed");
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public class BaseEventData
+    {
+        public GameObject selectedObject { get; internal set; }
+    }
+
+    public interface IEventSystemHandler { }
+
+    public interface ISelectHandler : IEventSystemHandler
+    {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public class UIBehaviour : MonoBehaviour { }
+
+    public class EventSystem : UIBehaviour
+    {
+        public static EventSystem current { get; set; }
+
+        public GameObject firstSelectedGameObject;
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        void OnEnable()
+        {
+            current = this;
+        }
+
+        void Start()
+        {
+            if (currentSelectedGameObject == null && firstSelectedGameObject != null) SetSelectedGameObject(firstSelectedGameObject);
+        }
+
+        /// <summary>Selecting an object sends OnSelect to its ISelectHandler components.</summary>
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            currentSelectedGameObject = selected;
+            if (selected == null) return;
+            var data = new BaseEventData { selectedObject = selected };
+            foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(data);
+        }
+    }
+
+    public class BaseInputModule : UIBehaviour { }
+
+    public class StandaloneInputModule : BaseInputModule
+    {
+        public string horizontalAxis = "Horizontal";
+        public string verticalAxis = "Vertical";
+        public string submitButton = "Submit";
+        public string cancelButton = "Cancel";
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public Color color = Color.white;
+    }
+
+    public class Text : Graphic
+    {
+        public string text = "";
+        public int fontSize = 14;
+    }
+
+    public class Image : Graphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+
+        public Sprite sprite;
+        public Type type;
+        public float fillAmount = 1f;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture texture;
+    }
+
+    public class Selectable : UIBehaviour
+    {
+        public bool interactable = true;
+
+        public void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
+    }
+
+    public class Button : Selectable
+    {
+        public UnityEvent onClick = new UnityEvent();
+
+        /// <summary>Stand-in only: what a click or the submit button does to an interactable button.</summary>
+        public void Press()
+        {
+            if (interactable && isActiveAndEnabled) onClick.Invoke();
+        }
+    }
+}
