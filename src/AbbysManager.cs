@@ -46,7 +46,7 @@ public class AbbysManager : MonoBehaviour
         // list must hold at least one entry before its picker runs.
         AbbysRoomSpawnPoints[] spawnPoints = GetComponentsInChildren<AbbysRoomSpawnPoints>();
         foreach (AbbysRoomSpawnPoints succ in spawnPoints) {
-            if (succ.roomType == NextAbbysEnum.regular) {
+            if (succ.roomType == NextAbbysEnum.battle) {
                 abbysRoomSpawnPoints.Add(succ);
             }
             else
@@ -166,7 +166,7 @@ public class AbbysManager : MonoBehaviour
             // A sur only clears the old room and places no new one.
             GetRandomSur();
         }
-        else if (nextAbbys == NextAbbysEnum.regular)
+        else if (nextAbbys == NextAbbysEnum.battle)
         {
             GetRandomRoom();
         }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Assertions;
-using DentedPixel;
 
 
 public class ChangeColorTuner : MGHitObject, CanTakeDamage

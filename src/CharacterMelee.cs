@@ -124,11 +124,11 @@ public class CharacterMelee : MonoBehaviour
 			// direction.
 			GameObject gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			BaseMagic component = gameObject.GetComponent<BaseMagic>();
-			gameObject.GetComponent<Kogti>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 0f);
+			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 0f);
 			gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			gameObject.GetComponent<Kogti>().SetVelosityAndRotate(GameManager.Instance.TargetVector, -30f);
+			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, -30f);
 			gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			gameObject.GetComponent<Kogti>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 30f);
+			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 30f);
 		}
 		else if (combosRuleNow == "BBA")
 		{

@@ -462,8 +462,8 @@ public class DreamRoomManager : RoomManager
 		{
 			item.Reboot();
 		}
-		DoorZone[] doorZones = gameObject.GetComponentsInChildren<DoorZone>();
-		foreach (DoorZone item in doorZones)
+		EnterZoneTrigger[] doorZones = gameObject.GetComponentsInChildren<EnterZoneTrigger>();
+		foreach (EnterZoneTrigger item in doorZones)
 		{
 			item.gameObject.SetActive(true);
 			item.Reboot();
@@ -498,13 +498,13 @@ public class DreamRoomManager : RoomManager
 			item.gameObject.SetActive(false);
 		}
 
-		DoorZone[] doorZones = gameObject.GetComponentsInChildren<DoorZone>();
-		foreach (DoorZone item in doorZones)
+		EnterZoneTrigger[] doorZones = gameObject.GetComponentsInChildren<EnterZoneTrigger>();
+		foreach (EnterZoneTrigger item in doorZones)
 		{
 			item.Reboot();
 		}
 	
-		foreach (DoorZone item in doorZones)
+		foreach (EnterZoneTrigger item in doorZones)
 		{
 			item.Reboot();
 		}

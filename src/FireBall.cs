@@ -1,6 +1,4 @@
 using System;
-using Script.Enemy;
-using Script.Object;
 using UnityEngine;
 
 public class FireBall : BaseMagic

@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using Script.Enemy;
-using Script.Object;
 using UnityEngine;
 using UnityEngine.Serialization;
 using Object = UnityEngine.Object;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SolmeTor;
 using UnityEngine.UI;
 
 public class GameEventsController : MonoBehaviour {

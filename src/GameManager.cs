@@ -48,6 +48,7 @@ public class GameManager : MonoBehaviour
     public int manaMax = 100;
     public int manaNow = 50;
     public string inventoryItems = string.Empty;
+    public int sizeOfInventory = 8;
     
     public int dreamMoney { get; set; }
 

@@ -1,4 +1,3 @@
-using MultiСArma.DialogRelized;
 using UnityEngine;
 
 /// <summary>

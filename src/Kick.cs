@@ -1,5 +1,3 @@
-using Script.Enemy;
-using Script.Object;
 using UnityEngine;
 using UnityEngine.Serialization;
 

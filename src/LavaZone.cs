@@ -107,7 +107,7 @@ public class LavaZone : MonoBehaviour
 			}
 			else
 			{
-				HealthPlayerComponent.TakeDamage(Damage, RandomNum, ShockTime);
+				HealthPlayerComponent.TakeDamage(Damage, RandomNum, ShockTime, -1);
 			}
 			
 		}
@@ -117,7 +117,7 @@ public class LavaZone : MonoBehaviour
 		{
 			EnemyControllerBase enemyController = collider.gameObject.GetComponent<EnemyControllerBase>();
 			// With noDemageToEnemy the enemy still gets a 0-damage hit carrying ShockTime.
-			if (HealthEnemyComponent.TakeDamage(noDemageToEnemy ? 0 : Damage, RandomNum, ShockTime))
+			if (HealthEnemyComponent.TakeDamage(noDemageToEnemy ? 0 : Damage, RandomNum, ShockTime, -1))
 			{
 				// Only a hit the enemy accepts stores the flat push direction and spawns HitEffect
 				// one unit above the target.

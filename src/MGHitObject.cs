@@ -3,7 +3,6 @@
  * false unless a subclass overrides them.
  */
 using UnityEngine;
-using DialogueSystem;
 using UnityEngine.UI;
 
 public class MGHitObject : HitObject, CanTakeDamage

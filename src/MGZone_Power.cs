@@ -176,7 +176,7 @@ public class MGZone_Power : DreamRoomManager
             Instantiate(Key, PosToKey.position, new Quaternion(0, 0, 0, 0));
 
         if (doorToOpen != null)
-            doorToOpen.SendMessage("openDoor", true);
+            doorToOpen.SendMessage("doEvent", "openDoor");
     }
     public void DoSomeAfterBattle()
     {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 //на все что может двигаться когда на него действуют импульсами
 public class MovingObject : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 
 //нажимает на заряжающую кнопку с анимацией
 public class QteOneButBoss : Qte

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Aims at the player's spawn-time position. It flies there, waits boomTimer seconds, then deals

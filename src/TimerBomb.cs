@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using DG.Tweening;
 
 
 

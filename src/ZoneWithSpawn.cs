@@ -1,7 +1,4 @@
 using UnityEngine;
-using BehaviorDesigner;
-using BehaviorDesigner.Runtime;
-using BehaviorDesigner.Runtime.Tasks;
 
 //Зона, которая спавнит мобов
 public class ZoneWithSpawn : RoomManager

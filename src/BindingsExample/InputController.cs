@@ -296,7 +296,7 @@ namespace BindingsExample
                     {
                         if (m_Move.magnitude > 0.5f)
                         {
-                            characterMelee.Melee(3);
+                            characterMelee.Melee(3, 0);
                         }
                         else if (m_Character._melee.combosRuleNow == "XX" && GameManager.Instance.XXA)
                         {
@@ -337,7 +337,7 @@ namespace BindingsExample
             {
                 if (GameManager.Instance.weaponsToUse > 0)
                 {
-                    characterMelee.Melee(0);
+                    characterMelee.Melee(0, 0);
                 }
 
             }
@@ -346,13 +346,13 @@ namespace BindingsExample
             }
             if (playerInput.butY.WasPressed)
             {
-                characterMelee.Melee(1);
+                characterMelee.Melee(1, 0);
             }
             if (playerInput.butB.WasPressed)
             {
                 if (GameManager.Instance.weaponsToUse > 1)
                 {
-                    characterMelee.Melee(2);
+                    characterMelee.Melee(2, 0);
                 }
             }
             if (!GameManager.Instance.ifDemoVersion)

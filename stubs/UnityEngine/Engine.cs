@@ -125,12 +125,13 @@ namespace UnityEngine
         /// <summary>Calls a method by name; a returned IEnumerator runs as a coroutine.</summary>
         internal static object Call(Component c, string name, object arg, bool hasArg, out bool found)
         {
-            MethodInfo m = FindMethod(c.GetType(), name, hasArg ? 1 : 0);
+            // A receiver with no parameters may ignore the argument; one that needs more is not called.
+            MethodInfo m = (hasArg ? FindMethod(c.GetType(), name, 1) : null) ?? FindMethod(c.GetType(), name, 0);
             found = m != null;
             if (m == null) return null;
             try
             {
-                return m.Invoke(c, hasArg ? new[] { arg } : null);
+                return m.Invoke(c, m.GetParameters().Length == 1 ? new[] { arg } : null);
             }
             catch (TargetInvocationException ex)
             {
@@ -246,7 +247,7 @@ namespace UnityEngine
             for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
                     if (IsEngineType(t) || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
                 }
         }
