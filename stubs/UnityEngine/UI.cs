@@ -11,7 +11,18 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent
     {
+        /// <summary>A call set in the inspector: Instantiate points it at the copy's component.</summary>
+        [Serializable]
+        class PersistentCall
+        {
+            public Component target;
+            public string methodName;
+            public object argument;
+            public bool hasArgument;
+        }
+
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
@@ -19,8 +30,18 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => listeners.Clear();
 
+        /// <summary>Stand-in only: what the inspector sets, a method by name on a component.</summary>
+        public void AddPersistentListener(Component target, string methodName) =>
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName });
+
+        /// <summary>Stand-in only: the same with the argument the inspector gives the call.</summary>
+        public void AddPersistentListener(Component target, string methodName, object argument) =>
+            persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument, hasArgument = true });
+
         public void Invoke()
         {
+            foreach (PersistentCall call in persistentCalls.ToArray())
+                if (call.target != null) Engine.Message(call.target, call.methodName, call.argument, call.hasArgument);
             foreach (UnityAction a in listeners.ToArray()) a();
         }
     }
@@ -89,6 +110,15 @@ namespace UnityEngine.EventSystems
         public string verticalAxis = "Vertical";
         public string submitButton = "Submit";
         public string cancelButton = "Cancel";
+
+        /// <summary>The submit button clicks the selected button.</summary>
+        void Update()
+        {
+            EventSystem system = GetComponent<EventSystem>();
+            if (system == null || !Input.GetButtonDown(submitButton)) return;
+            GameObject selected = system.currentSelectedGameObject;
+            if (selected != null) selected.GetComponent<UnityEngine.UI.Button>()?.Press();
+        }
     }
 }
 
@@ -130,8 +160,7 @@ namespace UnityEngine.UI
     {
         public UnityEvent onClick = new UnityEvent();
 
-        /// <summary>Stand-in only: what a click or the submit button does to an interactable button.</summary>
-        public void Press()
+        internal void Press()
         {
             if (interactable && isActiveAndEnabled) onClick.Invoke();
         }

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The engine's clip playback, which the stand-in Animator does not do: watches the animator's
+/// parameters as its state machine would and sends the animation events of the clip that starts,
+/// frame by frame. A new clip drops the events the old one had left.
+/// </summary>
+public abstract class ClipEvents : MonoBehaviour
+{
+    protected Animator animator;
+    readonly List<(int frame, string function, object argument)> pending = new List<(int, string, object)>();
+    int frame;
+
+    void Awake()
+    {
+        animator = GetComponent<Animator>();
+    }
+
+    protected void Play(params (int frame, string function, object argument)[] events)
+    {
+        pending.Clear();
+        frame = 0;
+        pending.AddRange(events);
+    }
+
+    /// <summary>Takes a trigger, as a transition does.</summary>
+    protected bool Take(string trigger)
+    {
+        if (!animator.GetBool(trigger)) return false;
+        animator.ResetTrigger(trigger);
+        return true;
+    }
+
+    protected abstract void Watch();
+
+    void LateUpdate()
+    {
+        if (animator.speed <= 0 || Time.deltaTime <= 0) return;
+        Watch();
+        frame++;
+        foreach (var e in pending.ToArray())
+        {
+            if (e.frame != frame) continue;
+            if (e.argument == null) gameObject.SendMessage(e.function, SendMessageOptions.DontRequireReceiver);
+            else gameObject.SendMessage(e.function, e.argument, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
+
+/// <summary>The player's attack, spell and kick clips.</summary>
+public sealed class PlayerClips : ClipEvents
+{
+    bool attacking;
+    bool kicking;
+    int combo;
+
+    protected override void Watch()
+    {
+        bool nowAttacking = animator.GetBool("MeleeAttacking");
+        int nowCombo = animator.GetInteger("ComboNum");
+        if (nowAttacking && nowCombo > 0 && (!attacking || nowCombo != combo))
+        {
+            Play((3, "AddStep", null), (6, "HitStartEvent", null), (12, "HitEndEvent", null), (16, "EndOfAttack", null), (28, "EndOfAnima", nowCombo));
+        }
+        attacking = nowAttacking;
+        combo = nowCombo;
+
+        if (Take("MagicTrigger"))
+        {
+            Play((10, "addMagic", null), (24, "EndOfMagicAnima", null));
+        }
+        bool nowKicking = animator.GetBool("Kicking");
+        if (nowKicking && !kicking)
+        {
+            Play((8, "addKick", null), (20, "EndOfKickAnima", null));
+        }
+        kicking = nowKicking;
+    }
+}
+
+/// <summary>A melee enemy's spawn, attack and hit clips.</summary>
+public sealed class EnemyClips : ClipEvents
+{
+    bool attacking;
+
+    void OnEnable()
+    {
+        attacking = false;
+        Play((20, "spawned", null));
+    }
+
+    protected override void Watch()
+    {
+        bool nowAttacking = animator.GetBool("MeleeAttacking");
+        if (nowAttacking && !attacking)
+        {
+            Play((2, "PreAttackEffect", null), (6, "AddStep", null), (10, "HitStartEvent", null), (16, "HitEndEvent", null), (30, "endOfCut", null));
+        }
+        attacking = nowAttacking;
+        if (Take("IsGettingDemage"))
+        {
+            Play((20, "getUp", null));
+        }
+    }
+}
