@@ -131,10 +131,11 @@ public static class Scenes
         CheckPoints();
         GameManager game = Game();
         Gui();
-        Camera();
+        ProCamera2D camera = Camera();
         Obj<InputController>("InputController");
 
         PlayerCotroller player = Player(new Vector3(0, 0, 0));
+        camera.CameraTargets.Add(new CameraTarget { TargetTransform = player.transform });
         CheckPoint(new Vector3(0, 0, 0));
 
         // The level: a parent room holding the start room with one enemy, and a corridor behind a door.
