@@ -34,9 +34,13 @@ namespace PixelCrushers.DialogueSystem
     /// <summary>On the Dialogue Manager object.</summary>
     public class LevelManager : MonoBehaviour
     {
-        /// <summary>Puts back the saved variables and quests, then loads the saved level if another one is active.</summary>
+        /// <summary>
+        /// Puts back the saved variables and quests, then loads the saved level if another one is
+        /// active. With nothing saved yet there is nothing to load.
+        /// </summary>
         public void LoadGame(string saveData)
         {
+            if (string.IsNullOrEmpty(saveData)) return;
             Script lua = Lua.State;
             Table data = JsonTableConverter.JsonToTable(saveData, lua);
             lua.Globals.Set("Variable", data.Get("Variable"));
