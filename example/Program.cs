@@ -23,8 +23,10 @@ public static class Program
 
     static readonly string[] Demonstration =
     {
-        "30", "space", "30", "+d", "45", "-d", "mouse 0", "12", "mouse 0", "12", "mouse 0", "60",
-        "mouse 0", "12", "mouse 0", "12", "mouse 0", "60", "escape", "30", "escape", "30"
+        "30", "space", "30", "+d", "45", "-d",
+        "mouse 0", "12", "mouse 0", "12", "mouse 0", "40",
+        "mouse 0", "12", "mouse 0", "12", "mouse 0", "40",
+        "+d", "90", "-d", "escape", "30", "escape", "30"
     };
 
     public static int Main(string[] args)
@@ -95,6 +97,7 @@ public static class Program
             PlayerCotroller player = game.Player;
             Show("player health", player._HealthPlayer.CurrentHealth + "/" + player._HealthPlayer.MaxHealth);
             Show("money", game.dreamMoney.ToString(CultureInfo.InvariantCulture));
+            Show("room", game.roomManager == null ? "none" : game.roomManager.name);
             Show("time scale", Time.timeScale.ToString("0.##", CultureInfo.InvariantCulture));
             if (player.BehaviorState.MeleeAttacking) Show("player attack", "combo " + player._melee.combosRuleNow);
             else Show("player attack", "none");

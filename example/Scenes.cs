@@ -391,7 +391,8 @@ public static class Scenes
         var weapons = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
-            GameObject go = Obj(name + "_" + i, parent, Vector3.zero, PlayerLayer);
+            // player_obj stands 1.17 toward the camera (PlayerCotroller.ChangeSkin); the hit boxes stand on the body.
+            GameObject go = Obj(name + "_" + i, parent, new Vector3(0, 0, 1.17f), PlayerLayer);
             Box(go, new Vector3(2f, 1.5f, 1.6f), true).center = new Vector3(1f, 0, 0);
             var weapon = go.AddComponent<LorlabexWeapon>();
             weapon.CollisionMask = EnemyMask | WallMask;
