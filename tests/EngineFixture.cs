@@ -19,3 +19,26 @@ public abstract class EngineTest : IDisposable
         Assert.Empty(UnityHost.Errors);
     }
 }
+
+/// <summary>Starts in the example's Level1, the scene the game plays in, after its first frames.</summary>
+public abstract class LevelTest : EngineTest
+{
+    protected LevelTest()
+    {
+        Scenes.Register();
+        UnityHost.LoadScene("Level1");
+        UnityHost.Frames(2);
+    }
+
+    protected static GameManager Game => GameManager.Instance;
+
+    protected static PlayerCotroller Player => GameManager.Instance.Player;
+
+    /// <summary>Holds a key for some frames, then lets it go.</summary>
+    protected static void HoldFor(string key, int frames)
+    {
+        UnityHost.Hold(key);
+        UnityHost.Frames(frames);
+        UnityHost.Release(key);
+    }
+}
