@@ -284,7 +284,7 @@ public class AbbysRoomManager : RoomManager {
         tSpawnOne.gameObject.SetActive(false);
         tSpawnOne.gameObject.SetActive(true);
 
-        GetAbbysPoint();
+        tSpawnOne.transform.position = GetAbbysPoint();
         tSpawnOne.SetHitColorFromRoom(roomColor);
         // The revived enemy counts toward EnemyesNum again, so it must be killed once more before
         // the room clears.

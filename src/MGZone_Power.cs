@@ -84,6 +84,7 @@ public class MGZone_Power : DreamRoomManager
         ifGameFailed = false;
         print("GameWin");
         KillAllAndOpenRoom();
+        FinishGame();
     }
     public override void GoToParentZone()
     {
