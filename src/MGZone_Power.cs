@@ -166,8 +166,8 @@ public class MGZone_Power : DreamRoomManager
 
     }
     /// <summary>
-    /// Key is spawned only when PosToKey is set, and doorToOpen gets openDoor(true) through
-    /// SendMessage only when it is assigned.
+    /// Key is spawned only when PosToKey is set, and doorToOpen gets openDoorFromPuzzle(true)
+    /// through SendMessage only when it is assigned.
     /// </summary>
     public void FinishGame()
     {
@@ -177,7 +177,7 @@ public class MGZone_Power : DreamRoomManager
             Instantiate(Key, PosToKey.position, new Quaternion(0, 0, 0, 0));
 
         if (doorToOpen != null)
-            doorToOpen.SendMessage("doEvent", "openDoor");
+            doorToOpen.SendMessage("openDoorFromPuzzle", true);
     }
     public void DoSomeAfterBattle()
     {

@@ -185,10 +185,7 @@ public class PuzzleTests : PuzzleWorld
         room.butDown = Scenes.Obj("ButDown", room.transform);
         room.Key = Scenes.Prefab("Key");
         room.PosToKey = Scenes.Obj("KeyPoint", room.transform, new Vector3(0, 0, 3)).transform;
-        // doEvent("openDoor") reaches a DoorBase; a DoorWithAnima ignores it.
-        Door door = Scenes.Door("PowerDoor", room.transform, new Vector3(0, 0, 6));
-        door.ifDoorOpened = false;
-        room.doorToOpen = door.gameObject;
+        room.doorToOpen = PuzzleDoor(room.transform).gameObject;
         var target = Scenes.Obj<PowerObj>("PowerObj", room.transform, new Vector3(-4, 0, 0));
         target.gameTime = gameTime;
         target.DamageNumber = enemy.GetComponent<HealthEnemy>().DamageNumber;
@@ -212,7 +209,7 @@ public class PuzzleTests : PuzzleWorld
         // GameWin: the room opens and FinishGame gives its reward.
         Assert.True(room.ifGameFinished);
         Assert.Equal(room.PosToKey.position, GameObject.Find("Key(Clone)").transform.position);
-        Assert.True(room.doorToOpen.GetComponent<Door>().ifDoorOpened);
+        Assert.True(room.doorToOpen.GetComponent<DoorWithAnima>().ifDoorOpened);
         UnityHost.Seconds(0.6f);
         Assert.Same(level, GameManager.Instance.roomManager);
         Assert.True(room.Waves[0].enemyes[0].isDead);
