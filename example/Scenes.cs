@@ -271,9 +271,9 @@ public static class Scenes
         upgrade.Energy_Attack1 = Obj("Energy_Attack1", upgrade.transform).transform;
         upgrade.Energy_Attack2 = Obj("Energy_Attack2", upgrade.transform).transform;
         upgrade.Energy_Attack3 = Obj("Energy_Attack3", upgrade.transform).transform;
-        upgrade.Energy_Attack1_but = Button("Attack1", upgrade.transform, null, null);
-        upgrade.Energy_Attack2_but = Button("Attack2", upgrade.transform, null, null);
-        upgrade.Energy_Attack3_but = Button("Attack3", upgrade.transform, null, null);
+        upgrade.Energy_Attack1_but = Button("But_Upgrade_att1", upgrade.transform, null, null);
+        upgrade.Energy_Attack2_but = Button("But_Upgrade_att2", upgrade.transform, null, null);
+        upgrade.Energy_Attack3_but = Button("But_Upgrade_att3", upgrade.transform, null, null);
         upgrade.energy_Attack1_Img = ImgChanger(upgrade.Energy_Attack1_but.transform);
         upgrade.energy_Attack2_Img = ImgChanger(upgrade.Energy_Attack2_but.transform);
         upgrade.energy_Attack3_Img = ImgChanger(upgrade.Energy_Attack3_but.transform);
@@ -301,7 +301,7 @@ public static class Scenes
         }
         inventory.FirstBut = inventory.Cells[0].gameObject;
 
-        parent.pages = new[] { upgrade.gameObject, combos.gameObject, inventory.gameObject };
+        parent.pages = new[] { upgrade.gameObject, inventory.gameObject, combos.gameObject };
         parent.FirstBut = upgrade.FirstBut;
         return parent;
     }

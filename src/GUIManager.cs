@@ -164,8 +164,13 @@ public class GUIManager : MonoBehaviour
     {
         upgradeScr.SendCommand(someStr);
     }
+    /// <summary>
+    /// The shop is the upgrade menu, where money buys attack experience: a toggle like
+    /// AddRemoveUpgradeScreen. The trader is not needed to open it.
+    /// </summary>
     public void AddRemoveShop(GameObject someTrader = null)
     {
+        AddRemoveUpgradeScreen();
     }
     public void AddLog(string someStr)
     {

@@ -70,6 +70,11 @@ public class UpgInvParentScreen : MonoBehaviour
 
 			GUIManager.Instance.eventSystem.SetSelectedGameObject(nowScreen.FirstBut);
 		}
+		else
+		{
+			// Other commands (X pressed and released) go to the page shown.
+			nowScreen.SendCommand(someStr);
+		}
 	}
 
 	}

@@ -113,14 +113,44 @@ public class UpgradeScreen : UpgradeScrBase
 
 	void UpgradeAtack1()
 	{
+		if(!SmallUpgrade(2))
+			return;
+		CalcAllEnergy(GameManager.Instance.levelOf_Attack1, GameManager.Instance.prices_attack1, 
+			          GameManager.Instance.expa_Attack1, energy_Attack1_Img, Energy_Attack1);
+		UpdateEnergyAttNoLerp(GameManager.Instance.levelOf_Attack1, GameManager.Instance.prices_attack1, GameManager.Instance.expa_Attack1, energy_Attack1_Img, Energy_Attack1);
 	}
 
 	void UpgradeAtack2()
 	{
+		if(!SmallUpgrade(1))
+			return;
+		CalcAllEnergy(GameManager.Instance.levelOf_Attack2, GameManager.Instance.prices_attack2, 
+			          GameManager.Instance.expa_Attack2, energy_Attack2_Img, Energy_Attack2);
+		UpdateEnergyAttNoLerp(GameManager.Instance.levelOf_Attack2, GameManager.Instance.prices_attack2, GameManager.Instance.expa_Attack2, energy_Attack2_Img, Energy_Attack2);
 	}
 
 	void UpgradeAtack3()
 	{
+		if(!SmallUpgrade(0))
+			return;
+		CalcAllEnergy(GameManager.Instance.levelOf_Attack3, GameManager.Instance.prices_attack3, 
+			          GameManager.Instance.expa_Attack3, energy_Attack3_Img, Energy_Attack3);
+		UpdateEnergyAttNoLerp(GameManager.Instance.levelOf_Attack3, GameManager.Instance.prices_attack3, GameManager.Instance.expa_Attack3, energy_Attack3_Img, Energy_Attack3);
+	}
+
+	// Every smallUpgradeTime seconds of held X turns 2 money into 2 experience of the colour
+	// (AddWeaponExpa: 2 is attack 1, 1 attack 2, 0 attack 3). The screen pauses the game, so the
+	// timer runs on real time, and the bars are set without the lerp, which stands still at
+	// time scale 0.
+	bool SmallUpgrade(int someColor)
+	{
+		smallUpgradeTimer -= Time.unscaledDeltaTime;
+		if(smallUpgradeTimer > 0)
+			return false;
+		smallUpgradeTimer = smallUpgradeTime;
+		GameManager.Instance.SpendMoney(2);
+		GameManager.Instance.AddWeaponExpa(someColor, 2);
+		return true;
 	}
 
 
@@ -151,11 +181,11 @@ public class UpgradeScreen : UpgradeScrBase
 			someLine.localScale = new Vector3(1,1,1);
 			return;
 		}
-		// Shows progress between the current and next price. For example, prices 100 and 300 with
-		// expa 200 give (200-100)/(300-100) = 0.5.
-		int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+		// Experience restarts at 0 on each level (AddWeaponExpa), so the bar is experience over the
+		// next price, as on the HUD. For example, expa 30 with a next price of 60 gives 0.5.
+		int deltaMoney = somePrices[ someLev + 1 ];
 
-		int deltaExpa = someExpa - somePrices[ someLev ];
+		int deltaExpa = someExpa;
 
 		someLine.localScale = new Vector3((float)deltaExpa / deltaMoney ,1,1);
 	}
@@ -169,9 +199,9 @@ public class UpgradeScreen : UpgradeScrBase
 			someLine.localScale = new Vector3(1,1,1);
 			return;
 		}
-			int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+			int deltaMoney = somePrices[ someLev + 1 ];
 
-			int deltaExpa = someExpa - somePrices[ someLev ];
+			int deltaExpa = someExpa;
 
 			// Closes about deltaTime*6 of the remaining gap each frame, so the bar eases toward
 			// its target.

@@ -15,6 +15,10 @@ public class UpgradeZone : MonoBehaviour
     {
         icon.SetActive(false);
     }
+    // InputController sends ReleaseIt when A is let go; here it has nothing to do.
+    public virtual void ReleaseIt()
+    {
+    }
     public virtual void DoIt()
     {
         if (inUse)

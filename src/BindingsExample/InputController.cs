@@ -195,6 +195,14 @@ namespace BindingsExample
                 {
                     GUIManager.Instance.SendUpgradeScrCommands("LeftBumper");
                 }
+                if (playerInput.butX.WasPressed)
+                {
+                    GUIManager.Instance.SendUpgradeScrCommands("Xpressed");
+                }
+                if (playerInput.butX.WasReleased)
+                {
+                    GUIManager.Instance.SendUpgradeScrCommands("Xreleased");
+                }
 
             }
 
