@@ -6,11 +6,12 @@ public class EnterZoneEvent : MonoBehaviour {
     public LayerMask CollisionMask;
 
     /// <summary>
-    /// Fires once: the zone deactivates itself after the first matching collider.
+    /// Fires ZoneEvent once: the zone deactivates itself after the first matching collider.
     /// </summary>
     void OnTriggerEnter(Collider collider) {
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0)
             return;
+        EventManager.TriggerEvent(ZoneEvent);
         GameManager.Instance.Camera.FinalGlitch();
 
         

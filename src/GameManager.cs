@@ -302,7 +302,8 @@ public class GameManager : MonoBehaviour
         string codeNum = ((int) someName).ToString();
         
         // The code must be present. Otherwise IndexOf returns -1 and Remove throws.
-        int someNumIndex = inventoryItems.IndexOf(codeNum);
+        // Matched between commas, so code 1 is not found inside 12.
+        int someNumIndex = ("," + inventoryItems).IndexOf("," + codeNum + ",");
         // The extra character removes the trailing comma.
         inventoryItems = inventoryItems.Remove(someNumIndex, codeNum.Length + 1);
         DialogueLua.SetVariable("inventory", inventoryItems);
