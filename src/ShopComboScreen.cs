@@ -43,7 +43,7 @@ public class ShopComboScreen : UpgradeScrBase
 			return;
 		}
 
-		// Experience over the next price alone. For example, expa 30 with a
+		// Unlike UpgradeScreen, this divides by the next price alone. For example, expa 30 with a
 		// next price of 60 gives a scale of 0.5.
 		int deltaMoney = somePrices[ someLev + 1 ];
 

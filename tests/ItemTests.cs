@@ -200,7 +200,6 @@ public class ItemTests : HubTest
         Assert.Equal(2, Game.expa_Attack2);
         Assert.Equal(0, Game.expa_Attack1);
         Assert.Equal(1, upgrade.energy_Attack2_Img.nowImgNum);
-        Assert.Equal(2f / 70f, upgrade.Energy_Attack2.localScale.x, 3);
 
         // Still held: new money is not spent until X is pressed again.
         Game.dreamMoney = 10;

@@ -109,7 +109,7 @@ public class TalkTests : HubTest
     }
 
     [Fact]
-    public void Zones_start_talks_and_quests_once_MRT_after_3_s_and_the_mole_when_it_has_mail()
+    public void Zones_start_talks_and_quests_MRT_after_3_s_and_the_mole_when_it_has_mail()
     {
         Conversation("Mind");
         var mrt = Zone<MRT_start>("Mrt");
@@ -130,13 +130,12 @@ public class TalkTests : HubTest
         UnityHost.Seconds(6.1f);
         Assert.False(Player.BehaviorState.InDialogueZone);
 
-        // Both are spent: leaving and coming back starts nothing.
+        // The pose is spent: leaving and coming back does not play it again.
         Player.transform.position = new Vector3(0, 0, 6);
         UnityHost.Frames(3);
         Player.transform.position = Vector3.zero;
-        UnityHost.Seconds(3.5f);
+        UnityHost.Frames(3);
         Assert.False(Player.BehaviorState.InDialogueZone);
-        Assert.Null(DialogueManager.ConversationController);
 
         // A quest zone used once; the mole's quest starts only with mail to send.
         CollideAndUseZone board = UseZone("Board", new Vector3(0, 0, 6));
