@@ -104,3 +104,89 @@ public sealed class EnemyClips : ClipEvents
         }
     }
 }
+
+/// <summary>The laser caster's spawn, beam and hit clips; the melee itself ends the beam after LaserTime.</summary>
+public sealed class LaserCasterClips : ClipEvents
+{
+    bool attacking;
+
+    void OnEnable()
+    {
+        attacking = false;
+        Play((20, "spawned", null));
+    }
+
+    protected override void Watch()
+    {
+        bool nowAttacking = animator.GetBool("MeleeAttacking");
+        if (nowAttacking && !attacking)
+        {
+            Play((30, "HitStartEvent", null));
+        }
+        attacking = nowAttacking;
+        if (Take("IsGettingDemage"))
+        {
+            Play((20, "getUp", null));
+        }
+    }
+}
+
+/// <summary>The boomber's spawn, throw and hit clips; its after-attack clip calls the next throw.</summary>
+public sealed class BoomberClips : ClipEvents
+{
+    int combo;
+    bool afterAttack;
+
+    void OnEnable()
+    {
+        combo = 0;
+        afterAttack = false;
+        Play((20, "spawned", null));
+    }
+
+    protected override void Watch()
+    {
+        int nowCombo = animator.GetBool("MeleeAttacking") ? animator.GetInteger("ComboNum") : 0;
+        if (nowCombo > 0 && nowCombo != combo)
+        {
+            Play((10, "HitStartEvent", null), (20, "endOfCut", null));
+        }
+        combo = nowCombo;
+        bool nowAfter = animator.GetBool("isAfterAttack");
+        if (nowAfter && !afterAttack)
+        {
+            Play((10, "NextAttack", null));
+        }
+        afterAttack = nowAfter;
+        if (Take("IsGettingDemage"))
+        {
+            Play((20, "getUp", null));
+        }
+    }
+}
+
+/// <summary>The jumping bomb's spawn, jump and hit clips: a jump lands after half a second.</summary>
+public sealed class JumpBombClips : ClipEvents
+{
+    bool running;
+
+    void OnEnable()
+    {
+        running = false;
+        Play((20, "spawned", null));
+    }
+
+    protected override void Watch()
+    {
+        bool nowRunning = animator.GetBool("Running");
+        if (nowRunning && !running)
+        {
+            Play((30, "spawnSomeOnJump", null));
+        }
+        running = nowRunning;
+        if (Take("IsGettingDemage"))
+        {
+            Play((20, "getUp", null));
+        }
+    }
+}

@@ -78,10 +78,12 @@ public class BullEnemyController : EnemyControllerBase
 
     /// <summary>
     /// The bull starts in Waiting and unspawned, so Update does nothing until State.IsSpawned is
-    /// set, which the melee child's spawned method does.
+    /// set, which the melee child's spawned method does. base.Awake records the spawn point that
+    /// Reboot returns to.
     /// </summary>
     public override void Awake()
     {
+        base.Awake();
         SetBullBaseSpeed();
         bodyCollider = GetComponent<BoxCollider>();
         State = GetComponent<AIState>();

@@ -34,7 +34,8 @@ public class BullHealthEnemy : HealthEnemy
             return false;
 
         
-        CurrentHealth -= damage;
+        // A critical hit comes negative, as HealthEnemy takes it.
+        CurrentHealth -= Mathf.Abs(damage);
 
 
         //анти фрост

@@ -310,12 +310,12 @@ public class DreamRoomManager : RoomManager
 		int SpawnIfenemyLeftNum = 0;
 
 
-		// Absorb runs before the territory check, so territory enemies still feed absorb objects
-		// even though they are not counted.
+		// Absorb runs before the territory check, so territory and uncounted enemies still feed
+		// absorb objects even though they are not counted.
 		CheckAbsorb(someEnemy);
 
 
-		if (someEnemy.GetIfTerritoryEnemy())
+		if (someEnemy.GetIfTerritoryEnemy() || someEnemy.CheckIfNoEnemyCount())
 		{
 			return;
 		}

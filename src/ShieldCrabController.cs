@@ -38,8 +38,8 @@ public class ShieldCrabController : EnemyControllerBase
 	
 
     /// <summary>
-    /// Varies each crab so a group does not move in step. Speed is always multiplied by 4, regen by
-    /// 0.7 to 1.2, timers by 0.8 to 1.2, and MaxStamina is rounded up, e.g. 50 * 1.1 = 55.
+    /// Varies each crab once, in Awake, so a group does not move in step. Speed is multiplied by 4,
+    /// regen by 0.7 to 1.2, timers by 0.8 to 1.2, and MaxStamina is rounded up, e.g. 50 * 1.1 = 55.
     /// </summary>
     private void SetLittleRandomize()
     {
@@ -652,12 +652,12 @@ public class ShieldCrabController : EnemyControllerBase
             var NEWtrg = CheckWallInStep(trg2);
         
             if (NEWtrg == Vector3.zero) {
-                result = center + trg2;
+                result = randomPoint3d;
 
                 return agent.enabled;
             } else if ((NEWtrg - trg2.normalized).magnitude > 5) {
                 
-                result = center + NEWtrg - trg2.normalized;
+                result = NEWtrg - trg2.normalized;
 
                 return agent.enabled;
             }
@@ -741,7 +741,6 @@ public class ShieldCrabController : EnemyControllerBase
 
         bodyColor = -1;
 
-		SetLittleRandomize();
         
        
         
