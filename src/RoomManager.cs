@@ -27,7 +27,7 @@ public class RoomManager : MonoBehaviour {
         // A room placed with a preset enemy count starts with its doors closed.
         if (EnemyesNum > 0)
         {
-            OpenDoors(false);
+            OpenDoors(true);
         }
         if (ifStartRoom)
         {
@@ -45,7 +45,7 @@ public class RoomManager : MonoBehaviour {
         // Only the first enemy closes the doors; later ones only raise the count.
         if (EnemyesNum == 1)
         {
-            OpenDoors(false);
+            OpenDoors(true);
         }
     }
     //removing enemyes from the list when they are dead
@@ -57,7 +57,7 @@ public class RoomManager : MonoBehaviour {
         if (EnemyesNum <= 0)
         {
             EnemyesNum = 0;
-            OpenDoors(true);
+            OpenDoors(false);
         }
     }
     //opens currents doors
