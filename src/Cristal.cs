@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.AI;
 
 /// <summary>
-/// Wall crystal. It breaks after three accepted hits or when destroyTimer runs out, and its sprite
-/// changes with the hits left.
+/// Wall crystal. It breaks after numOfHits accepted hits or when destroyTimer runs out, and its
+/// sprite changes with the hits left.
 /// </summary>
 public class Cristal : WallHP
 {
@@ -29,6 +29,7 @@ public class Cristal : WallHP
     public override void Start()
     {
         base.Start();
+        numOfHitsNow = numOfHits;
         basePos = transform.position;
         // A positive timer in the inspector makes the crystal break by itself. Zero or less never
         // does.

@@ -1,13 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// Particle trail that later disables its LavaZone hit area. ChangeSize must run before lifeTime
-/// expires, because someParticles is filled only there.
+/// Particle trail that later disables its LavaZone hit area. Awake finds the particles whose
+/// emission stops then; ChangeSize finds them again and sizes their boxes.
 /// </summary>
 public class FireSled : MonoBehaviour {
     public float lifeTime = 1;
     private ParticleSystem[] someParticles;
     bool ifEnd = false;
+    void Awake()
+    {
+        someParticles = GetComponentsInChildren<ParticleSystem>();
+    }
     public void ChangeSize(float someSize)
     {
         someParticles = GetComponentsInChildren<ParticleSystem>();
