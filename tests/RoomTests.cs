@@ -12,7 +12,7 @@ public static class Arena
     public static void Kill(EnemyControllerBase enemy) =>
         Assert.True(enemy.GetComponent<HealthEnemy>().TakeDamage(1000, Random.value, 0, enemy.colorToHit));
 
-    /// <summary>A battle room under the level, 30 below the start, with one wave of melee enemies per size given.</summary>
+    /// <summary>A battle room under the level at z -30, with one wave of melee enemies per size given.</summary>
     public static DreamRoomManager Room(params int[] waveSizes) => Room(null, waveSizes);
 
     /// <summary>The same, with more pieces built into the room before it wakes.</summary>
