@@ -11,6 +11,7 @@ public abstract class ClipEvents : MonoBehaviour
     protected Animator animator;
     readonly List<(int frame, string function, object argument)> pending = new List<(int, string, object)>();
     int frame;
+    bool dead;
 
     void Awake()
     {
@@ -37,6 +38,10 @@ public abstract class ClipEvents : MonoBehaviour
     void LateUpdate()
     {
         if (animator.speed <= 0 || Time.deltaTime <= 0) return;
+        // The death state takes over from whatever clip was playing.
+        bool nowDead = animator.GetBool("isDead");
+        if (nowDead && !dead) pending.Clear();
+        dead = nowDead;
         Watch();
         frame++;
         foreach (var e in pending.ToArray())
