@@ -203,7 +203,12 @@ public static class Scenes
         return game;
     }
 
-    static GameObject LvlUp(string name) => Prefab(name);
+    static GameObject LvlUp(string name)
+    {
+        var effect = Prefab<LvlUP>(name);
+        effect.art = effect.gameObject.AddComponent<SpriteRenderer>();
+        return effect.gameObject;
+    }
 
     /// <summary>The GUI root with the HUD and the screen prefabs.</summary>
     public static GUIManager Gui()
@@ -333,6 +338,7 @@ public static class Scenes
         capsule.center = new Vector3(0, 0.75f, 0);
         var state = root.AddComponent<CharacterBehaviorState>();
         var parameters = root.AddComponent<CharacterBehaviorParameters>();
+        parameters.DashForce = 0.4f; // units a frame: a 0.2 s dash goes about 5
         var health = root.AddComponent<HealthPlayer>();
         health.CurrentHealth = 100;
         var player = root.AddComponent<PlayerCotroller>();

@@ -45,7 +45,8 @@ public class CheckPSystem: MonoBehaviour {
 
 
         cp_CurrentHealth = GameManager.Instance.Player._HealthPlayer.CurrentHealth;
-        cp_MaxHealth = GameManager.Instance.Player._HealthPlayer.MaxHealth;
+        // The base max: RestartGame puts it back into healthMax, to which GetMaxHeath adds the upgrade bonus.
+        cp_MaxHealth = GameManager.Instance.healthMax;
 
         cp_CurrentMana = GameManager.Instance.manaNow;
         cp_MaxMana= GameManager.Instance.manaMax;

@@ -10,8 +10,15 @@ public class Fire_1 : BaseMagic {
     public float maxWay = 3f;
     public override void Update()
     {
-        way += (velosity * speed).magnitude;
+        way += rigidBody.velocity.magnitude * Time.deltaTime;
         RotateBullet();
+        // way is the distance flown; past maxWay the shot is gone.
+        if (way > maxWay)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        CheckWall();
     }
 
     public override void setVelosity(Vector3 someVec)

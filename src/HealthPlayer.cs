@@ -28,10 +28,14 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 	}
 
 
+	/// <summary>
+	/// Max health is GameManager's base plus the HP-upgrade bonus, and health refills to it: at the
+	/// start, on an HP upgrade and on a restart (Reboot).
+	/// </summary>
 	public void UpdateHp()
 	{
-		MaxHealth = 100;
-		CurrentHealth = 100;
+		MaxHealth = GameManager.Instance.GetMaxHeath();
+		CurrentHealth = MaxHealth;
 	}
 	
 	void Update() {
@@ -134,7 +138,7 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		// Adds 2 per frame until MaxHealth is reached. From 90 this takes five frames.
 		while (CurrentHealth < MaxHealth)
 		{
-			CurrentHealth += 2;
+			CurrentHealth = Mathf.Min(CurrentHealth + 2, MaxHealth);
             yield return null;
 		}
 	}

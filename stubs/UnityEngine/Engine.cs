@@ -481,6 +481,7 @@ namespace UnityEngine
             RunInvokes();
             RunCoroutines(Coroutine.Phase.Update);
             RunMessage("LateUpdate");
+            RunMessage("OnGUI");
             RunCoroutines(Coroutine.Phase.EndOfFrame);
             EndOfFrame();
             Input.EndFrame();
