@@ -10,9 +10,9 @@ public class Fire_1 : BaseMagic {
     public float maxWay = 3f;
     public override void Update()
     {
-        way += rigidBody.velocity.magnitude * Time.deltaTime;
+        way += (velosity * speed).magnitude;
         RotateBullet();
-        // way is the distance flown; past maxWay the shot is gone.
+        // Past maxWay the shot is gone.
         if (way > maxWay)
         {
             Destroy(gameObject);

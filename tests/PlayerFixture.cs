@@ -52,9 +52,12 @@ public static class PlayerSpells
         ball.speed = 6f;
         Fire_1 shot = Spell<Fire_1>("Fire_1", Vector3.one);
         shot.boomEffect = Scenes.Effect("FireBoom");
-        shot.speed = 8f;
-        shot.maxWay = 5f;
+        // way grows by speed squared a frame: 0.01, so maxWay 0.25 is 25 frames; the light body
+        // makes the 0.1 impulse 8 units a second.
+        shot.speed = 0.1f;
+        shot.maxWay = 0.25f;
         shot.GetComponent<Rigidbody>().isKinematic = false;
+        shot.GetComponent<Rigidbody>().mass = 0.0125f;
         FallenWall wall = Spell<FallenWall>("FallenWall", new Vector3(2.56f, 2f, 0.5f));
         wall.gameObject.layer = Scenes.WallLayer;
         wall.speed = 40f;

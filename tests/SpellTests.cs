@@ -152,7 +152,7 @@ public class SpellTests : PlayerTest
         Assert.Equal(0, Count("Fire_1"));
         Assert.True(GameObject.Find("FireBoom(Clone)").transform.position.z > -3.75f);
 
-        // Aimed up into the open, it flies its 5 units and is gone.
+        // Aimed up into the open, it flies out its range and is gone.
         UnityHost.Seconds(2);
         HoldFor("w", 2);
         Combo("BB");
