@@ -137,6 +137,9 @@ public static class Scenes
         PlayerCotroller player = Player(new Vector3(0, 0, 0));
         camera.CameraTargets.Add(new CameraTarget { TargetTransform = player.transform });
         CheckPoint(new Vector3(0, 0, 0));
+        // The developer keys 1 to 6 teleport here.
+        game.DebugTeleportPoss = new Transform[6];
+        for (int i = 0; i < game.DebugTeleportPoss.Length; i++) game.DebugTeleportPoss[i] = Obj("Teleport" + (i + 1), null, new Vector3(-4 + 2 * i, 0, 2)).transform;
 
         // The level: a parent room holding the start room with one enemy, and a corridor behind a door.
         DreamRoomManager level = Obj<DreamRoomManager>("Level");

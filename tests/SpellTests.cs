@@ -124,8 +124,7 @@ public class SpellTests : PlayerTest
     public void A_kick_pushes_the_enemy_without_damage_and_ends_with_its_clip()
     {
         HealthEnemy enemy = Target(1f);
-        // No key reaches PrepareKick: the Kick binding (right trigger) is never read.
-        Player._melee.PrepareKick();
+        UnityHost.Tap("pad RightTrigger");
         UnityHost.Seconds(0.25f);
         Assert.True(Player.BehaviorState.Kicking);
         Assert.Equal(1, Count("Kick"));

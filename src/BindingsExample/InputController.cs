@@ -363,6 +363,10 @@ namespace BindingsExample
                     characterMelee.Melee(2, 0);
                 }
             }
+            if (playerInput.Kick.WasPressed)
+            {
+                characterMelee.PrepareKick();
+            }
             if (!GameManager.Instance.ifDemoVersion)
             {
 
