@@ -104,3 +104,30 @@ public sealed class EnemyClips : ClipEvents
         }
     }
 }
+
+/// <summary>The hands-and-head boss's slam, sweep and death clips (Hand and Head take the same events).</summary>
+public sealed class BossHandClips : ClipEvents
+{
+    bool dead;
+
+    protected override void Watch()
+    {
+        if (Take("HandOneHit"))
+        {
+            Play((10, "DoSomeAnimaEvent", "HitBoxStart"), (18, "DoSomeAnimaEvent", "HitBoxOneStart"), (19, "DoSomeAnimaEvent", "AddShake"),
+                (24, "DoSomeAnimaEvent", "HitBoxEnd"), (30, "DoSomeAnimaEvent", "StartHandOneHitIdle"),
+                (170, "DoSomeAnimaEvent", "EndHandOneHitIdle"), (180, "DoSomeAnimaEvent", "EndOneHitAll"));
+        }
+        if (Take("HandHorHit"))
+        {
+            Play((25, "DoSomeAnimaEvent", "StartSlashLine"), (26, "DoSomeAnimaEvent", "HitBoxStart"), (30, "DoSomeAnimaEvent", "AddHitHor"),
+                (40, "DoSomeAnimaEvent", "HitBoxEnd"), (44, "DoSomeAnimaEvent", "RemoveMoveDust"), (50, "DoSomeAnimaEvent", "EndSlashLine"));
+        }
+        bool nowDead = animator.GetBool("DoDeath");
+        if (nowDead && !dead)
+        {
+            Play((40, "DoSomeAnimaEvent", "AfterDeath"));
+        }
+        dead = nowDead;
+    }
+}

@@ -76,8 +76,8 @@ public class ChainHealth : HitObject, CanTakeDamage
 
     public void TurnON()
     {
-        // Resets health without telling the boss, so any broken-chain count it keeps is not
-        // changed here.
+        // Resets health without telling the boss; GoldTron restarts its broken-chain count itself
+        // when it gets up.
         this.ifUsable = true;
         this.nowHP = this.maxHP;
     }

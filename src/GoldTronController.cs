@@ -271,6 +271,7 @@ public class GoldTronController : BossControllerBase {
                 {
                     c.TurnON();
                 }
+                chainsLeft = chains.Length;
                 bossHeath.ifUsable = false;
                 break;
 

@@ -40,6 +40,8 @@ public class QteRoomController : MonoBehaviour
             doorTimer -= Time.deltaTime;
             if (doorTimer < 0 )
             {
+                // The door screen is closed unwon, so the game's QTE ends here too.
+                GameManager.Instance.EndQte();
                 
                 EndQte(false);
             }

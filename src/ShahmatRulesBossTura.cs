@@ -15,11 +15,17 @@ public class ShahmatRulesBossTura : ShahmatRules
 	public int[] bigHitEffect_turns;
 	public int bossHP = 1000;
 	int bossHPMax = 1000;
+	System.Collections.Generic.List<ShahmatController> allEnemy;
+	float basePauseTime;
 
 	public override void Awake()
 	{
 		// Take the Inspector value as the maximum so RestartRoom can refill to it.
 		bossHPMax = bossHP;
+		// The same for the pieces, one of which RemoveEnemy takes out, and the pause DeathEnd
+		// lengthens.
+		allEnemy = new System.Collections.Generic.List<ShahmatController>(shahmatEnemy);
+		basePauseTime = pauseTime;
 		CreateEnemyList();
 	}
 
@@ -150,6 +156,7 @@ public class ShahmatRulesBossTura : ShahmatRules
 
 	public override void RestartRoom()
 	{
+		shahmatEnemy = new System.Collections.Generic.List<ShahmatController>(allEnemy);
 		CreateEnemyList();
 
 		// Stops a pending StartNextEnemy from calling StartZone after the reset.
@@ -162,6 +169,7 @@ public class ShahmatRulesBossTura : ShahmatRules
 		bossHP = bossHPMax;
 		ifPauseBeforeMadness = false;
 		ifRoomClear = false;
+		pauseTime = basePauseTime;
 
 		GUIManager.Instance.AddBossHpBar(false);
 	}
