@@ -124,18 +124,8 @@ public static class Scenes
     public static void Level1Scene()
     {
         NewPrefabHolder();
-        Data().weaponsToUse = 1;
-        Sound();
-        Events();
-        Dialogue();
-        CheckPoints();
-        GameManager game = Game();
-        Gui();
-        ProCamera2D camera = Camera();
-        Obj<InputController>("InputController");
-
-        PlayerCotroller player = Player(new Vector3(0, 0, 0));
-        camera.CameraTargets.Add(new CameraTarget { TargetTransform = player.transform });
+        Managers(Vector3.zero);
+        GameManager game = UnityEngine.Object.FindObjectOfType<GameManager>();
         CheckPoint(new Vector3(0, 0, 0));
         // The developer keys 1 to 6 teleport here.
         game.DebugTeleportPoss = new Transform[6];
@@ -162,6 +152,27 @@ public static class Scenes
     }
 
     // ------------------------------------------------------------------ pieces
+
+    /// <summary>
+    /// What a level holds besides its rooms: the data kept between scenes (one weapon), sound,
+    /// events, dialogue, the checkpoint system, the GameManager, the GUI, the camera following the
+    /// player, the input controller and the player.
+    /// </summary>
+    public static PlayerCotroller Managers(Vector3 playerAt)
+    {
+        Data().weaponsToUse = 1;
+        Sound();
+        Events();
+        Dialogue();
+        CheckPoints();
+        Game();
+        Gui();
+        ProCamera2D camera = Camera();
+        Obj<InputController>("InputController");
+        PlayerCotroller player = Player(playerAt);
+        camera.CameraTargets.Add(new CameraTarget { TargetTransform = player.transform });
+        return player;
+    }
 
     public static BetweenSceneData Data() => Obj<BetweenSceneData>("BetweenSceneData");
 

@@ -450,16 +450,7 @@ public class EnemyTypeTests : EngineTest
         UnityHost.RegisterScene("Arena", () =>
         {
             Scenes.NewPrefabHolder();
-            Scenes.Data().weaponsToUse = 1;
-            Scenes.Sound();
-            Scenes.Events();
-            Scenes.Dialogue();
-            Scenes.CheckPoints();
-            Scenes.Game();
-            Scenes.Gui();
-            ProCamera2D camera = Scenes.Camera();
-            Scenes.Obj<InputController>("InputController");
-            camera.CameraTargets.Add(new CameraTarget { TargetTransform = Scenes.Player(playerAt).transform });
+            Scenes.Managers(playerAt);
 
             level = Scenes.Obj<DreamRoomManager>("Level");
             level.ifParentRoom = true;

@@ -16,16 +16,7 @@ public abstract class HubTest : EngineTest
         UnityHost.Build(() =>
         {
             Scenes.NewPrefabHolder();
-            Scenes.Data().weaponsToUse = 1;
-            Scenes.Sound();
-            Scenes.Events();
-            Scenes.Dialogue();
-            Scenes.CheckPoints();
-            Scenes.Game();
-            Scenes.Gui();
-            Scenes.Camera();
-            Scenes.Obj<BindingsExample.InputController>("InputController");
-            Scenes.Player(Vector3.zero);
+            Scenes.Managers(Vector3.zero);
         });
         UnityHost.Frames(2);
     }

@@ -21,15 +21,7 @@ public abstract class PuzzleWorld : EngineTest
         UnityHost.Build(() =>
         {
             Scenes.NewPrefabHolder();
-            Scenes.Data();
-            Scenes.Sound();
-            Scenes.Events();
-            Scenes.CheckPoints();
-            Scenes.Game();
-            Scenes.Gui();
-            ProCamera2D camera = Scenes.Camera();
-            player = Scenes.Player(Vector3.zero);
-            camera.CameraTargets.Add(new CameraTarget { TargetTransform = player.transform });
+            player = Scenes.Managers(Vector3.zero);
             level = Scenes.Obj<DreamRoomManager>("Level");
             level.ifParentRoom = true;
             level.ifStartRoom = true;
