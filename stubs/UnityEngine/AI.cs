@@ -30,18 +30,11 @@ namespace UnityEngine.AI
         bool hasTarget;
 
         public float speed { get; set; } = 3.5f;
-        public float acceleration { get; set; } = 8f;
-        public float angularSpeed { get; set; } = 120f;
-        public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public int avoidancePriority { get; set; } = 50;
-        public bool updateRotation { get; set; } = true;
-        public bool isStopped { get; set; }
         public Vector3 velocity { get; set; }
 
         public bool hasPath => hasTarget;
-        public bool pathPending => false;
-        public bool isOnNavMesh => isActiveAndEnabled;
         public NavMeshPathStatus pathStatus => NavMeshPathStatus.PathComplete;
 
         public Vector3 destination
@@ -74,37 +67,20 @@ namespace UnityEngine.AI
 
         public void Move(Vector3 offset) => transform.position += offset;
 
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            hasTarget = false;
-            return true;
-        }
-
         internal override void EngineUpdate()
         {
-            if (!hasTarget || isStopped)
-            {
-                velocity = Vector3.zero;
-                return;
-            }
             Vector3 to = Flat(target - transform.position);
             float dist = to.magnitude;
-            if (dist <= Math.Max(stoppingDistance, 1e-3f))
-            {
-                velocity = Vector3.zero;
-                return;
-            }
-            float step = Math.Min(dist - stoppingDistance, speed * Time.deltaTime);
-            if (step <= 0)
+            float step = Math.Min(dist, speed * Time.deltaTime);
+            if (!hasTarget || dist <= 1e-3f || step <= 0)
             {
                 velocity = Vector3.zero;
                 return;
             }
             Vector3 dir = to / dist;
-            velocity = Time.deltaTime > 0 ? dir * speed : Vector3.zero;
+            velocity = dir * speed;
             transform.position += dir * step;
-            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+            transform.rotation = Quaternion.LookRotation(dir);
         }
     }
 }

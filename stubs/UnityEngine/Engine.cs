@@ -27,7 +27,6 @@ namespace UnityEngine
             public MonoBehaviour Target;
             public string Method;
             public float Time;
-            public float Rate;
         }
 
         internal static void Register(GameObject go)
@@ -162,12 +161,6 @@ namespace UnityEngine
             if (!any && require) Debug.LogError("SendMessage " + name + " has no receiver! (" + go.name + ")");
         }
 
-        internal static void Broadcast(GameObject go, string name, object arg, bool hasArg)
-        {
-            foreach (Transform t in go.transform.SelfAndDescendants().ToList())
-                if (t.gameObject.activeInHierarchy) SendMessage(t.gameObject, name, arg, hasArg, false);
-        }
-
         // ---------------------------------------------------------------- Instantiate
 
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent, bool worldStays)
@@ -290,10 +283,6 @@ namespace UnityEngine
                     var nl = (IList)Activator.CreateInstance(v.GetType());
                     foreach (object e in l) nl.Add(CopyValue(e, map, depth, engine));
                     return nl;
-                case IDictionary d when engine:
-                    var nd = (IDictionary)Activator.CreateInstance(v.GetType());
-                    foreach (DictionaryEntry e in d) nd[e.Key] = CopyValue(e.Value, map, depth, engine);
-                    return nd;
                 case Delegate _:
                     return v;
             }
@@ -411,28 +400,21 @@ namespace UnityEngine
             coroutines.Remove(co);
         }
 
-        static void RunCoroutines(Coroutine.Phase phase)
+        static void RunCoroutines()
         {
             foreach (Coroutine co in coroutines.ToList())
-                if (!co.Done && co.Ready(phase)) co.Step();
+                if (!co.Done && co.Ready()) co.Step();
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float delay, float rate) =>
-            invocations.Add(new Invocation { Target = target, Method = method, Time = Time.time + delay, Rate = rate });
-
-        internal static void CancelInvoke(MonoBehaviour target, string method) =>
-            invocations.RemoveAll(i => i.Target == target && (method == null || i.Method == method));
-
-        internal static bool IsInvoking(MonoBehaviour target, string method) =>
-            invocations.Any(i => i.Target == target && i.Method == method);
+        internal static void AddInvoke(MonoBehaviour target, string method, float delay) =>
+            invocations.Add(new Invocation { Target = target, Method = method, Time = Time.time + delay });
 
         static void RunInvokes()
         {
             foreach (Invocation inv in invocations.ToList())
             {
                 if (!invocations.Contains(inv) || Time.time < inv.Time) continue;
-                if (inv.Rate < 0) invocations.Remove(inv);
-                else inv.Time += Math.Max(inv.Rate, 0.0001f);
+                invocations.Remove(inv);
                 if (inv.Target.isDestroyed) continue;
                 Message(inv.Target, inv.Method);
             }
@@ -468,10 +450,8 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
-                Time.fixedTime += Time.fixedDeltaTime;
                 RunMessage("FixedUpdate");
                 Physics.Simulate(Time.fixedDeltaTime);
-                RunCoroutines(Coroutine.Phase.Fixed);
                 Time.inFixedStep = false;
             }
             RunStarts();
@@ -479,10 +459,9 @@ namespace UnityEngine
             foreach (Component c in components.ToList())
                 if (!c.isDestroyed && c.IsEnabledForEvents && c.owner.activeInHierarchy) c.EngineUpdate();
             RunInvokes();
-            RunCoroutines(Coroutine.Phase.Update);
+            RunCoroutines();
             RunMessage("LateUpdate");
             RunMessage("OnGUI");
-            RunCoroutines(Coroutine.Phase.EndOfFrame);
             EndOfFrame();
             Input.EndFrame();
             inFrame = false;
@@ -525,7 +504,6 @@ namespace UnityEngine
             {
                 EndDefer();
             }
-            SceneManagement.SceneManager.RaiseLoaded();
         }
 
         internal static void Reset()
@@ -552,43 +530,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForSecondsRealtime : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSecondsRealtime(float time) { seconds = time; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Phase { Update, Fixed, EndOfFrame }
-
-        enum Wait { Frame, Scaled, Realtime, EndOfFrame, Fixed, Routine, Custom }
+        enum Wait { Frame, Scaled, Routine }
 
         internal readonly MonoBehaviour Owner;
         internal readonly IEnumerator Root;
@@ -599,7 +543,6 @@ namespace UnityEngine
         float until;
         int frame;
         Coroutine waitFor;
-        CustomYieldInstruction custom;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator root, string methodName)
         {
@@ -615,17 +558,13 @@ namespace UnityEngine
             Engine.CoroutineEnded(this);
         }
 
-        internal bool Ready(Phase phase)
+        internal bool Ready()
         {
             switch (wait)
             {
-                case Wait.Frame: return phase == Phase.Update && Time.frameCount > frame;
-                case Wait.Scaled: return phase == Phase.Update && Time.time >= until - 1e-5f;
-                case Wait.Realtime: return phase == Phase.Update && Time.unscaledTime >= until - 1e-5f;
-                case Wait.EndOfFrame: return phase == Phase.EndOfFrame;
-                case Wait.Fixed: return phase == Phase.Fixed;
-                case Wait.Routine: return phase == Phase.Update && waitFor.Done && Time.frameCount > frame;
-                default: return phase == Phase.Update && !custom.keepWaiting;
+                case Wait.Frame: return Time.frameCount > frame;
+                case Wait.Scaled: return Time.time >= until - 1e-5f;
+                default: return waitFor.Done && Time.frameCount > frame;
             }
         }
 
@@ -663,23 +602,9 @@ namespace UnityEngine
                         wait = Wait.Scaled;
                         until = Time.time + w.seconds;
                         return;
-                    case WaitForSecondsRealtime r:
-                        wait = Wait.Realtime;
-                        until = Time.unscaledTime + r.seconds;
-                        return;
-                    case WaitForEndOfFrame _:
-                        wait = Wait.EndOfFrame;
-                        return;
-                    case WaitForFixedUpdate _:
-                        wait = Wait.Fixed;
-                        return;
                     case Coroutine c:
                         wait = Wait.Routine;
                         waitFor = c;
-                        return;
-                    case CustomYieldInstruction y:
-                        wait = Wait.Custom;
-                        custom = y;
                         return;
                     case IEnumerator e:
                         stack.Push(e);

@@ -15,8 +15,6 @@ namespace UnityEngine
 
         public virtual string name { get => objName; set => objName = value; }
 
-        public int GetInstanceID() => instanceId;
-
         internal static bool IsNull(Object o) => ReferenceEquals(o, null) || o.isDestroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -129,8 +127,6 @@ namespace UnityEngine
             Engine.SetActive(this, value);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type)
@@ -159,8 +155,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
-        public T GetComponentInParent<T>() => transform.GetComponentInParent<T>();
-
         public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, null, false, true);
 
         public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, true, true);
@@ -169,17 +163,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, true, options == SendMessageOptions.RequireReceiver);
 
-        public void BroadcastMessage(string methodName) => Engine.Broadcast(this, methodName, null, false);
-
-        public void BroadcastMessage(string methodName, object value) => Engine.Broadcast(this, methodName, value, true);
-
         public static GameObject Find(string name) => Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-
-        public static GameObject FindWithTag(string tag) => Engine.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.AllObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -199,8 +183,6 @@ namespace UnityEngine
 
         public string tag { get => owner.tag; set => owner.tag = value; }
 
-        public bool CompareTag(string t) => owner.CompareTag(t);
-
         public T GetComponent<T>() => owner.GetComponent<T>();
 
         public Component GetComponent(Type type) => owner.GetComponent(type);
@@ -211,15 +193,11 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
 
-        public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-
         public void SendMessage(string methodName) => owner.SendMessage(methodName);
 
         public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
 
         public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-
-        public void BroadcastMessage(string methodName) => owner.BroadcastMessage(methodName);
 
         internal virtual bool IsEnabledForEvents => true;
 
@@ -295,15 +273,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToArray()) c.Stop();
         }
 
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
 
         public static void print(object message) => Debug.Log(message);
     }

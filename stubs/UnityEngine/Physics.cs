@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
-
     public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     [Flags]
@@ -130,7 +128,6 @@ namespace UnityEngine
             set => v = value;
         }
 
-        public Vector3 angularVelocity { get; set; }
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
@@ -157,8 +154,6 @@ namespace UnityEngine
             }
         }
 
-        public void MovePosition(Vector3 position) => transform.position = position;
-
         internal void Integrate(float dt)
         {
             if (isKinematic || !owner.activeInHierarchy) return;
@@ -170,20 +165,12 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point { get; internal set; }
-        public Vector3 normal { get; internal set; }
-    }
-
     public class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
         public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; }
     }
 
     public struct RaycastHit
@@ -199,23 +186,19 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = ~0;
 
         static readonly HashSet<(Collider, Collider)> ignoredPairs = new HashSet<(Collider, Collider)>();
         static readonly HashSet<(int, int)> ignoredLayers = new HashSet<(int, int)>();
         static Dictionary<(Collider, Collider), bool> contacts = new Dictionary<(Collider, Collider), bool>();
-
-        public static bool queriesHitTriggers { get; set; } = true;
 
         internal static void Reset()
         {
             ignoredPairs.Clear();
             ignoredLayers.Clear();
             contacts.Clear();
-            queriesHitTriggers = true;
         }
 
-        static (Collider, Collider) Key(Collider a, Collider b) => a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+        static (Collider, Collider) Key(Collider a, Collider b) => a.instanceId < b.instanceId ? (a, b) : (b, a);
 
         public static void IgnoreCollision(Collider collider1, Collider collider2) => IgnoreCollision(collider1, collider2, true);
 
@@ -226,8 +209,6 @@ namespace UnityEngine
             else ignoredPairs.Remove(Key(collider1, collider2));
         }
 
-        public static bool GetIgnoreCollision(Collider collider1, Collider collider2) => ignoredPairs.Contains(Key(collider1, collider2));
-
         public static void IgnoreLayerCollision(int layer1, int layer2) => IgnoreLayerCollision(layer1, layer2, true);
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
@@ -237,7 +218,7 @@ namespace UnityEngine
             else ignoredLayers.Remove(key);
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+        static bool IgnoredLayers(int layer1, int layer2) => ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
         /// <summary>One fixed step: move the bodies, then send enter/stay/exit for overlapping pairs.</summary>
         internal static void Simulate(float dt)
@@ -257,7 +238,7 @@ namespace UnityEngine
                     if (ra != null && ra == rb) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (!trigger && (ra == null || ra.isKinematic) && (rb == null || rb.isKinematic)) continue;
-                    if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || ignoredPairs.Contains(Key(a, b))) continue;
+                    if (IgnoredLayers(a.gameObject.layer, b.gameObject.layer) || ignoredPairs.Contains(Key(a, b))) continue;
                     if (!boxes[i].Intersects(boxes[j])) continue;
                     now[Key(a, b)] = trigger;
                 }
@@ -287,22 +268,9 @@ namespace UnityEngine
             }
             else
             {
-                Deliver(a, "OnCollision" + phase, MakeCollision(b, a));
-                Deliver(b, "OnCollision" + phase, MakeCollision(a, b));
+                Deliver(a, "OnCollision" + phase, new Collision { collider = b });
+                Deliver(b, "OnCollision" + phase, new Collision { collider = a });
             }
-        }
-
-        static Collision MakeCollision(Collider other, Collider self)
-        {
-            Vector3 point = other.bounds.ClosestPoint(self.bounds.center);
-            Vector3 normal = (self.bounds.center - point).normalized;
-            Vector3 va = self.attachedRigidbody?.velocity ?? Vector3.zero, vb = other.attachedRigidbody?.velocity ?? Vector3.zero;
-            return new Collision
-            {
-                collider = other,
-                relativeVelocity = vb - va,
-                contacts = new[] { new ContactPoint { point = point, normal = normal } }
-            };
         }
 
         /// <summary>To the collider's object and, when the body sits on a parent, to the body's object too.</summary>
@@ -321,35 +289,20 @@ namespace UnityEngine
                 if (c is MonoBehaviour && !c.isDestroyed) Engine.Message(c, message, arg, true);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(origin, direction, out _, maxDistance, layerMask);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(origin, direction, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
-            Raycast(origin, direction, out hitInfo, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
-
         /// <summary>Nearest hit of the ray against the colliders' boxes; a box the ray starts in is not hit.</summary>
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
             if (direction.sqrMagnitude == 0) return false;
             var ray = new Ray(origin, direction);
-            bool hitTriggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             float best = maxDistance;
             bool found = false;
             foreach (Collider c in Engine.AllComponents().OfType<Collider>())
             {
-                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !hitTriggers)) continue;
+                // Triggers are hit too, as queries do by default.
+                if (!c.Live || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 if (b.Contains(origin) || !b.IntersectRay(ray, out float d) || d > best) continue;
                 best = d;

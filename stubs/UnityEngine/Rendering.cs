@@ -51,11 +51,7 @@ namespace UnityEngine
 
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
 
-        public bool isVisible => enabledFlag && owner.activeInHierarchy;
-
         public Material material { get => mats[0]; set => mats[0] = value; }
-
-        public Material sharedMaterial { get => mats[0]; set => mats[0] = value; }
 
         public Material[] materials { get => mats; set => mats = value; }
 
@@ -72,8 +68,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -95,13 +89,10 @@ namespace UnityEngine
             get
             {
                 foreach (Component c in Engine.AllComponents())
-                    if (c is Camera cam && cam.isActiveAndEnabled && cam.CompareTag("MainCamera")) return cam;
+                    if (c is Camera cam && cam.isActiveAndEnabled && cam.tag == "MainCamera") return cam;
                 return null;
             }
         }
-
-        public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
     }
 
     public class GUIStyle
@@ -139,11 +130,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
-        public float spatialBlend { get; set; }
 
         /// <summary>A blank clip plays for its length; a looping one until stopped.</summary>
         public bool isPlaying => startedAt >= 0 && (loop || clip == null || Time.unscaledTime - startedAt < clip.length);
@@ -152,30 +139,12 @@ namespace UnityEngine
 
         public void Stop() => startedAt = -1f;
 
-        public void Pause() => startedAt = -1f;
-
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
-
         public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
 
         public AudioClip lastOneShot { get; private set; }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }
-
-    public class AudioListener : Behaviour { }
 
     public class RuntimeAnimatorController : Object { }
-
-    public struct AnimatorStateInfo
-    {
-        public float normalizedTime { get; internal set; }
-        internal int hash;
-
-        public bool IsName(string name) => hash == Animator.StringToHash(name);
-    }
 
     /// <summary>Stores parameters and the state asked for; plays no clips. The host sends a clip's events.</summary>
     public class Animator : Behaviour
@@ -184,12 +153,6 @@ namespace UnityEngine
 
         public float speed { get; set; } = 1f;
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-        public bool applyRootMotion { get; set; }
-
-        /// <summary>The state last passed to Play, or "".</summary>
-        public string currentState { get; private set; } = "";
-
-        public static int StringToHash(string name) => name.GetHashCode();
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
@@ -200,15 +163,7 @@ namespace UnityEngine
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
 
-        public void Play(string stateName) => currentState = stateName;
-
-        public void Play(string stateName, int layer) => currentState = stateName;
-
-        public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
-
         public void Update(float deltaTime) { }
-
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { hash = StringToHash(currentState) };
     }
 
     public class ParticleSystem : Component
@@ -217,8 +172,6 @@ namespace UnityEngine
         bool paused;
 
         public bool isPlaying => playing && !paused && owner.activeInHierarchy;
-        public bool isPaused => paused;
-        public bool isStopped => !playing;
 
         public EmissionModule emission => new EmissionModule(this);
         public ShapeModule shape => new ShapeModule(this);
@@ -226,7 +179,6 @@ namespace UnityEngine
         public float startRotation { get; set; }
 
         internal bool emissionEnabled = true;
-        internal float rateOverTime = 10f;
         internal Vector3 shapeBox = Vector3.one;
 
         public void Play()
@@ -235,33 +187,17 @@ namespace UnityEngine
             paused = false;
         }
 
-        public void Play(bool withChildren) => Play();
-
         public void Stop()
         {
             playing = false;
             paused = false;
         }
 
-        public void Stop(bool withChildren) => Stop();
-
         public void Pause()
         {
             paused = true;
         }
 
-        public void Pause(bool withChildren) => Pause();
-
-        public void Clear() { }
-
-        public struct MinMaxCurve
-        {
-            public float constant;
-
-            public MinMaxCurve(float constant) { this.constant = constant; }
-
-            public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
-        }
 
         public struct EmissionModule
         {
@@ -270,8 +206,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem ps) { this.ps = ps; }
 
             public bool enabled { get => ps.emissionEnabled; set => ps.emissionEnabled = value; }
-
-            public MinMaxCurve rateOverTime { get => new MinMaxCurve(ps.rateOverTime); set => ps.rateOverTime = value.constant; }
         }
 
         public struct ShapeModule
@@ -281,8 +215,6 @@ namespace UnityEngine
             internal ShapeModule(ParticleSystem ps) { this.ps = ps; }
 
             public Vector3 box { get => ps.shapeBox; set => ps.shapeBox = value; }
-
-            public Vector3 scale { get => ps.shapeBox; set => ps.shapeBox = value; }
         }
     }
 }

@@ -15,9 +15,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
-        public static float fixedTime { get; internal set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
 
         public static float timeScale
@@ -39,7 +37,7 @@ namespace UnityEngine
         {
             frameDelta = 0;
             scale = 1f;
-            time = fixedTime = unscaledTime = 0;
+            time = unscaledTime = 0;
             frameCount = 0;
             inFixedStep = false;
         }
@@ -73,20 +71,12 @@ namespace UnityEngine
         }
 
         public static bool anyKey => now.Count > 0;
-        public static bool anyKeyDown => now.Any(k => !before.Contains(k));
-        public static Vector3 mousePosition { get; set; }
 
         public static bool GetKey(string name) => now.Contains(name);
         public static bool GetKeyDown(string name) => now.Contains(name) && !before.Contains(name);
         public static bool GetKeyUp(string name) => !now.Contains(name) && before.Contains(name);
-        public static bool GetMouseButton(int button) => GetKey("mouse " + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown("mouse " + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp("mouse " + button);
-        public static bool GetButton(string name) => GetKey(name);
         public static bool GetButtonDown(string name) => GetKeyDown(name);
-        public static bool GetButtonUp(string name) => GetKeyUp(name);
         public static float GetAxis(string name) => axes.TryGetValue(name, out float v) ? v : 0f;
-        public static float GetAxisRaw(string name) => GetAxis(name);
     }
 
     public static class Debug
@@ -96,16 +86,11 @@ namespace UnityEngine
         public static void LogError(object message) => UnityHost.Write("Error", message);
         public static void LogException(Exception exception) => UnityHost.Write("Exception", exception);
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
     {
         public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit() => UnityHost.QuitRequested = true;
     }
@@ -142,12 +127,6 @@ namespace UnityEngine
     public class RangeAttribute : Attribute
     {
         public RangeAttribute(float min, float max) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -224,8 +203,6 @@ namespace UnityEngine
             list.Add(asset);
         }
 
-        public static void Seed(int seed) => Random.InitState(seed);
-
         /// <summary>Sends an animation event, as a clip playing on the animator's object would.</summary>
         public static void AnimationEvent(GameObject animatorObject, string function) => animatorObject.SendMessage(function, SendMessageOptions.DontRequireReceiver);
 
@@ -264,13 +241,9 @@ namespace UnityEngine.SceneManagement
         public string name { get; }
     }
 
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
         internal static Scene activeScene = new Scene("");
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() => activeScene;
 
@@ -280,8 +253,6 @@ namespace UnityEngine.SceneManagement
             if (Engine.inFrame) Engine.pendingScene = sceneName;
             else Engine.LoadSceneNow(sceneName);
         }
-
-        internal static void RaiseLoaded() => sceneLoaded?.Invoke(activeScene, LoadSceneMode.Single);
     }
 }
 

@@ -21,14 +21,7 @@ namespace UnityEngine.Events
             public bool hasArgument;
         }
 
-        readonly List<UnityAction> listeners = new List<UnityAction>();
         List<PersistentCall> persistentCalls = new List<PersistentCall>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
-
-        public void RemoveAllListeners() => listeners.Clear();
 
         /// <summary>Stand-in only: what the inspector sets, a method by name on a component.</summary>
         public void AddPersistentListener(Component target, string methodName) =>
@@ -42,28 +35,19 @@ namespace UnityEngine.Events
         {
             foreach (PersistentCall call in persistentCalls.ToArray())
                 if (call.target != null) Engine.Message(call.target, call.methodName, call.argument, call.hasArgument);
-            foreach (UnityAction a in listeners.ToArray()) a();
         }
     }
 }
 
 namespace UnityEngine.Assertions
 {
-    public static class Assert
-    {
-        public static void IsTrue(bool condition)
-        {
-            if (!condition) Debug.LogError("Assertion failed");
-        }
-    }
+    /// <summary>Two of the game's files import this namespace and call nothing in it.</summary>
+    public static class Assert { }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class BaseEventData
-    {
-        public GameObject selectedObject { get; internal set; }
-    }
+    public class BaseEventData { }
 
     public interface IEventSystemHandler { }
 
@@ -97,19 +81,16 @@ namespace UnityEngine.EventSystems
         {
             currentSelectedGameObject = selected;
             if (selected == null) return;
-            var data = new BaseEventData { selectedObject = selected };
+            var data = new BaseEventData();
             foreach (ISelectHandler h in selected.GetComponents<ISelectHandler>()) h.OnSelect(data);
         }
     }
 
-    public class BaseInputModule : UIBehaviour { }
-
-    public class StandaloneInputModule : BaseInputModule
+    public class StandaloneInputModule : UIBehaviour
     {
         public string horizontalAxis = "Horizontal";
         public string verticalAxis = "Vertical";
         public string submitButton = "Submit";
-        public string cancelButton = "Cancel";
 
         /// <summary>The submit button clicks the selected button.</summary>
         void Update()
@@ -132,21 +113,11 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
         public Sprite sprite;
-        public Type type;
-        public float fillAmount = 1f;
-    }
-
-    public class RawImage : Graphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : UIBehaviour
