@@ -12,6 +12,7 @@ public abstract class ClipEvents : MonoBehaviour
     readonly List<(int frame, string function, object argument)> pending = new List<(int, string, object)>();
     int frame;
     bool dead;
+    readonly Dictionary<string, bool> was = new Dictionary<string, bool>();
 
     void Awake()
     {
@@ -31,6 +32,21 @@ public abstract class ClipEvents : MonoBehaviour
         if (!animator.GetBool(trigger)) return false;
         animator.ResetTrigger(trigger);
         return true;
+    }
+
+    /// <summary>Whether a bool parameter has turned on since the last frame it was watched.</summary>
+    protected bool Rose(string parameter)
+    {
+        bool now = animator.GetBool(parameter);
+        was.TryGetValue(parameter, out bool before);
+        was[parameter] = now;
+        return now && !before;
+    }
+
+    /// <summary>Watching starts over, as when the object shows again.</summary>
+    protected void Forget()
+    {
+        was.Clear();
     }
 
     protected abstract void Watch();
@@ -57,7 +73,6 @@ public abstract class ClipEvents : MonoBehaviour
 public sealed class PlayerClips : ClipEvents
 {
     bool attacking;
-    bool kicking;
     int combo;
 
     protected override void Watch()
@@ -75,81 +90,70 @@ public sealed class PlayerClips : ClipEvents
         {
             Play((10, "addMagic", null), (24, "EndOfMagicAnima", null));
         }
-        bool nowKicking = animator.GetBool("Kicking");
-        if (nowKicking && !kicking)
+        if (Rose("Kicking"))
         {
             Play((8, "addKick", null), (20, "EndOfKickAnima", null));
         }
-        kicking = nowKicking;
     }
 }
 
-/// <summary>A melee enemy's spawn, attack and hit clips.</summary>
-public sealed class EnemyClips : ClipEvents
+/// <summary>An enemy's clips: the spawn clip sends "spawned" each time the enemy shows, the hit clip ends with "getUp".</summary>
+public abstract class EnemyClipsBase : ClipEvents
 {
-    bool attacking;
-
-    void OnEnable()
+    protected virtual void OnEnable()
     {
-        attacking = false;
+        Forget();
         Play((20, "spawned", null));
     }
 
     protected override void Watch()
     {
-        bool nowAttacking = animator.GetBool("MeleeAttacking");
-        if (nowAttacking && !attacking)
+        WatchAttack();
+        if (Take("IsGettingDemage"))
+        {
+            Play((20, "getUp", null));
+        }
+    }
+
+    protected abstract void WatchAttack();
+}
+
+/// <summary>A melee enemy's attack clip.</summary>
+public sealed class EnemyClips : EnemyClipsBase
+{
+    protected override void WatchAttack()
+    {
+        if (Rose("MeleeAttacking"))
         {
             Play((2, "PreAttackEffect", null), (6, "AddStep", null), (10, "HitStartEvent", null), (16, "HitEndEvent", null), (30, "endOfCut", null));
         }
-        attacking = nowAttacking;
-        if (Take("IsGettingDemage"))
-        {
-            Play((20, "getUp", null));
-        }
     }
 }
 
-/// <summary>The laser caster's spawn, beam and hit clips; the melee itself ends the beam after LaserTime.</summary>
-public sealed class LaserCasterClips : ClipEvents
+/// <summary>The laser caster's beam clip; the melee itself ends the beam after LaserTime.</summary>
+public sealed class LaserCasterClips : EnemyClipsBase
 {
-    bool attacking;
-
-    void OnEnable()
+    protected override void WatchAttack()
     {
-        attacking = false;
-        Play((20, "spawned", null));
-    }
-
-    protected override void Watch()
-    {
-        bool nowAttacking = animator.GetBool("MeleeAttacking");
-        if (nowAttacking && !attacking)
+        if (Rose("MeleeAttacking"))
         {
             Play((30, "HitStartEvent", null));
         }
-        attacking = nowAttacking;
-        if (Take("IsGettingDemage"))
-        {
-            Play((20, "getUp", null));
-        }
     }
 }
 
-/// <summary>The boomber's spawn, throw and hit clips; its after-attack clip calls the next throw.</summary>
-public sealed class BoomberClips : ClipEvents
+/// <summary>The boomber's throw clip, one a combo step; its after-attack clip calls the next throw.</summary>
+public sealed class BoomberClips : EnemyClipsBase
 {
     int combo;
-    bool afterAttack;
 
-    void OnEnable()
+    protected override void OnEnable()
     {
         combo = 0;
-        afterAttack = false;
-        Play((20, "spawned", null));
+        base.OnEnable();
     }
 
-    protected override void Watch()
+    protected override void WatchAttack()
     {
         int nowCombo = animator.GetBool("MeleeAttacking") ? animator.GetInteger("ComboNum") : 0;
         if (nowCombo > 0 && nowCombo != combo)
@@ -157,41 +161,21 @@ public sealed class BoomberClips : ClipEvents
             Play((10, "HitStartEvent", null), (20, "endOfCut", null));
         }
         combo = nowCombo;
-        bool nowAfter = animator.GetBool("isAfterAttack");
-        if (nowAfter && !afterAttack)
+        if (Rose("isAfterAttack"))
         {
             Play((10, "NextAttack", null));
-        }
-        afterAttack = nowAfter;
-        if (Take("IsGettingDemage"))
-        {
-            Play((20, "getUp", null));
         }
     }
 }
 
-/// <summary>The jumping bomb's spawn, jump and hit clips: a jump lands after half a second.</summary>
-public sealed class JumpBombClips : ClipEvents
+/// <summary>The jumping bomb's jump clip: a jump lands after half a second.</summary>
+public sealed class JumpBombClips : EnemyClipsBase
 {
-    bool running;
-
-    void OnEnable()
+    protected override void WatchAttack()
     {
-        running = false;
-        Play((20, "spawned", null));
-    }
-
-    protected override void Watch()
-    {
-        bool nowRunning = animator.GetBool("Running");
-        if (nowRunning && !running)
+        if (Rose("Running"))
         {
             Play((30, "spawnSomeOnJump", null));
-        }
-        running = nowRunning;
-        if (Take("IsGettingDemage"))
-        {
-            Play((20, "getUp", null));
         }
     }
 }
@@ -199,8 +183,6 @@ public sealed class JumpBombClips : ClipEvents
 /// <summary>The hands-and-head boss's slam, sweep and death clips (Hand and Head take the same events).</summary>
 public sealed class BossHandClips : ClipEvents
 {
-    bool dead;
-
     protected override void Watch()
     {
         if (Take("HandOneHit"))
@@ -214,11 +196,9 @@ public sealed class BossHandClips : ClipEvents
             Play((25, "DoSomeAnimaEvent", "StartSlashLine"), (26, "DoSomeAnimaEvent", "HitBoxStart"), (30, "DoSomeAnimaEvent", "AddHitHor"),
                 (40, "DoSomeAnimaEvent", "HitBoxEnd"), (44, "DoSomeAnimaEvent", "RemoveMoveDust"), (50, "DoSomeAnimaEvent", "EndSlashLine"));
         }
-        bool nowDead = animator.GetBool("DoDeath");
-        if (nowDead && !dead)
+        if (Rose("DoDeath"))
         {
             Play((40, "DoSomeAnimaEvent", "AfterDeath"));
         }
-        dead = nowDead;
     }
 }
