@@ -16,8 +16,6 @@ public class EnemyTypeTests : EngineTest
 {
     DreamRoomManager room, level;
 
-    static PlayerCotroller Player => GameManager.Instance.Player;
-
     static int PlayerHp => Player._HealthPlayer.CurrentHealth;
 
     /// <summary>The fight is over: the room handed play back to the parent room.</summary>
@@ -424,13 +422,6 @@ public class EnemyTypeTests : EngineTest
     {
         for (int i = 0; i < seconds * 60 && !done(); i++) UnityHost.Frame();
         Assert.True(done());
-    }
-
-    static void HoldFor(string key, int frames)
-    {
-        UnityHost.Hold(key);
-        UnityHost.Frames(frames);
-        UnityHost.Release(key);
     }
 
     static void Near(Vector3 expected, Vector3 actual)

@@ -18,6 +18,25 @@ public abstract class EngineTest : IDisposable
     {
         Assert.Empty(UnityHost.Errors);
     }
+
+    protected static GameManager Game => GameManager.Instance;
+
+    protected static PlayerCotroller Player => GameManager.Instance.Player;
+
+    /// <summary>Taps a key and runs two frames: a page or screen shown starts on the second.</summary>
+    protected static void Press(string key)
+    {
+        UnityHost.Tap(key);
+        UnityHost.Frames(2);
+    }
+
+    /// <summary>Holds a key for some frames, then lets it go.</summary>
+    protected static void HoldFor(string key, int frames)
+    {
+        UnityHost.Hold(key);
+        UnityHost.Frames(frames);
+        UnityHost.Release(key);
+    }
 }
 
 /// <summary>Starts in the example's Level1, the scene the game plays in, after its first frames.</summary>
@@ -28,17 +47,5 @@ public abstract class LevelTest : EngineTest
         Scenes.Register();
         UnityHost.LoadScene("Level1");
         UnityHost.Frames(2);
-    }
-
-    protected static GameManager Game => GameManager.Instance;
-
-    protected static PlayerCotroller Player => GameManager.Instance.Player;
-
-    /// <summary>Holds a key for some frames, then lets it go.</summary>
-    protected static void HoldFor(string key, int frames)
-    {
-        UnityHost.Hold(key);
-        UnityHost.Frames(frames);
-        UnityHost.Release(key);
     }
 }

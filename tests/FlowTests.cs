@@ -14,12 +14,6 @@ public class FlowTests : LevelTest
 
     static void Click(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name).onClick.Invoke();
 
-    static void Press(string key)
-    {
-        UnityHost.Tap(key);
-        UnityHost.Frames(2);
-    }
-
     static void Near(Vector3 expected, Vector3 actual) =>
         Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected + ", was " + actual);
 
@@ -317,8 +311,6 @@ public class DemoTests : EngineTest
         UnityHost.LoadScene("Level1");
         UnityHost.Frames(2);
     }
-
-    static GameManager Game => GameManager.Instance;
 
     static string Scene => SceneManager.GetActiveScene().name;
 

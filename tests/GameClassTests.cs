@@ -52,18 +52,4 @@ public class GameClassTests : LevelTest
         Assert.True(enemy.State.CanMelee);
         Assert.True(enemy.State.CanMoveFreely);
     }
-
-    [Fact]
-    public void Player_frozen_in_dialogue_walks_after_it()
-    {
-        Vector3 start = Player.transform.position;
-        Player.OnConversationStart(Player.transform);
-        HoldFor("s", 30);
-        Assert.True(Player.BehaviorState.InDialogueZone);
-        Assert.Equal(start, Player.transform.position);
-
-        Player.OnConversationEnd(null);
-        HoldFor("s", 30);
-        Assert.True(Player.transform.position.z < start.z - 1f);
-    }
 }

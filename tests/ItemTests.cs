@@ -21,10 +21,6 @@ public abstract class HubTest : EngineTest
         UnityHost.Frames(2);
     }
 
-    protected static GameManager Game => GameManager.Instance;
-
-    protected static PlayerCotroller Player => GameManager.Instance.Player;
-
     /// <summary>A trigger box on the player's layer mask, at a position, holding one component.</summary>
     protected static T Zone<T>(string name, Vector3 position = default) where T : Component
     {
@@ -40,19 +36,10 @@ public abstract class HubTest : EngineTest
 
     protected static GameObject Selected => GUIManager.Instance.eventSystem.currentSelectedGameObject;
 
-    /// <summary>Taps a key and runs two frames: a page or screen shown starts on the second.</summary>
-    protected static void Press(string key)
-    {
-        UnityHost.Tap(key);
-        UnityHost.Frames(2);
-    }
-
     /// <summary>Holds a key for some frames, then lets it go for a frame.</summary>
-    protected static void HoldFor(string key, int frames)
+    protected static new void HoldFor(string key, int frames)
     {
-        UnityHost.Hold(key);
-        UnityHost.Frames(frames);
-        UnityHost.Release(key);
+        EngineTest.HoldFor(key, frames);
         UnityHost.Frame();
     }
 }

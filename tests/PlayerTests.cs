@@ -6,12 +6,6 @@ public class PlayerTests : PlayerTest
 {
     static CharacterBehaviorState State => Player.BehaviorState;
 
-    static void Press(string key)
-    {
-        UnityHost.Tap(key);
-        UnityHost.Frames(2);
-    }
-
     /// <summary>A with a direction held; tells whether the dash started.</summary>
     static bool Dash(string direction)
     {
