@@ -69,9 +69,12 @@ public abstract class ClipEvents : MonoBehaviour
     }
 }
 
-/// <summary>The player's attack, spell and kick clips.</summary>
+/// <summary>The player's attack, spell, kick and pose clips.</summary>
 public sealed class PlayerClips : ClipEvents
 {
+    /// <summary>The controller's pose bools, as a zone's ActionAnimaName names them.</summary>
+    static readonly string[] Poses = { "Think" };
+
     bool attacking;
     int combo;
 
@@ -93,6 +96,13 @@ public sealed class PlayerClips : ClipEvents
         if (Rose("Kicking"))
         {
             Play((8, "addKick", null), (20, "EndOfKickAnima", null));
+        }
+        foreach (string pose in Poses)
+        {
+            if (Rose(pose))
+            {
+                Play((60, "OnAnotherActionEnd", pose));
+            }
         }
     }
 }

@@ -123,8 +123,10 @@ public class TalkTests : HubTest
         Assert.True(Player.BehaviorState.InDialogueZone);
         Assert.Null(DialogueManager.ConversationController);
 
-        Player.OnConversationEnd();
-        UnityHost.Seconds(3);
+        // The pose clip's end frees the player; then the thought starts.
+        UnityHost.Seconds(1);
+        Assert.False(Player.m_Animator.GetBool("InDialog") || Player.BehaviorState.InDialogueZone);
+        UnityHost.Seconds(2);
         Assert.NotNull(DialogueManager.ConversationController);
         Assert.True(Player.BehaviorState.InDialogueZone);
         UnityHost.Seconds(6.1f);
