@@ -213,7 +213,8 @@ public static class Scenes
         game.lvlUP_r = LvlUp("lvlUP_r");
         game.lvlUP_g = LvlUp("lvlUP_g");
         game.lvlUP_b = LvlUp("lvlUP_b");
-        game.colorsStates = new[] { Prefab("PlayerFly") };
+        // One icon a colour (red, green, blue) over an enemy that takes only that colour; DoFlyMode also spawns the first.
+        game.colorsStates = new[] { Prefab("PlayerFly"), Prefab("ColorIcon_g"), Prefab("ColorIcon_b") };
         return game;
     }
 

@@ -289,7 +289,7 @@ public class PuzzleTests : PuzzleWorld
             enemy = Scenes.MeleeEnemy(room.transform, new Vector3(5, 0, 5));
             Scenes.Wave(room, enemy);
             tuner = Pillar<ChangeColorTuner>("Tuner", room.transform, new Vector3(-4, 0, 0));
-            tuner.changeColorTo = 0;
+            tuner.changeColorTo = 2;
             var group = Scenes.Obj<ManyColonsRoomColorTuner>("Tuners", room.transform);
             for (int i = 0; i < 2; i++) many[i] = Pillar<ManyChangeColorTuner>("ManyTuner" + i, group.transform, new Vector3(-4, 0, 2 + 2 * i));
             trap = Pillar<ColonnaForTrap>("TrapPillar", room.transform, new Vector3(4, 0, -4));
@@ -303,11 +303,11 @@ public class PuzzleTests : PuzzleWorld
 
         // One colour pillar recolours the room and its enemies at once.
         Hit(tuner);
-        Assert.Equal(0, room.roomColor);
-        Assert.Equal(0, enemy.colorToHit);
+        Assert.Equal(2, room.roomColor);
+        Assert.Equal(2, enemy.colorToHit);
         // A group recolours it (here back to none) when its last pillar falls.
         Hit(many[0]);
-        Assert.Equal(0, room.roomColor);
+        Assert.Equal(2, room.roomColor);
         Hit(many[1]);
         Assert.Equal(-1, room.roomColor);
         Assert.Equal(-1, enemy.colorToHit);
