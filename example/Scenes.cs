@@ -341,7 +341,7 @@ public static class Scenes
         return camera.gameObject.AddComponent<ProCamera2D>();
     }
 
-    /// <summary>The player: body, state, health, the animated child with melee and its weapons.</summary>
+    /// <summary>The player: body, state, health, the animated child with melee, and the weapons on the body.</summary>
     public static PlayerCotroller Player(Vector3 position)
     {
         GameObject root = Obj("Player", null, position, PlayerLayer);
@@ -388,10 +388,10 @@ public static class Scenes
         player.postImage_d = PostImage("PostImage_d");
 
         // Weapons: X has three hits, Y two skins, B three hits; each is a trigger box in front.
-        melee.attacks_X_lv1 = Weapons("X", animated.transform, root, 2, 3);
-        melee.attacks_Y_lv1 = Weapons("Y", animated.transform, root, 1, 2);
-        melee.attacks_B_lv1 = Weapons("B", animated.transform, root, 0, 3);
-        melee.QteAttack = Weapons("Qte", animated.transform, root, 2, 1)[0];
+        melee.attacks_X_lv1 = Weapons("X", root, 2, 3);
+        melee.attacks_Y_lv1 = Weapons("Y", root, 1, 2);
+        melee.attacks_B_lv1 = Weapons("B", root, 0, 3);
+        melee.QteAttack = Weapons("Qte", root, 2, 1)[0];
         melee.SwordColliders = melee.attacks_X_lv1;
         melee.Magic = new GameObject[3];
         melee.combos = new GameObject[0];
@@ -407,13 +407,13 @@ public static class Scenes
         return image.gameObject;
     }
 
-    static GameObject[] Weapons(string name, Transform parent, GameObject owner, int color, int count)
+    static GameObject[] Weapons(string name, GameObject owner, int color, int count)
     {
         var weapons = new GameObject[count];
         for (int i = 0; i < count; i++)
         {
-            // player_obj stands 1.17 toward the camera (PlayerCotroller.ChangeSkin); the hit boxes stand on the body.
-            GameObject go = Obj(name + "_" + i, parent, new Vector3(0, 0, 1.17f), PlayerLayer);
+            // On the body, not under the mirrored player_obj: RotateBullet turns the box toward the aim in world space.
+            GameObject go = Obj(name + "_" + i, owner.transform, new Vector3(0, 0.5f, 0), PlayerLayer);
             Box(go, new Vector3(2f, 1.5f, 1.6f), true).center = new Vector3(1f, 0, 0);
             var weapon = go.AddComponent<LorlabexWeapon>();
             weapon.CollisionMask = EnemyMask | WallMask;

@@ -29,6 +29,13 @@ public class SpellTests : PlayerTest
         UnityHost.Frames(20);
         Assert.False(Player.BehaviorState.MeleeAttacking);
         Assert.Equal(0, Player._melee.comboNum);
+
+        // Turned to the left, the swing lands on the left.
+        enemy = Target(-1.5f);
+        HoldFor("a", 3);
+        UnityHost.Tap("mouse 0");
+        UnityHost.Frames(10);
+        Assert.Equal(980, enemy.CurrentHealth);
     }
 
     [Fact]
