@@ -18,16 +18,9 @@ namespace InControl
 
     public class PlayerActionSet
     {
-        readonly List<PlayerAction> actions = new List<PlayerAction>();
-
         public BindingListenOptions ListenOptions { get; set; } = new BindingListenOptions();
 
-        protected PlayerAction CreatePlayerAction(string name)
-        {
-            var action = new PlayerAction(name);
-            actions.Add(action);
-            return action;
-        }
+        protected PlayerAction CreatePlayerAction(string name) => new PlayerAction(name);
 
         protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction negativeX, PlayerAction positiveX, PlayerAction negativeY, PlayerAction positiveY) =>
             new PlayerTwoAxisAction(negativeX, positiveX, negativeY, positiveY);

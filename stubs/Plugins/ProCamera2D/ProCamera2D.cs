@@ -1,4 +1,4 @@
-// Stand-in for the ProCamera2D camera asset and the game's own calls on it: the camera follows its targets; shake, glitch, blur, zoom and fades are timed values, nothing is drawn.
+// Stand-in for the ProCamera2D camera asset: the camera follows its targets; glitch, zoom and fade are plain values, shake and blur leave none, nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,39 +16,27 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     }
 
     /// <summary>
-    /// Sits on the camera object and registers itself as GameManager.Camera, since nothing in the game
-    /// sets it. Each LateUpdate the camera stands at once on the weighted average of its targets on x
-    /// and z and keeps its own y. Each effect runs while its timer is above zero; Fade is 0 clear, 1 black.
-    /// Timers and fades run on scaled time, so they stand still while the game is paused.
+    /// Sits on the camera object. Each LateUpdate the camera stands at once on the weighted average of
+    /// its targets on x and z and keeps its own y. The glitch runs while its timer is above zero; Fade
+    /// is 0 clear, 1 black. The timer and fades run on scaled time, so they stand still while the game
+    /// is paused. The game's own members are in src/.
     /// </summary>
-    public class ProCamera2D : MonoBehaviour
+    public partial class ProCamera2D : MonoBehaviour
     {
-        const float ShakeTime = 0.3f;
         const float ShortGlitchTime = 0.2f;
-        const float DoorGlitchTime = 0.5f;
         const float FinalGlitchTime = 1f;
 
         public List<CameraTarget> CameraTargets = new List<CameraTarget>();
 
-        public string ShakeName;
-        public float ShakeTimer;
         public float GlitchTimer;
-        public float BlurTimer;
         public int Size;
         public float Fade;
 
         private Coroutine fade;
 
-        void Awake()
-        {
-            GameManager.Instance.Camera = this;
-        }
-
         void Update()
         {
-            ShakeTimer = Mathf.Max(0f, ShakeTimer - Time.deltaTime);
             GlitchTimer = Mathf.Max(0f, GlitchTimer - Time.deltaTime);
-            BlurTimer = Mathf.Max(0f, BlurTimer - Time.deltaTime);
         }
 
         void LateUpdate()
@@ -93,14 +81,10 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void addShake(string shakeName)
         {
-            ShakeName = shakeName;
-            ShakeTimer = ShakeTime;
         }
 
-        /// <summary>The shake is named after the attack button.</summary>
         public void AddShakeWeapon(int butNum)
         {
-            addShake("Weapon" + butNum);
         }
 
         public void StartLongGlitch(float time)
@@ -120,26 +104,11 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public void BlurIn(float time)
         {
-            BlurTimer = time;
         }
 
         public void TestResizeCamera(int size)
         {
             Size = size;
-        }
-
-        public void DoFadeIn(float time)
-        {
-            DoFadeIn(time, 0f);
-        }
-
-        /// <summary>
-        /// Black after time seconds; pause seconds later GameManager.ActionAfterFadeIn runs, which fades
-        /// back out. A new fade replaces a running one.
-        /// </summary>
-        public void DoFadeIn(float time, float pause)
-        {
-            StartFade(FadeInThenAct(time, pause));
         }
 
         public void DoFadeOut(float time)
@@ -156,15 +125,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
             fade = StartCoroutine(routine);
         }
 
-        IEnumerator FadeInThenAct(float time, float pause)
-        {
-            yield return FadeTo(1f, time);
-            yield return new WaitForSeconds(pause);
-            // Done before the call, so the fade-out it starts does not stop this routine.
-            fade = null;
-            GameManager.Instance.ActionAfterFadeIn();
-        }
-
         IEnumerator FadeTo(float target, float time)
         {
             while (Fade != target)
@@ -172,33 +132,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 yield return null;
                 Fade = Mathf.MoveTowards(Fade, target, Time.deltaTime / time);
             }
-        }
-
-        /// <summary>
-        /// Door.OnTriggerEnter hands play over here. The move happens at once, in this call: the room left
-        /// is hidden and the next one shown (in that order, so a door into its own room leaves it shown),
-        /// its manager becomes GameManager.roomManager, and a parent dream room also becomes
-        /// parentRoomManager, the room that death hides and restart shows and that child rooms return
-        /// to. The player and the camera stand at the exit point. The glitch covering the move runs on
-        /// as a timed effect, shorter with shortGlitch.
-        /// </summary>
-        public void NextRoom(Door from, Door to, GameObject fromRoom, GameObject toRoom, RoomManager toManager, bool shortGlitch)
-        {
-            GlitchTimer = shortGlitch ? ShortGlitchTime : DoorGlitchTime;
-            fromRoom.SetActive(false);
-            toRoom.SetActive(true);
-            GameManager.Instance.roomManager = toManager;
-            DreamRoomManager dreamRoom = toManager as DreamRoomManager;
-            if (dreamRoom != null && dreamRoom.ifParentRoom)
-            {
-                GameManager.Instance.parentRoomManager = dreamRoom;
-            }
-
-            Vector3 exit = to.ExitPoint.position;
-            PlayerCotroller player = GameManager.Instance.Player;
-            player.transform.position = exit;
-            MoveCameraInstantlyToPosition(new Vector2(exit.x, exit.z));
-            player.BehaviorState.InDoor = false;
         }
     }
 
