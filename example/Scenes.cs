@@ -311,10 +311,11 @@ public static class Scenes
         var inventory = Obj<InventoryScreen>("Inventory", parent.transform);
         inventory.infoText = Obj<Text>("Info", inventory.transform);
         inventory.ItemGet = Obj("ItemGet", inventory.transform);
+        inventory.ItemGet.SetActive(false);
         inventory.Cells = new ShopCell[8];
         for (int i = 0; i < inventory.Cells.Length; i++)
         {
-            inventory.Cells[i] = Obj<ShopCell>("Cell" + i, inventory.transform);
+            inventory.Cells[i] = Obj<ShopCell>("Cell" + i, inventory.transform, new Vector3(100 * i, 0, 0));
             inventory.Cells[i].gameObject.AddComponent<Button>();
             inventory.Cells[i].gameObject.AddComponent<Image>();
         }

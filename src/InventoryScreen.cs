@@ -69,6 +69,14 @@ public class InventoryScreen : UpgradeScrBase
 
 	public override void SendCommand(string someStr)
 	{
+		if(someStr == "ShowNewItem")
+		{
+			// The item just got is the last code of the list, which ends with a comma.
+			int newCell = GameManager.Instance.GetInventoryObjects().Split(","[0]).Length - 2;
+			posOfNewItem = Cells[newCell].transform.position;
+			ItemGet.transform.position = posOfNewItem;
+			ItemGet.SetActive(true);
+		}
 	}
 
 

@@ -76,6 +76,11 @@ public class MGZoneBase : MonoBehaviour
     {
         
     }
+    // InputController sends ReleaseIt when A is let go; here it has nothing to do.
+    public virtual void ReleaseIt()
+    {
+
+    }
     //попадание
     public virtual bool HitFromObject(int someNum, bool someBool, bool someBool2 = true)
     {

@@ -181,11 +181,11 @@ public class UpgradeScreen : UpgradeScrBase
 			someLine.localScale = new Vector3(1,1,1);
 			return;
 		}
-		// Shows progress between the current and next price. For example, prices 100 and 300 with
-		// expa 200 give (200-100)/(300-100) = 0.5.
-		int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+		// Experience restarts at 0 on each level (AddWeaponExpa), so the bar is experience over the
+		// next price, as on the HUD. For example, expa 30 with a next price of 60 gives 0.5.
+		int deltaMoney = somePrices[ someLev + 1 ];
 
-		int deltaExpa = someExpa - somePrices[ someLev ];
+		int deltaExpa = someExpa;
 
 		someLine.localScale = new Vector3((float)deltaExpa / deltaMoney ,1,1);
 	}
@@ -199,9 +199,9 @@ public class UpgradeScreen : UpgradeScrBase
 			someLine.localScale = new Vector3(1,1,1);
 			return;
 		}
-			int deltaMoney = somePrices[ someLev + 1 ] - somePrices[ someLev ];
+			int deltaMoney = somePrices[ someLev + 1 ];
 
-			int deltaExpa = someExpa - somePrices[ someLev ];
+			int deltaExpa = someExpa;
 
 			// Closes about deltaTime*6 of the remaining gap each frame, so the bar eases toward
 			// its target.

@@ -241,6 +241,12 @@ public class FlowTests : LevelTest
         UnityHost.Frames(2);
         Assert.Equal("Level1", Scene);
         Assert.Equal("3,", Game.inventoryItems);
+
+        // In the saved level itself the level is loaded again and reads the saved inventory.
+        Game.AddInventoryItem(ItemCodeName.nitroglycerin);
+        Game.LoadGame();
+        UnityHost.Frames(2);
+        Assert.Equal("3,", Game.inventoryItems);
     }
 
     [Fact]

@@ -60,6 +60,8 @@ public class ItemTests : HubTest
     public void J22_loot_goes_into_inventory_Lua_and_the_upgrade_screen()
     {
         ItemPrefab(ItemCodeName.Ricin, "Ricin: poison");
+        ItemPrefab(ItemCodeName.Chili, "Chili");
+        Game.AddInventoryItem(ItemCodeName.Chili);
         var loot = Zone<PickUpLoot>("Loot");
         loot.codeName = ItemCodeName.Ricin;
         loot.iconAnima = Icon(loot);
@@ -69,18 +71,21 @@ public class ItemTests : HubTest
 
         UnityHost.Tap("space");
         UnityHost.Frame();
-        Assert.Equal("3,", Game.inventoryItems);
-        Assert.Equal("3,", DialogueLua.GetVariable("inventory").AsString);
+        Assert.Equal("8,3,", Game.inventoryItems);
+        Assert.Equal("8,3,", DialogueLua.GetVariable("inventory").AsString);
         Assert.Equal("ricin", DialogueLua.GetVariable("found").AsString);
-        Assert.Equal("3,", BetweenSceneData.Instance.inventoryItems);
+        Assert.Equal("8,3,", BetweenSceneData.Instance.inventoryItems);
 
         UnityHost.Seconds(0.6f);
         Assert.True(loot == null);
         Assert.Equal(0f, Time.timeScale);
         var inventory = GUIManager.Instance.upgradeScr.GetComponentInChildren<InventoryScreen>();
         Assert.NotNull(inventory);
-        Assert.Equal("Ricin: poison", inventory.infoText.text);
+        Assert.Equal("Chili", inventory.infoText.text);
         Assert.Equal(inventory.Cells[0].gameObject, Selected);
+        // The new-item mark shows at the cell of the item just got.
+        Assert.True(inventory.ItemGet.activeSelf);
+        Assert.Equal(inventory.Cells[1].transform.position, inventory.ItemGet.transform.position);
     }
 
     [Fact]
@@ -178,6 +183,7 @@ public class ItemTests : HubTest
         Assert.Equal(2, Game.expa_Attack2);
         Assert.Equal(0, Game.expa_Attack1);
         Assert.Equal(1, upgrade.energy_Attack2_Img.nowImgNum);
+        Assert.Equal(2f / 70f, upgrade.Energy_Attack2.localScale.x, 3);
 
         // Still held: new money is not spent until X is pressed again.
         Game.dreamMoney = 10;

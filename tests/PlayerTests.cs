@@ -270,8 +270,12 @@ public class PlayerTests : PlayerTest
     {
         Target(-8f);
         GetWeapon pickup = null;
+        MGZoneBase puzzle = null;
         UnityHost.Build(() =>
         {
+            puzzle = Scenes.Obj<MGZoneBase>("PuzzleZone", null, new Vector3(6, 0, 2));
+            Scenes.Box(puzzle.gameObject, new Vector3(2, 2, 2), true);
+            puzzle.CollisionMask = Scenes.PlayerMask;
             pickup = Scenes.Obj<GetWeapon>("Weapon", null, new Vector3(-3, 0, 0));
             Scenes.Box(pickup.gameObject, new Vector3(2, 2, 2), true);
             pickup.CollisionMask = Scenes.PlayerMask;
@@ -304,5 +308,10 @@ public class PlayerTests : PlayerTest
         Assert.Null(Game.GetInteractiveObject());
         Assert.False(pickup.iconAnima.GetBool("IfOn"));
         Assert.True(Dash("d"));
+
+        // A puzzle zone registers itself too, and takes A's release.
+        HoldFor("w", 20);
+        Assert.Same(puzzle, Game.GetInteractiveObject());
+        Press("space");
     }
 }

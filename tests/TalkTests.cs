@@ -258,6 +258,10 @@ public class TalkTests : HubTest
         Assert.True(mobile.scrollObj.activeSelf);
         Assert.False(mobile.namesBut[0].activeSelf);
         Assert.Equal(mobile.scrollObj, Selected);
+        // B goes back from the scroller to the names, and from the names closes the phone.
+        Press("mouse 1");
+        Assert.True(mobile != null && !mobile.scrollObj.activeSelf);
+        Assert.Equal(mobile.namesBut[0], Selected);
         Press("mouse 1");
         Assert.True(mobile == null);
         Assert.False(Player.BehaviorState.InDialogueZone);

@@ -143,10 +143,14 @@ namespace BindingsExample
             }
 
             // Closes dialogue UI but does not return. The dialogue-zone return further down keeps
-            // B from also attacking.
+            // B from also attacking. An open phone goes back one step instead (MobileUI.GoBack).
             if (playerInput.butB.WasPressed)
             {
-                if (GameManager.Instance.Player.BehaviorState.InDialogueZone)
+                if (GUIManager.Instance.mobileScr != null)
+                {
+                    GUIManager.Instance.MobileGoBack();
+                }
+                else if (GameManager.Instance.Player.BehaviorState.InDialogueZone)
                 {
                     GUIManager.Instance.CloseAll();
                 }

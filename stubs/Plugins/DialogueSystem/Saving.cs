@@ -35,8 +35,8 @@ namespace PixelCrushers.DialogueSystem
     public class LevelManager : MonoBehaviour
     {
         /// <summary>
-        /// Puts back the saved variables and quests, then loads the saved level if another one is
-        /// active. With nothing saved yet there is nothing to load.
+        /// Puts back the saved variables and quests, then loads the saved level, the active one
+        /// too. With nothing saved yet there is nothing to load.
         /// </summary>
         public void LoadGame(string saveData)
         {
@@ -45,11 +45,7 @@ namespace PixelCrushers.DialogueSystem
             Table data = JsonTableConverter.JsonToTable(saveData, lua);
             lua.Globals.Set("Variable", data.Get("Variable"));
             lua.Globals.Set("Quest", data.Get("Quest"));
-            string level = data.Get("level").String;
-            if (level != SceneManager.GetActiveScene().name)
-            {
-                SceneManager.LoadScene(level);
-            }
+            SceneManager.LoadScene(data.Get("level").String);
         }
     }
 }
