@@ -443,6 +443,9 @@ public class EnemyControllerBase : MonoBehaviour
 
     public void AddFrost_bg()
     {
+        // An enemy that moves without an agent (the bull) is not frozen by a buff.
+        if (agent == null)
+            return;
         // Example: Speed 4 with frostKoef 0.5 gives agent speed 2 and half-speed animation.
         agent.speed = Parameters.Speed * State.frostKoef;
         m_Animator.speed = State.frostKoef;

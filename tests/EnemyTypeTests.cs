@@ -28,12 +28,22 @@ public class EnemyTypeTests : EngineTest
     {
         BullEnemyController bull = null;
         Arena(new Vector3(-11, 0, 0), r => Scenes.Wave(r, bull = Bull(r.transform, new Vector3(8, 0, 0))));
+        var frost = Scenes.Prefab<Buff>("Frost");
+        frost.frostKoef = 0.5f;
+        HazardTests.Trap<GroundGorelka>(Vector3.zero, new Vector3(2, 2, 2), g =>
+        {
+            g.CollisionMask = Scenes.EnemyMask;
+            g.Damage = 1;
+            g.buff = frost.gameObject;
+        });
 
-        // It winds up, runs over the player standing by the left wall and slams into the wall.
+        // It winds up, runs over a frost floor (taking its burn and its frost buff) and over the player
+        // standing by the left wall, and slams into the wall.
         Until(() => bull.State.AIStatus == "PrepareToRun");
         Until(() => bull.State.AIStatus == "Run");
         Until(() => bull.State.AIStatus == "WallStanned");
         Assert.Equal(85, PlayerHp);
+        Assert.Equal(39, bull.GetComponent<HealthEnemy>().CurrentHealth);
 
         // Stunned, it falls to the player's X combo.
         UnityHost.Seconds(0.5f);
