@@ -102,5 +102,14 @@ public class GunEnemy : EnemyControllerBase
     }
 
     public override void Reboot() {
+        // Only a spawned turret is restored; this undoes DoDeath.
+        if (State == null || !State.IsSpawned) {
+            return;
+        }
+        base.Reboot();
+        isDead = false;
+        State.isDead = false;
+        GetComponent<CapsuleCollider>().enabled = true;
+        RemoveBufs();
     }
 }

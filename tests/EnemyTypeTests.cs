@@ -243,12 +243,17 @@ public class EnemyTypeTests : EngineTest
     }
 
     [Fact]
-    public void Gun_turret_killed_by_poison_leaves_the_fight_going()
+    public void Gun_turret_killed_by_poison_leaves_the_fight_going_and_fires_again_when_the_room_replays_after_a_restart()
     {
         GunEnemy gun = null;
         EnemyController enemy = null;
-        Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)),
-            enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3))));
+        Arena(new Vector3(0, 0, 12), r =>
+        {
+            Scenes.CheckPoint(new Vector3(0, 0, 12));
+            Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)), enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3)));
+        });
+        // From the checkpoint the player steps into the room.
+        Player.transform.position = new Vector3(-6, 0, 0);
         Until(() => room.EnemyesNum == 1, 2);
         Until(() => gun.State.IsSpawned && enemy.State.IsSpawned);
 
@@ -257,6 +262,16 @@ public class EnemyTypeTests : EngineTest
         Assert.True(gun.isDead);
         Assert.Same(room, GameManager.Instance.roomManager);
         Assert.Equal(1, room.EnemyesNum);
+
+        // The melee enemy kills the player, who restarts on the checkpoint and steps in again: the
+        // room replays with its turret shooting.
+        Player._HealthPlayer.CurrentHealth = 10;
+        Until(() => Game.isDead, 8);
+        UnityHost.Seconds(2);
+        Press("Submit");
+        Player.transform.position = new Vector3(-6, 0, 0);
+        Until(() => PlayerHp == 90, 3);
+        Assert.False(gun.isDead);
     }
 
     // ------------------------------------------------------------------ J41 shield crab
