@@ -35,11 +35,13 @@ public abstract class ClipEvents : MonoBehaviour
     }
 
     /// <summary>Whether a bool parameter has turned on since the last frame it was watched.</summary>
-    protected bool Rose(string parameter)
+    protected bool Rose(string parameter) => Rose(parameter, animator.GetBool(parameter));
+
+    /// <summary>Whether a condition, watched under a name, has turned on since the last frame it was watched.</summary>
+    protected bool Rose(string name, bool now)
     {
-        bool now = animator.GetBool(parameter);
-        was.TryGetValue(parameter, out bool before);
-        was[parameter] = now;
+        was.TryGetValue(name, out bool before);
+        was[name] = now;
         return now && !before;
     }
 
@@ -97,7 +99,10 @@ public sealed class PlayerClips : ClipEvents
     }
 }
 
-/// <summary>An enemy's clips: the spawn clip sends "spawned" each time the enemy shows, the hit clip ends with "getUp".</summary>
+/// <summary>
+/// An enemy's clips: the spawn clip sends "spawned" each time the enemy shows; the hit clip ends with "getUp", and so does
+/// the stun clip, which holds while the enemy is stunned and gets up once its shock wears off (a broken shield's stun).
+/// </summary>
 public abstract class EnemyClipsBase : ClipEvents
 {
     protected virtual void OnEnable()
@@ -109,7 +114,8 @@ public abstract class EnemyClipsBase : ClipEvents
     protected override void Watch()
     {
         WatchAttack();
-        if (Take("IsGettingDemage"))
+        bool stunOver = Rose("stunOver", animator.GetBool("IsStanned") && !animator.GetBool("IsShocked"));
+        if (Take("IsGettingDemage") || stunOver)
         {
             Play((20, "getUp", null));
         }

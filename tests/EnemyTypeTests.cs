@@ -303,7 +303,7 @@ public class EnemyTypeTests : EngineTest
     }
 
     [Fact]
-    public void Shield_crab_takes_poison_through_its_shield_which_returns_after_the_stun_with_a_counted_helper()
+    public void Shield_crab_takes_poison_through_its_shield_which_returns_after_the_stun_with_a_counted_helper_and_the_crab_fights_on()
     {
         ShieldCrabController crab = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, crab = Crab(r.transform, new Vector3(8, 0, 0))));
@@ -321,6 +321,13 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal(30, health.CurrentHealth_shield);
         Assert.Equal(2, room.EnemyesNum);
         Assert.Single(crab.poolForEnemyes.GetComponentsInChildren<EnemyController>());
+
+        // The crab gets up behind its shield, which an X hit glances off again, and comes for the player.
+        Until(() => !crab.State.IsStanned, 1);
+        int hp = health.CurrentHealth;
+        Assert.True(Hit(crab));
+        Assert.Equal(hp, health.CurrentHealth);
+        Until(() => crab.transform.position.x < 7, 5);
     }
 
     [Fact]
