@@ -96,6 +96,18 @@ public class Cristal : WallHP
 
     }
 
+    /// <summary>
+    /// Whole again: undoes DestroyMe and the hit count as well as the sprite and health.
+    /// </summary>
+    public override void Reboot()
+    {
+        base.Reboot();
+        numOfHitsNow = numOfHits;
+        GetComponent<BoxCollider>().enabled = true;
+        GetComponentInChildren<TestScript>().EnableLayerSort(true);
+        navMeshObst.enabled = true;
+    }
+
     public override bool TakeDamage(int damage, float attackNum, float _stanTime, int someIntColor)
     {
         //single hit in one attack

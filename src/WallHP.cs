@@ -97,7 +97,7 @@ public class WallHP : MonoBehaviour
         }
     }
 
-    public void Reboot()
+    public virtual void Reboot()
     {
 		inSprite.sprite = ArtStates [0];
         // Restores the health stored in Start.

@@ -337,14 +337,14 @@ public class HazardTests : LevelTest
     }
 
     [Fact]
-    public void Cristal_breaks_after_its_numOfHits_and_CristalBomb_blows_up_after_its_last()
+    public void Cristal_breaks_after_its_numOfHits_and_is_whole_after_a_restart_and_CristalBomb_blows_up_after_its_last()
     {
         Sprite[] art = Art();
         Cristal cristal = null;
         CristalBomb bomb = null;
         UnityHost.Build(() =>
         {
-            cristal = Scenes.Obj<Cristal>("Cristal", null, new Vector3(0, 0, -3), Scenes.WallLayer);
+            cristal = Scenes.Obj<Cristal>("Cristal", Arena.Named<DreamRoomManager>("StartRoom").transform, new Vector3(0, 0, -3), Scenes.WallLayer);
             Scenes.Box(cristal.gameObject, Vector3.one, false);
             cristal.navMeshObst = cristal.gameObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             cristal.inSprite = Scenes.Obj<SpriteRenderer>("Art", cristal.transform);
@@ -366,6 +366,17 @@ public class HazardTests : LevelTest
         Assert.False(cristal.GetComponent<BoxCollider>().enabled);
         Assert.False(cristal.navMeshObst.enabled);
         Assert.False(cristal.TakeDamage(1, 0.3f, 0, 2));
+
+        // The player dies and restarts: the start room reboots and the crystal is whole again.
+        Hp.TakeDamage(1000, 0.5f, 0, -1);
+        UnityHost.Seconds(2);
+        Press("Submit");
+        Assert.Same(art[0], cristal.inSprite.sprite);
+        Assert.True(cristal.GetComponent<BoxCollider>().enabled);
+        Assert.True(cristal.navMeshObst.enabled);
+        Assert.True(cristal.inSprite.GetComponent<TestScript>().ifSort);
+        Assert.True(cristal.TakeDamage(1, 0.4f, 0, 2));
+        Assert.Same(art[2], cristal.inSprite.sprite);
 
         // The bomb takes colour 0 and its own colour only.
         Assert.False(bomb.TakeDamage(1, 0.1f, 0, 1));
