@@ -28,12 +28,22 @@ public class EnemyTypeTests : EngineTest
     {
         BullEnemyController bull = null;
         Arena(new Vector3(-11, 0, 0), r => Scenes.Wave(r, bull = Bull(r.transform, new Vector3(8, 0, 0))));
+        var frost = Scenes.Prefab<Buff>("Frost");
+        frost.frostKoef = 0.5f;
+        HazardTests.Trap<GroundGorelka>(Vector3.zero, new Vector3(2, 2, 2), g =>
+        {
+            g.CollisionMask = Scenes.EnemyMask;
+            g.Damage = 1;
+            g.buff = frost.gameObject;
+        });
 
-        // It winds up, runs over the player standing by the left wall and slams into the wall.
+        // It winds up, runs over a frost floor (taking its burn and its frost buff) and over the player
+        // standing by the left wall, and slams into the wall.
         Until(() => bull.State.AIStatus == "PrepareToRun");
         Until(() => bull.State.AIStatus == "Run");
         Until(() => bull.State.AIStatus == "WallStanned");
         Assert.Equal(85, PlayerHp);
+        Assert.Equal(39, bull.GetComponent<HealthEnemy>().CurrentHealth);
 
         // Stunned, it falls to the player's X combo.
         UnityHost.Seconds(0.5f);
@@ -233,12 +243,17 @@ public class EnemyTypeTests : EngineTest
     }
 
     [Fact]
-    public void Gun_turret_killed_by_poison_leaves_the_fight_going()
+    public void Gun_turret_killed_by_poison_leaves_the_fight_going_and_fires_again_when_the_room_replays_after_a_restart()
     {
         GunEnemy gun = null;
         EnemyController enemy = null;
-        Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)),
-            enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3))));
+        Arena(new Vector3(0, 0, 12), r =>
+        {
+            Scenes.CheckPoint(new Vector3(0, 0, 12));
+            Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)), enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3)));
+        });
+        // From the checkpoint the player steps into the room.
+        Player.transform.position = new Vector3(-6, 0, 0);
         Until(() => room.EnemyesNum == 1, 2);
         Until(() => gun.State.IsSpawned && enemy.State.IsSpawned);
 
@@ -247,6 +262,16 @@ public class EnemyTypeTests : EngineTest
         Assert.True(gun.isDead);
         Assert.Same(room, GameManager.Instance.roomManager);
         Assert.Equal(1, room.EnemyesNum);
+
+        // The melee enemy kills the player, who restarts on the checkpoint and steps in again: the
+        // room replays with its turret shooting.
+        Player._HealthPlayer.CurrentHealth = 10;
+        Until(() => Game.isDead, 8);
+        UnityHost.Seconds(2);
+        Press("Submit");
+        Player.transform.position = new Vector3(-6, 0, 0);
+        Until(() => PlayerHp == 90, 3);
+        Assert.False(gun.isDead);
     }
 
     // ------------------------------------------------------------------ J41 shield crab
@@ -278,7 +303,7 @@ public class EnemyTypeTests : EngineTest
     }
 
     [Fact]
-    public void Shield_crab_takes_poison_through_its_shield_which_returns_after_the_stun_with_a_counted_helper()
+    public void Shield_crab_takes_poison_through_its_shield_which_returns_after_the_stun_with_a_counted_helper_and_the_crab_fights_on()
     {
         ShieldCrabController crab = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, crab = Crab(r.transform, new Vector3(8, 0, 0))));
@@ -296,6 +321,13 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal(30, health.CurrentHealth_shield);
         Assert.Equal(2, room.EnemyesNum);
         Assert.Single(crab.poolForEnemyes.GetComponentsInChildren<EnemyController>());
+
+        // The crab gets up behind its shield, which an X hit glances off again, and comes for the player.
+        Until(() => !crab.State.IsStanned, 1);
+        int hp = health.CurrentHealth;
+        Assert.True(Hit(crab));
+        Assert.Equal(hp, health.CurrentHealth);
+        Until(() => crab.transform.position.x < 7, 5);
     }
 
     [Fact]
