@@ -184,6 +184,9 @@ public class BossBabyController : BossControllerBase {
                 break;
 
             case "dead":
+                // The candles no longer make it fall.
+                bossCandles.enabled = false;
+                State.isDead = true;
                 State.AIStatus = "dead";
                 bossHeath.ifUsable = false;
                 break;
@@ -250,7 +253,7 @@ public class BossBabyController : BossControllerBase {
     public override void GetDamage(int someDamage)
     {
 
-        // Zero damage is ignored, and health is clamped so it never goes below 0.
+        // Zero damage is ignored, and health is clamped so it never goes below 0; at 0 it dies.
         if (someDamage == 0)
             return;
         CurrentHealth -= someDamage;
@@ -261,6 +264,7 @@ public class BossBabyController : BossControllerBase {
         if (CurrentHealth <= 0)
         {
             CurrentHealth = 0;
+            SwitchStatus("dead");
         }
     }
 }

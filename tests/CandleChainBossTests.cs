@@ -12,9 +12,10 @@ public class CandleChainBossTests : BossLevelTest
     ChainHealth[] chains;
 
     [Fact]
-    public void J47_putting_out_candles_makes_the_baby_boss_fall_cry_and_scream_them_alight()
+    public void J47_putting_out_candles_makes_the_baby_boss_fall_cry_and_scream_them_alight_and_at_0_HP_it_dies()
     {
         UnityHost.Build(BabyBoss);
+        baby.CurrentHealth = 60;
         UnityHost.Frame();
         Assert.Equal("idle", baby.someState);
         Assert.True(baby.GetComponent<NavMeshAgent>().hasPath);
@@ -41,6 +42,20 @@ public class CandleChainBossTests : BossLevelTest
         UnityHost.Seconds(1.05f);
         Assert.Equal("idle", baby.someState);
         Assert.True(baby.GetComponent<NavMeshAgent>().hasPath);
+
+        // Two hits while it lies (60 -> 20) and one as it screams: it dies, and candles put out
+        // again no longer make it fall.
+        Attack(candles[0], 1);
+        Until(() => baby.someState == "fall");
+        Attack(baby, 2);
+        Until(() => baby.someState == "scream");
+        Attack(baby, 1);
+        Assert.Equal("dead", baby.someState);
+        Assert.True(baby.m_Animator.GetBool("ifDead"));
+        Assert.False(baby.bossHeath.ifUsable);
+        Attack(candles[0], 1);
+        UnityHost.Seconds(2.1f);
+        Assert.Equal("dead", baby.someState);
     }
 
     [Fact]
