@@ -81,6 +81,10 @@ public class CollideAndUseZone : MonoBehaviour {
         if (ObjectToEnable != null)
         {
             ObjectToEnable.SetActive(true);
+            // A mini game shown here hands play back through this zone when it is over.
+            MiniGameBase miniGame = ObjectToEnable.GetComponentInChildren<MiniGameBase>();
+            if (miniGame != null)
+                miniGame.zone = this;
         }
 
         if (ObjectToDisable != null)

@@ -38,6 +38,7 @@ public class MiniGameDarts : MiniGameBase
             FinalResult = 1f;
         }
         print(begunok.transform.localPosition.magnitude);
+        EndGame();
     }
 
     // Update is called once per frame

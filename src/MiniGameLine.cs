@@ -60,7 +60,7 @@ public class MiniGameLine : MiniGameBase
         tryesText.text = tryes + "/" + maxTryes + "    " + (goodTryes / maxTryes ) * 100f + "%";
         if (tryes >=maxTryes)
         {
-            
+            EndGame();
         }
     }
 

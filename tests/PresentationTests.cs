@@ -15,8 +15,28 @@ public class PresentationTests : PuzzleWorld
         return zone;
     }
 
+    /// <summary>A use zone on the player whose A press shows the game's hidden panel; its action holds the player meanwhile.</summary>
+    static void ShownByZone(MiniGameBase game)
+    {
+        var zone = Zone<CollideAndUseZone>("GameZone", Vector3.zero);
+        zone.CollisionMask = Scenes.PlayerMask;
+        zone.iconAnima = Scenes.Obj<Animator>("Icon", zone.transform);
+        zone.EventToDo = string.Empty;
+        zone.ActionAnimaName = "Play";
+        zone.ObjectToEnable = game.gameObject;
+        game.gameObject.SetActive(false);
+    }
+
+    /// <summary>The game is over: its panel is closed and the player is free of the zone's action.</summary>
+    static void Over(MiniGameBase game)
+    {
+        Assert.False(game.gameObject.activeSelf);
+        Assert.False(Player.BehaviorState.InDialogueZone);
+        Assert.False(Player.m_Animator.GetBool("Play"));
+    }
+
     [Fact]
-    public void J53_Darts_marker_follows_the_stick_and_Fire1_reports_its_distance()
+    public void J53_Darts_marker_follows_the_stick_and_Fire1_reports_its_distance_and_ends_the_game()
     {
         MiniGameDarts darts = null;
         var log = new List<string>();
@@ -25,8 +45,12 @@ public class PresentationTests : PuzzleWorld
             darts = Scenes.Obj<MiniGameDarts>("Darts");
             darts.SafeZone = Zone("SafeZone", darts.transform, 66).gameObject;
             darts.begunok = Scenes.Obj("Begunok", darts.SafeZone.transform);
+            ShownByZone(darts);
         });
         UnityHost.LogWriter = log.Add;
+        Press("space");
+        Assert.True(darts.gameObject.activeSelf);
+        Assert.True(Player.BehaviorState.InDialogueZone);
 
         // Speed 2 a frame to the right; the drift is at most 1 a frame.
         UnityHost.SetAxis("Horizontal", 1);
@@ -37,10 +61,11 @@ public class PresentationTests : PuzzleWorld
         UnityHost.Tap("Fire1");
         UnityHost.Frame();
         Assert.Equal("Log: " + darts.begunok.transform.localPosition.magnitude, log[log.Count - 1]);
+        Over(darts);
     }
 
     [Fact]
-    public void J53_Line_marker_bounces_and_OK_counts_one_try_per_pass()
+    public void J53_Line_marker_bounces_OK_counts_one_try_per_pass_and_the_last_try_ends_the_game()
     {
         MiniGameLine line = null;
         Build(() =>
@@ -52,7 +77,9 @@ public class PresentationTests : PuzzleWorld
             line.tryesText = Scenes.Obj<Text>("Tries", line.transform);
             line.maxTryes = 4;
             line.buttonOK = Scenes.Button("OK", line.transform, line, "CalcSafeZone").gameObject;
+            ShownByZone(line);
         });
+        Press("space");
         Assert.Equal("0/4    0%", line.tryesText.text);
 
         // 2 a frame from -30 (-28 now), to -6 inside the safe zone (-10..10): OK (Submit on the
@@ -72,6 +99,15 @@ public class PresentationTests : PuzzleWorld
         // From 16 up to 52, past the red zone's edge (50), then back: 18 frames up, 12 down.
         UnityHost.Frames(30);
         Assert.Equal(28f, line.begunok.transform.localPosition.x);
+
+        // Outside the safe zone each press counts; the last try ends the game.
+        UnityHost.Tap("Submit");
+        UnityHost.Frames(2);
+        Assert.True(line.gameObject.activeSelf);
+        UnityHost.Tap("Submit");
+        UnityHost.Frame();
+        Assert.Equal("4/4    25%", line.tryesText.text);
+        Over(line);
     }
 
     static T Zone<T>(string name, Vector3 at) where T : MonoBehaviour
