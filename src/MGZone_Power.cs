@@ -69,18 +69,22 @@ public class MGZone_Power : DreamRoomManager
     }
     /// <summary>
     /// Sent by a PowerObj when its timer runs out; it only records the failure, which
-    /// GoToParentZone reads later.
+    /// GoToParentZone reads later. A won game no longer fails.
     /// </summary>
     public void GameFail()
     {
+        if (ifGameFinished)
+            return;
         ifGameFailed = true;
     }
     /// <summary>
     /// Sent by a PowerObj whose health reached zero; one win opens the room, even if other power
-    /// objects are still counting down.
+    /// objects are still counting down, and later wins give nothing.
     /// </summary>
     public void GameWin()
     {
+        if (ifGameFinished)
+            return;
         ifGameFailed = false;
         print("GameWin");
         KillAllAndOpenRoom();

@@ -163,7 +163,7 @@ public class PuzzleTests : PuzzleWorld
         Assert.Equal(2, Flashes(zone).Count);
     }
 
-    /// <summary>The power room: a battle room with one enemy, one timed target and a key and door reward.</summary>
+    /// <summary>The power room: a battle room with one enemy, two timed targets and a key and door reward.</summary>
     MGZone_Power Power(float gameTime)
     {
         var room = Scenes.Obj<MGZone_Power>("PowerRoom", level.transform, new Vector3(0, 0, 20));
@@ -178,10 +178,13 @@ public class PuzzleTests : PuzzleWorld
         room.Key = Scenes.Prefab("Key");
         room.PosToKey = Scenes.Obj("KeyPoint", room.transform, new Vector3(0, 0, 3)).transform;
         room.doorToOpen = PuzzleDoor(room.transform).gameObject;
-        var target = Scenes.Obj<PowerObj>("PowerObj", room.transform, new Vector3(-4, 0, 0));
-        target.gameTime = gameTime;
-        target.DamageNumber = enemy.GetComponent<HealthEnemy>().DamageNumber;
-        room.powerObjects = new[] { target };
+        room.powerObjects = new PowerObj[2];
+        for (int i = 0; i < 2; i++)
+        {
+            room.powerObjects[i] = Scenes.Obj<PowerObj>("PowerObj", room.transform, new Vector3(8 * i - 4, 0, 0));
+            room.powerObjects[i].gameTime = gameTime;
+            room.powerObjects[i].DamageNumber = enemy.GetComponent<HealthEnemy>().DamageNumber;
+        }
         return room;
     }
 
@@ -189,7 +192,7 @@ public class PuzzleTests : PuzzleWorld
     public void J51_Power_target_broken_in_time_opens_the_room_and_gives_the_key_and_door()
     {
         MGZone_Power room = null;
-        Build(() => room = Power(10));
+        Build(() => room = Power(0.3f));
         MoveTo(room.transform.position);
         PowerObj target = room.powerObjects[0];
 
@@ -202,9 +205,16 @@ public class PuzzleTests : PuzzleWorld
         Assert.True(room.ifGameFinished);
         Assert.Equal(room.PosToKey.position, GameObject.Find("Key(Clone)").transform.position);
         Assert.True(room.doorToOpen.GetComponent<DoorWithAnima>().ifDoorOpened);
+
+        // The game ends once: the other target gives no second key, and the timers running out
+        // before the room hands back fail nothing, so it does not reboot for another game.
+        for (int i = 0; i < 3; i++) Hit(room.powerObjects[1], 0, 40);
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Key(Clone)");
         UnityHost.Seconds(0.6f);
         Assert.Same(level, GameManager.Instance.roomManager);
         Assert.True(room.Waves[0].enemyes[0].isDead);
+        UnityHost.Seconds(3.1f);
+        Assert.False(room.butUp.activeSelf);
     }
 
     [Fact]
