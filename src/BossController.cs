@@ -31,6 +31,8 @@ public class BossController : BossControllerBase
 
     public string someState;
     bool ifQteStarted;
+    // The hand the open QTE was shown for; its slam may end before the QTE does.
+    Hand qteHand;
     public GameObject bossQte;
     public GameObject doorToBossEnd;
 
@@ -307,10 +309,12 @@ public class BossController : BossControllerBase
             // front of the right hand.
             if ((handL.ifOneHit) && (!handL.isDead))
             {
+                qteHand = handL;
                 pos = handL.transform.position + Vector3.forward * 1.5f;
             }
             else
             {
+                qteHand = handR;
                 pos = handR.transform.position + Vector3.forward * 1.5f;
             }
             GUIManager.Instance.AddQteScrenBoss(bossQte, pos);
@@ -324,10 +328,12 @@ public class BossController : BossControllerBase
             ifQteStarted = true;
             if ((handL.ifOneHit) && (!handL.isDead))
             {
+                qteHand = handL;
                 pos = handL.transform.position + Vector3.forward * 1.5f;
             }
             else
             {
+                qteHand = handR;
                 pos = handR.transform.position + Vector3.forward * 1.5f;
             }
             GUIManager.Instance.AddQteScrenBoss(bossQte, pos);
@@ -383,12 +389,12 @@ public class BossController : BossControllerBase
         if ((handR.isDead & handL.isDead))
             return;
         else
-        if ((handL.ifOneHit) && (!handL.isDead))
+        if (qteHand == handL)
         {
             handL.anima.speed = 1;
             handL.DoDeath();
         }
-        else if ((handR.ifOneHit) && (!handR.isDead))
+        else if (qteHand == handR)
         {
             handR.anima.speed = 1;
             handR.DoDeath();

@@ -116,12 +116,13 @@ public class BossTests : BossLevelTest
         Assert.False(Player.BehaviorState.InDialogueZone);
         Assert.Equal(1, boss.head.anima.speed);
 
-        // Phase 1: the other hand, below 90.
+        // Phase 1: the other hand, below 90; won after its slam has ended, the QTE still kills it.
         Hand second = Slam();
         Assert.NotSame(first, second);
         Attack(second, 2);
         Assert.True(GUIManager.Instance.QteScr == null);
         Attack(second, 1);
+        Until(() => !second.ifOneHit);
         WinBossQte();
         UnityHost.Seconds(1);
         Assert.False(second.gameObject.activeSelf);
