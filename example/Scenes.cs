@@ -503,22 +503,28 @@ public static class Scenes
         var melee = animated.AddComponent<EnemyMelee>();
         enemy._EnemyMelee = melee;
 
-        GameObject weaponObj = Obj("weapon", animated.transform, Vector3.zero, EnemyLayer);
-        Box(weaponObj, new Vector3(1.6f, 1.5f, 1.2f), true).center = new Vector3(0.8f, 0, 0);
-        var weapon = weaponObj.AddComponent<EnemyWeapon>();
-        weapon.CollisionMask = PlayerMask;
-        weapon.Damage = 10;
-        weapon.Owner = root;
-        weapon.ShockTime = 0.3f;
-        weapon.KnockBackForce = 0.2f;
-        weapon.SlashEffect = Effect("EnemySlash");
-        weapon.PreAttackEffect = Effect("EnemyPreAttack");
-        weapon.HitEffect = Effect("EnemyHit");
-        melee.MeleeColliderSmall = weaponObj;
+        melee.MeleeColliderSmall = EnemyWeapon("Enemy", melee.transform, root, 10, 0.8f).gameObject;
         return enemy;
     }
 
-    static GameObject DamageNumberPrefab()
+    /// <summary>An enemy's hit box under its melee object, reach ahead of it, hurting the player.</summary>
+    public static EnemyWeapon EnemyWeapon(string name, Transform melee, GameObject owner, int damage, float reach)
+    {
+        GameObject weaponObj = Obj(name, melee, Vector3.zero, EnemyLayer);
+        Box(weaponObj, new Vector3(1.6f, 1.5f, 1.2f), true).center = new Vector3(reach, 0, 0);
+        var weapon = weaponObj.AddComponent<EnemyWeapon>();
+        weapon.CollisionMask = PlayerMask;
+        weapon.Damage = damage;
+        weapon.Owner = owner;
+        weapon.ShockTime = 0.3f;
+        weapon.KnockBackForce = 0.2f;
+        weapon.SlashEffect = Effect(name + "Slash");
+        weapon.PreAttackEffect = Effect(name + "PreAttack");
+        weapon.HitEffect = Effect(name + "Hit");
+        return weapon;
+    }
+
+    public static GameObject DamageNumberPrefab()
     {
         var number = Prefab<DamageNumber>("DamageNumber");
         number.imagesFirst = Digits("First", number.transform);

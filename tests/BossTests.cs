@@ -24,12 +24,6 @@ public abstract class BossLevelTest : LevelTest
         }
     }
 
-    protected static void Until(System.Func<bool> done)
-    {
-        for (int i = 0; i < 3000 && !done(); i++) UnityHost.Frame();
-        Assert.True(done());
-    }
-
     /// <summary>The player steps up to the part, left of it, and hits it with X, 20 damage a hit.</summary>
     protected static void Attack(Component part, int hits)
     {
@@ -122,7 +116,7 @@ public class BossTests : BossLevelTest
         Attack(second, 2);
         Assert.True(GUIManager.Instance.QteScr == null);
         Attack(second, 1);
-        Until(() => !second.ifOneHit);
+        Until(() => !second.ifOneHit, 50);
         WinBossQte();
         UnityHost.Seconds(1);
         Assert.False(second.gameObject.activeSelf);
@@ -131,7 +125,7 @@ public class BossTests : BossLevelTest
         UnityHost.AnimationEvent(GUIManager.Instance.QteBigAnima, "EndAnima");
         UnityHost.Seconds(0.5f);
         Assert.Equal("laser", boss.someState);
-        Until(() => boss.head.GetComponent<BoxCollider>().enabled);
+        Until(() => boss.head.GetComponent<BoxCollider>().enabled, 50);
         Attack(boss.head, 3);
         Assert.True(GUIManager.Instance.QteScr == null);
         Attack(boss.head, 1);
@@ -176,11 +170,11 @@ public class BossTests : BossLevelTest
     public void Slam_hit_box_hurts_the_player_once_and_knocks_them_back()
     {
         Enter();
-        Until(() => boss.handL.ifOneHit || boss.handR.ifOneHit);
+        Until(() => boss.handL.ifOneHit || boss.handR.ifOneHit, 50);
         Hand hand = boss.handL.ifOneHit ? boss.handL : boss.handR;
         int health = Player._HealthPlayer.CurrentHealth;
         float z = Player.transform.position.z;
-        Until(() => hand.GetComponent<BoxCollider>().enabled);
+        Until(() => hand.GetComponent<BoxCollider>().enabled, 50);
         Assert.Equal(health - 10, Player._HealthPlayer.CurrentHealth);
         Assert.True(Player.transform.position.z < z - 1);
     }
@@ -273,7 +267,7 @@ public class BossTests : BossLevelTest
     Hand Slam()
     {
         System.Func<Hand, bool> open = h => !h.isDead && h.ifOneHit && h.GetComponent<BoxCollider>().enabled;
-        Until(() => open(boss.handL) || open(boss.handR));
+        Until(() => open(boss.handL) || open(boss.handR), 50);
         return open(boss.handL) ? boss.handL : boss.handR;
     }
 

@@ -168,11 +168,6 @@ public class ChessTests : BossLevelTest
         UnityHost.Frames(2);
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected + ", was " + actual);
-    }
-
     /// <summary>A battle room at z 40 in the level, with the rules on it.</summary>
     static DreamRoomManager ChessRoom<T>(string name) where T : ShahmatRules
     {

@@ -450,17 +450,6 @@ public class EnemyTypeTests : EngineTest
     }
 
     /// <summary>Runs frames until done holds, at most the given seconds.</summary>
-    static void Until(Func<bool> done, float seconds = 10)
-    {
-        for (int i = 0; i < seconds * 60 && !done(); i++) UnityHost.Frame();
-        Assert.True(done());
-    }
-
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected + ", was " + actual);
-    }
-
     // ------------------------------------------------------------------ scene
 
     /// <summary>
@@ -508,7 +497,7 @@ public class EnemyTypeTests : EngineTest
         S state = root.AddComponent<S>();
         H health = root.AddComponent<H>();
         health.CurrentHealth = hp;
-        health.DamageNumber = Numbers();
+        health.DamageNumber = Scenes.DamageNumberPrefab();
         C enemy = root.AddComponent<C>();
         enemy.State = state;
         enemy.DefaultParameters = parameters;
@@ -524,29 +513,15 @@ public class EnemyTypeTests : EngineTest
     }
 
     /// <summary>A trigger box on the animated child that hurts the player, reaching ahead by reach.</summary>
-    static GameObject Weapon(EnemyControllerBase enemy, string name, int damage, float reach)
-    {
-        GameObject go = Scenes.Obj(name, enemy._EnemyMelee.transform, Vector3.zero, Scenes.EnemyLayer);
-        Scenes.Box(go, new Vector3(1.6f, 1.5f, 1.2f), true).center = new Vector3(reach, 0, 0);
-        var weapon = go.AddComponent<EnemyWeapon>();
-        weapon.CollisionMask = Scenes.PlayerMask;
-        weapon.Damage = damage;
-        weapon.Owner = enemy.gameObject;
-        weapon.ShockTime = 0.3f;
-        weapon.KnockBackForce = 0.2f;
-        weapon.SlashEffect = Scenes.Effect(name + "Slash");
-        weapon.PreAttackEffect = Scenes.Effect(name + "PreAttack");
-        weapon.DustEffect = Scenes.Effect(name + "Dust");
-        return go;
-    }
-
     /// <summary>J35: the bull charges on a box body; its run collider hurts on the way.</summary>
     static BullEnemyController Bull(Transform parent, Vector3 at)
     {
         var bull = Enemy<BullEnemyController, AIStateBull, BullHealthEnemy, BullEnemyMelee, EnemyClips>("Bull", parent, at, 40,
             new EnemyParameters { Speed = 3, DistanceToAttack = 1.5f, PrepareToAttackTimer = 0.3f, StaminaRegenSpeed = 1 }, true);
-        ((BullEnemyMelee)bull._EnemyMelee).MeleeColliderSmall = Weapon(bull, "Horns", 10, 0.8f);
-        bull.RunCollider = Weapon(bull, "Run", 15, 0);
+        EnemyWeapon horns = Scenes.EnemyWeapon("Horns", bull._EnemyMelee.transform, bull.gameObject, 10, 0.8f);
+        horns.DustEffect = Scenes.Effect("HornsDust");
+        ((BullEnemyMelee)bull._EnemyMelee).MeleeColliderSmall = horns.gameObject;
+        bull.RunCollider = Scenes.EnemyWeapon("Run", bull._EnemyMelee.transform, bull.gameObject, 15, 0).gameObject;
         return bull;
     }
 
@@ -635,7 +610,7 @@ public class EnemyTypeTests : EngineTest
         var crab = Enemy<ShieldCrabController, AIState, HealthEnemy, EnemyMelee, EnemyClips>("Crab", parent, at, 40,
             new EnemyParameters { Speed = 0.5f, DistanceToAttack = 1.2f, PrepareToAttackTimer = 0.3f });
         crab.GetComponent<HealthEnemy>().CurrentHealth_shield = 30;
-        ((EnemyMelee)crab._EnemyMelee).MeleeColliderSmall = Weapon(crab, "Claws", 10, 0.8f);
+        ((EnemyMelee)crab._EnemyMelee).MeleeColliderSmall = Scenes.EnemyWeapon("Claws", crab._EnemyMelee.transform, crab.gameObject, 10, 0.8f).gameObject;
         crab.poolForEnemyes = Scenes.Obj("CrabPool", parent);
         crab.jumpSpawnObj = Scenes.Effect("CrabDust");
         crab.ShieldUpSpawnObj = Scenes.MeleeEnemy(Scenes.Prefabs, Vector3.zero).gameObject;
@@ -647,7 +622,7 @@ public class EnemyTypeTests : EngineTest
     {
         var seal = Enemy<C, AIState, HealthEnemy, EnemyMelee, EnemyClips>(typeof(C).Name, parent, at, 40,
             new EnemyParameters { Speed = 2, DistanceToAttack = 1.2f, PrepareToAttackTimer = 0.3f, GoAroundTimer = 2 });
-        ((EnemyMelee)seal._EnemyMelee).MeleeColliderSmall = Weapon(seal, "Tusks", 10, 0.8f);
+        ((EnemyMelee)seal._EnemyMelee).MeleeColliderSmall = Scenes.EnemyWeapon("Tusks", seal._EnemyMelee.transform, seal.gameObject, 10, 0.8f).gameObject;
         if (seal is SealLineEnemyController line)
         {
             line.weaponTale = Scenes.Effect("SealTrail");
@@ -690,20 +665,4 @@ public class EnemyTypeTests : EngineTest
         blast.EndTimer = delay + 0.5f;
         return blast.gameObject;
     }
-
-    static GameObject Numbers()
-    {
-        var number = Scenes.Prefab<DamageNumber>("DamageNumber");
-        number.imagesFirst = Digits(number.transform);
-        number.imagesSecond = Digits(number.transform);
-        number.imagesThird = Digits(number.transform);
-        return number.gameObject;
-    }
-
-    static GameObject[] Digits(Transform parent) => Enumerable.Range(0, 10).Select(i =>
-    {
-        GameObject digit = Scenes.Obj("Digit" + i, parent);
-        digit.SetActive(false);
-        return digit;
-    }).ToArray();
 }

@@ -37,6 +37,36 @@ public abstract class EngineTest : IDisposable
         UnityHost.Frames(frames);
         UnityHost.Release(key);
     }
+
+    /// <summary>Runs frames until done holds, for at most the given seconds.</summary>
+    protected static void Until(Func<bool> done, float seconds = 10)
+    {
+        for (int i = 0; i < seconds * 60 && !done(); i++) UnityHost.Frame();
+        Assert.True(done());
+    }
+
+    /// <summary>
+    /// A trigger box (2 wide unless sized, none for a zero size) holding one component, as its prefab
+    /// holds it: a CollisionMask it has is the player's, and set runs before it wakes.
+    /// </summary>
+    protected static T Zone<T>(string name, Vector3 at = default, Action<T> set = null, Vector3? size = null) where T : Component
+    {
+        T zone = null;
+        UnityHost.Build(() =>
+        {
+            GameObject go = Scenes.Obj(name, null, at);
+            if ((size ?? Vector3.one) != Vector3.zero) Scenes.Box(go, size ?? new Vector3(2, 2, 2), true);
+            zone = go.AddComponent<T>();
+            zone.GetType().GetField("CollisionMask")?.SetValue(zone, Scenes.PlayerMask);
+            set?.Invoke(zone);
+        });
+        return zone;
+    }
+
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected + ", was " + actual);
+    }
 }
 
 /// <summary>Starts in the example's Level1, the scene the game plays in, after its first frames.</summary>

@@ -14,9 +14,6 @@ public class FlowTests : LevelTest
 
     static void Click(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name).onClick.Invoke();
 
-    static void Near(Vector3 expected, Vector3 actual) =>
-        Assert.True((expected - actual).magnitude < 0.05f, "expected " + expected + ", was " + actual);
-
     [Fact]
     public void J4_Escape_pauses_and_the_pause_buttons_resume_restart_and_exit()
     {

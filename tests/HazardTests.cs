@@ -12,23 +12,15 @@ public class HazardTests : LevelTest
     static Vector3 Beside(float x) => Player.transform.position + new Vector3(x, 0, 0);
 
     /// <summary>
-    /// A hazard as its prefab holds it: a trigger box (none for a zero size) with a kinematic body,
-    /// so that it meets the enemies' bodies too, and a navmesh obstacle; set runs before it wakes.
+    /// A hazard as its prefab holds it: a zone (none for a zero size) with a kinematic body, so that
+    /// it meets the enemies' bodies too, and a navmesh obstacle; set runs before it wakes.
     /// </summary>
-    public static T Trap<T>(Vector3 at, Vector3 size, System.Action<T> set) where T : Component
+    public static T Trap<T>(Vector3 at, Vector3 size, System.Action<T> set) where T : Component => Zone<T>(typeof(T).Name, at, t =>
     {
-        T trap = null;
-        UnityHost.Build(() =>
-        {
-            GameObject go = Scenes.Obj(typeof(T).Name, null, at);
-            if (size != Vector3.zero) Scenes.Box(go, size, true);
-            go.AddComponent<Rigidbody>().isKinematic = true;
-            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            trap = go.AddComponent<T>();
-            set(trap);
-        });
-        return trap;
-    }
+        t.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+        t.gameObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+        set(t);
+    }, size);
 
     static Sprite[] Art() => new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
 
@@ -38,7 +30,6 @@ public class HazardTests : LevelTest
         Calm();
         LavaZone lava = Trap<LavaZone>(new Vector3(0, 0, -2.5f), new Vector3(4, 2, 3), l =>
         {
-            l.CollisionMask = Scenes.PlayerMask;
             l.Damage = 5;
             l.EndTimer = 2;
         });
@@ -60,7 +51,6 @@ public class HazardTests : LevelTest
         Calm();
         MoveSaw saw = Trap<MoveSaw>(Beside(-2), new Vector3(1, 2, 1), s =>
         {
-            s.CollisionMask = Scenes.PlayerMask;
             s.Damage = 10;
             s.KnockBackForce = 20;
             s.speed = 0.05f;
@@ -85,7 +75,6 @@ public class HazardTests : LevelTest
         // Spikes hurt only once their clip has raised them.
         GroundPeak peak = Trap<GroundPeak>(Beside(-0.5f), new Vector3(2, 2, 2), p =>
         {
-            p.CollisionMask = Scenes.PlayerMask;
             p.DamagePlayer = 20;
             p.anima = p.gameObject.AddComponent<Animator>();
         });
@@ -183,7 +172,6 @@ public class HazardTests : LevelTest
         Calm();
         FireTail tail = Trap<FireTail>(Player.transform.position, new Vector3(2, 2, 2), t =>
         {
-            t.CollisionMask = Scenes.PlayerMask;
             t.Damage = 3;
             t.removeTime = 1.5f;
             t.spriteRenderer = t.gameObject.AddComponent<SpriteRenderer>();
@@ -203,7 +191,6 @@ public class HazardTests : LevelTest
         Calm();
         Trap<GroundGorelka>(Player.transform.position, new Vector3(2, 2, 2), g =>
         {
-            g.CollisionMask = Scenes.PlayerMask;
             g.Damage = 2;
         });
         UnityHost.Frame();
@@ -240,7 +227,6 @@ public class HazardTests : LevelTest
         UnityHost.Frames(30);
         TimerBomb timer = Trap<TimerBomb>(Beside(-1), new Vector3(3, 2, 3), b =>
         {
-            b.CollisionMask = Scenes.PlayerMask;
             b.Damage = 10;
             b.BoomTimer = 0.5f;
             b.EndTimer = 1;
@@ -267,7 +253,6 @@ public class HazardTests : LevelTest
             var sphere = b.gameObject.AddComponent<SphereCollider>();
             sphere.isTrigger = true;
             sphere.radius = 1.5f;
-            b.CollisionMask = Scenes.PlayerMask;
             b.radiusObj = Scenes.Obj("Radius", b.transform);
             b.anima = Scenes.Obj("Anim", b.transform);
             b.anima.AddComponent<Animator>();
@@ -288,7 +273,7 @@ public class HazardTests : LevelTest
     public void DangerZone_event_stuns_the_player_in_it_and_turns_the_zone_solid()
     {
         Calm();
-        DangerZone zone = Trap<DangerZone>(Player.transform.position, new Vector3(2, 2, 2), z => z.CollisionMask = Scenes.PlayerMask);
+        DangerZone zone = Trap<DangerZone>(Player.transform.position, new Vector3(2, 2, 2), z => { });
         BoxCollider box = zone.GetComponent<BoxCollider>();
         UnityHost.Tap("mouse 0");
         UnityHost.Frames(3);

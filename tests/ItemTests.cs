@@ -21,16 +21,6 @@ public abstract class HubTest : EngineTest
         UnityHost.Frames(2);
     }
 
-    /// <summary>A trigger box on the player's layer mask, at a position, holding one component.</summary>
-    protected static T Zone<T>(string name, Vector3 position = default) where T : Component
-    {
-        GameObject go = Scenes.Obj(name, null, position);
-        Scenes.Box(go, new Vector3(2, 2, 2), true);
-        T zone = go.AddComponent<T>();
-        zone.GetType().GetField("CollisionMask")?.SetValue(zone, Scenes.PlayerMask);
-        return zone;
-    }
-
     /// <summary>The prompt icon an interactive object shows.</summary>
     protected static Animator Icon(Component owner) => Scenes.Obj<Animator>("Icon", owner.transform);
 

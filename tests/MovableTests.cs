@@ -80,7 +80,6 @@ public class MovableTests : LevelTest
         Arena.StartEnemy.Pause();
         StoneGarpun stone = Prop<StoneGarpun>(new Vector3(5, 0, 0.4f), s =>
         {
-            s.CollisionMask = Scenes.PlayerMask;
             s.CollisionWallMask = Scenes.WallMask;
             s.TargetCursor = Scenes.Prefab("Cursor");
             s.CatchEffect = Scenes.Effect("Catch");

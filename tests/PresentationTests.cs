@@ -19,7 +19,6 @@ public class PresentationTests : PuzzleWorld
     static void ShownByZone(MiniGameBase game)
     {
         var zone = Zone<CollideAndUseZone>("GameZone", Vector3.zero);
-        zone.CollisionMask = Scenes.PlayerMask;
         zone.iconAnima = Scenes.Obj<Animator>("Icon", zone.transform);
         zone.EventToDo = string.Empty;
         zone.ActionAnimaName = "Play";
@@ -110,13 +109,6 @@ public class PresentationTests : PuzzleWorld
         Over(line);
     }
 
-    static T Zone<T>(string name, Vector3 at) where T : MonoBehaviour
-    {
-        var zone = Scenes.Obj<T>(name, null, at);
-        Scenes.Box(zone.gameObject, new Vector3(2, 2, 2), true);
-        return zone;
-    }
-
     [Fact]
     public void J54_Zones_show_an_object_later_glitch_the_camera_and_hide_the_player()
     {
@@ -132,7 +124,6 @@ public class PresentationTests : PuzzleWorld
             glitch = Zone<GlitchZone>("Glitch", new Vector3(20, 0, 0));
             final = Zone<EnterZoneEvent>("Final", new Vector3(30, 0, 0));
             hide = Zone<HideSpriteTrigger>("Hide", new Vector3(40, 0, 0));
-            activator.CollisionMask = glitch.CollisionMask = final.CollisionMask = hide.CollisionMask = Scenes.PlayerMask;
         });
         ProCamera2D camera = Object.FindObjectOfType<ProCamera2D>();
         Assert.False(activator.ObjectToEnable.activeSelf);
