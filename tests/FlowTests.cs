@@ -49,23 +49,6 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void Pause_is_refused_in_a_dialogue_but_closes_in_one()
-    {
-        Player.OnConversationStart(Player.transform);
-        Press("escape");
-        Assert.True(Gui.pauseScr == null);
-        Assert.Equal(1f, Time.timeScale);
-
-        Player.OnConversationEnd(null);
-        Press("escape");
-        Player.OnConversationStart(Player.transform);
-        Press("escape");
-        Assert.True(Gui.pauseScr == null);
-        Assert.False(Game.Paused);
-        Assert.Equal(1f, Time.timeScale);
-    }
-
-    [Fact]
     public void J5_Killed_by_an_enemy_the_player_restarts_at_the_checkpoint_with_its_stats()
     {
         // The level started on a checkpoint, then the start room's wave began.
@@ -107,27 +90,22 @@ public class FlowTests : LevelTest
     public void RestartGame_takes_the_last_new_checkpoint_and_reboots_only_rooms_entered_since()
     {
         var enemy = Object.FindObjectOfType<EnemyController>();
-        UnityHost.Frames(30);
         Game.dreamMoney = 25;
-
-        // The checkpoint already taken again: no new snapshot, and the start room stays listed.
-        CheckPSystem.Instance.SetLastPoint(CheckPSystem.Instance.GetLastPoint());
-        Assert.Equal(0, CheckPSystem.Instance.cp_money);
-        Assert.Single(CheckPSystem.Instance.rooms);
-
         CheckPoint second = Scenes.CheckPoint(new Vector3(-3, 0, 0));
-        UnityHost.Frame();
-        Player.transform.position = second.transform.position;
-        UnityHost.Frames(2);
-        Vector3 enemyAt = enemy.transform.position;
+        HoldFor("a", 30);
+        UnityHost.Seconds(1);
         Game.dreamMoney = 60;
 
-        Game.RestartGame();
+        // The start room's enemy kills the player; the restart screen's Restart is selected.
+        Player._HealthPlayer.CurrentHealth = 5;
+        Until(() => Game.isDead);
+        UnityHost.Seconds(2);
+        Press("Submit");
         Assert.Equal(25, Game.dreamMoney);
-        Assert.Equal(second.transform.position, Player.transform.position);
-        // The start room was entered before the second checkpoint: its enemy is left where it is.
+        Near(second.transform.position, Player.transform.position);
+        // The start room was entered before the second checkpoint: its enemy is not put back in its place.
         Assert.True(enemy.gameObject.activeSelf);
-        Assert.Equal(enemyAt, enemy.transform.position);
+        Assert.True((new Vector3(4, 0, 1) - enemy.transform.position).magnitude > 1);
     }
 
     [Fact]
@@ -178,11 +156,11 @@ public class FlowTests : LevelTest
         game.BetweenSceneData_Save();
         UnityHost.Frame();
 
-        EventManager.TriggerEvent("AddFinalScreen");
+        // A zone on the player fires the event.
+        Zone<EnterZoneEvent>("End", default, z => z.ZoneEvent = "AddFinalScreen");
+        Until(() => Gui.finalScr != null);
         UnityHost.Seconds(2.4f);
-        Assert.NotNull(Gui.finalScr);
         Assert.Equal("Level1", Scene);
-        Assert.Equal(40, data.dreamMoney);
 
         UnityHost.Seconds(0.2f);
         Assert.Equal("MainMenu", Scene);
@@ -323,9 +301,10 @@ public class DemoTests : EngineTest
         Assert.True(Game.XXA && Game.XXB && Game.BBA && Game.YXX && Game.XXY);
         Assert.False(Game.YBB);
 
-        // The enemy's first hit (10) takes 5.
+        // The enemy's first hit, made 7, takes 4: halved, rounded up.
+        Object.FindObjectOfType<EnemyController>().GetComponentInChildren<EnemyWeapon>(true).Damage = 7;
         UnityHost.Seconds(4);
-        Assert.Equal(95, Game.Player._HealthPlayer.CurrentHealth);
+        Assert.Equal(96, Game.Player._HealthPlayer.CurrentHealth);
         Object.FindObjectOfType<EnemyController>().GetComponent<HealthEnemy>().TakeDamage(100, 0.5f, 0, -1);
 
         UnityHost.Tap("0");

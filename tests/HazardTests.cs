@@ -270,30 +270,6 @@ public class HazardTests : LevelTest
     }
 
     [Fact]
-    public void DangerZone_event_stuns_the_player_in_it_and_turns_the_zone_solid()
-    {
-        Calm();
-        DangerZone zone = Trap<DangerZone>(Player.transform.position, new Vector3(2, 2, 2), z => { });
-        BoxCollider box = zone.GetComponent<BoxCollider>();
-        UnityHost.Tap("mouse 0");
-        UnityHost.Frames(3);
-        Assert.True(Player.BehaviorState.MeleeAttacking);
-
-        EventManager.TriggerEvent(zone.eventName);
-        UnityHost.Frame();
-        Assert.False(Player.BehaviorState.MeleeAttacking);
-        Assert.False(box.isTrigger);
-
-        // With nobody in it, the armed zone turns solid by itself after 0.3 s.
-        Player.transform.position = new Vector3(0, 0, -10);
-        EventManager.TriggerEvent(zone.eventName);
-        UnityHost.Frames(2);
-        Assert.True(box.isTrigger);
-        UnityHost.Seconds(0.3f);
-        Assert.False(box.isTrigger);
-    }
-
-    [Fact]
     public void WallHP_shows_its_cracks_breaks_and_comes_back_when_its_room_reboots()
     {
         DreamRoomManager startRoom = Arena.Named<DreamRoomManager>("StartRoom");

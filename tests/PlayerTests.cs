@@ -152,7 +152,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void Hits_while_stunned_dashing_or_repeated_are_ignored_and_a_demo_halves_them_rounding_up()
+    public void Hits_while_stunned_dashing_or_repeated_are_ignored()
     {
         Target(-8f);
         HealthPlayer health = Player._HealthPlayer;
@@ -162,17 +162,13 @@ public class PlayerTests : PlayerTest
         Assert.True(health.TakeDamage(7, 0.2f, 0.3f, 0));
         Assert.False(health.TakeDamage(7, 0.3f, 0.3f, 0));
         UnityHost.Seconds(0.4f);
-        Game.ifDemoVersion = true;
-        Assert.True(health.TakeDamage(7, 0.4f, 0.3f, 0));
-        Game.ifDemoVersion = false;
-        UnityHost.Seconds(0.4f);
         UnityHost.Hold("a");
         UnityHost.Frames(2);
         UnityHost.Tap("space");
         UnityHost.Frame();
         Assert.False(health.TakeDamage(7, 0.5f, 0.3f, 0));
         UnityHost.Release("a");
-        Assert.Equal(82, health.CurrentHealth);
+        Assert.Equal(86, health.CurrentHealth);
     }
 
     [Fact]

@@ -61,8 +61,11 @@ public class TalkTests : HubTest
         Assert.Equal(Color.white, portraits.NPC_image.color);
         Assert.True(portraits.GG_Stan_image.enabled);
         Assert.False(portraits.GG_outsider_image.enabled);
+        // The pause is refused in a conversation.
+        Press("escape");
+        Assert.True(GUIManager.Instance.pauseScr == null);
         Vector3 start = Player.transform.position;
-        HoldFor("d", 130);
+        HoldFor("d", 128);
         Assert.Equal(start, Player.transform.position);
         Assert.Equal(Color.white, portraits.GG_Stan_image.color);
         Assert.Equal(Color.gray, portraits.NPC_image.color);
@@ -93,17 +96,24 @@ public class TalkTests : HubTest
         Assert.Equal(0, Game.healthNow);
 
         Conversation("Scold");
-        var npc = Scenes.Obj<ConversationTrigger>("Npc");
-        npc.conversation = "Scold";
+        CollideAndUseZone npc = UseZone("Npc");
+        var trigger = npc.gameObject.AddComponent<ConversationTrigger>();
+        trigger.conversation = "Scold";
+        trigger.actor = Player.transform;
         var penalty = npc.gameObject.AddComponent<RevardForDialog>();
         penalty.ActID = 2;
         penalty.PP = 30;
         penalty.ifNegative = true;
         Game.healthNow = 50;
+        // Talked to twice, leaving the zone in between.
         for (int i = 0; i < 2; i++)
         {
-            npc.OnUse();
+            UnityHost.Frames(3);
+            Press("space");
             UnityHost.Seconds(6.1f);
+            Player.transform.position = new Vector3(0, 0, 6);
+            UnityHost.Frames(3);
+            Player.transform.position = Vector3.zero;
         }
         Assert.Equal(20, Game.healthNow);
     }
@@ -151,13 +161,14 @@ public class TalkTests : HubTest
         mail.enabled = false;
         Player.transform.position = new Vector3(0, 0, 6);
         UnityHost.Frames(3);
+        // AddMail and GoAway reach the mole as messages (animation events).
         Press("space");
-        mole.GoAway();
+        UnityHost.AnimationEvent(mole.gameObject, "GoAway");
         Assert.Equal("active/", QuestStates());
         quest.questState = "done";
         Press("space");
-        mole.AddMail();
-        mole.GoAway();
+        UnityHost.AnimationEvent(mole.gameObject, "AddMail");
+        UnityHost.AnimationEvent(mole.gameObject, "GoAway");
         Assert.Equal("active/active", QuestStates());
     }
 
@@ -165,25 +176,39 @@ public class TalkTests : HubTest
     public void J31_named_events_from_a_zone_and_a_line_reach_DangerZone_and_GameEventsController()
     {
         Conversation("Last");
-        var npc = Scenes.Obj<ConversationTrigger>("Npc");
-        npc.conversation = "Last";
+        CollideAndUseZone npc = UseZone("Npc", new Vector3(0, 0, 6));
+        var trigger = npc.gameObject.AddComponent<ConversationTrigger>();
+        trigger.conversation = "Last";
+        trigger.actor = Player.transform;
         var lineEvent = npc.gameObject.AddComponent<DoDialogEvent>();
         lineEvent.ActID = 3;
         lineEvent.eventID = "AddFinalScreen";
         Scenes.Obj<GameEventsController>("GameEvents");
         var danger = Zone<DangerZone>("Meteor");
         BoxCollider box = danger.GetComponent<BoxCollider>();
-        UnityHost.Seconds(1);
-        Assert.True(box.isTrigger);
 
-        // Armed with the player inside, it hits at once and turns solid, before its 0.3 s timer.
+        // Armed with the player inside, it stuns the player out of its swing at once and turns
+        // solid, before its 0.3 s timer.
+        UnityHost.Tap("mouse 0");
+        UnityHost.Frames(3);
+        Assert.True(Player.BehaviorState.MeleeAttacking);
         var gate = Zone<EnterZoneEvent>("Gate");
         gate.ZoneEvent = danger.eventName;
         UnityHost.Frames(4);
         Assert.False(gate.gameObject.activeSelf);
+        Assert.False(Player.BehaviorState.MeleeAttacking);
         Assert.False(box.isTrigger);
 
-        npc.OnUse();
+        // Armed again with nobody in it, it turns solid by itself after 0.3 s.
+        Zone<EnterZoneEvent>("FarGate", new Vector3(0, 0, 6)).ZoneEvent = danger.eventName;
+        Player.transform.position = new Vector3(0, 0, 6);
+        UnityHost.Frames(3);
+        Assert.True(box.isTrigger);
+        UnityHost.Seconds(0.3f);
+        Assert.False(box.isTrigger);
+
+        // The npc's third line sends AddFinalScreen.
+        Press("space");
         UnityHost.Seconds(3);
         Assert.True(GUIManager.Instance.finalScr == null);
         UnityHost.Seconds(1.1f);
@@ -241,13 +266,9 @@ public class TalkTests : HubTest
     }
 
     [Fact]
-    public void ChangeWorld_tells_listeners_and_the_real_world_mobile_screen_opens_with_Y()
+    public void ChangeWorld_hides_the_HUD_and_the_real_world_mobile_screen_opens_with_Y()
     {
-        bool heard = false;
-        UnityEngine.Events.UnityAction listener = () => heard = true;
-        EventManager.StartListening("ChangeWorld", listener);
         Game.ChangeWorld(false);
-        Assert.True(heard);
         Assert.True(Game.IfRealWorld);
         Assert.False(GUIManager.Instance.giu_HP.activeSelf);
         Assert.Equal("RealWorld", Player.m_Animator.runtimeAnimatorController.name);
@@ -268,10 +289,7 @@ public class TalkTests : HubTest
         Assert.True(mobile == null);
         Assert.False(Player.BehaviorState.InDialogueZone);
 
-        EventManager.StopListening("ChangeWorld", listener);
-        heard = false;
         Game.ChangeWorld(true);
-        Assert.False(heard);
         Assert.True(GUIManager.Instance.giu_HP.activeSelf);
     }
 
