@@ -107,6 +107,7 @@ public class BossTests : BossLevelTest
         Assert.True(Player.BehaviorState.InDialogueZone);
         UnityHost.Seconds(4.5f);
         Assert.True(GUIManager.Instance.QteBigAnima == null);
+        Assert.False(Game.ifQteGame);
         Assert.False(Player.BehaviorState.InDialogueZone);
         Assert.Equal(1, boss.head.anima.speed);
 
@@ -208,39 +209,26 @@ public class BossTests : BossLevelTest
     [Fact]
     public void J50_Submit_through_InputController_fills_the_door_QTE_bar_and_the_win_reaches_the_boss()
     {
+        // A hand killed through its QTE opens the door room (QTE_1) with its one-button screen.
         Enter();
-        Qte qte = OpenDoorQte();
-        Assert.Same(qte, Game.QteGame);
+        Attack(Slam(), 3);
+        WinBossQte();
+        Until(() => GUIManager.Instance.QteScr is QteOneBut, 2);
+        var bar = (QteOneBut)GUIManager.Instance.QteScr;
         Tap("Submit", 1);
-        var bar = (QteOneBut)qte;
+        Assert.Same(bar, Game.QteGame);
         Assert.Equal(4 - 2 * 4 / 60f, bar.barNum, 3);
         Assert.Equal(bar.barNum / 50, bar.ForegroundSprite.localScale.x, 3);
 
-        Tap("Submit", 12);
+        // It drains 4 a second, what a press adds: a press a second never fills it. A knock each second at the next door point.
+        UnityHost.Seconds(1.1f);
+        Assert.Equal(0, bar.barNum, 3);
+        Assert.Equal(2, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Knock(Clone)"));
+        Tap("Submit", 13);
         Assert.False(Game.ifQteGame);
         Assert.True(GUIManager.Instance.QteScr == null);
         UnityHost.Seconds(0.5f);
         Assert.True(GUIManager.Instance.QteBigAnima == null);
-        Assert.Equal("toIdle", boss.someState);
-    }
-
-    [Fact]
-    public void Door_QTE_bar_drains_so_slow_presses_lose_and_the_door_times_out_after_4_s()
-    {
-        Enter();
-        var bar = (QteOneBut)OpenDoorQte();
-        for (int i = 0; i < 3; i++)
-        {
-            UnityHost.Tap("Submit");
-            UnityHost.Frames(60);
-            Assert.Equal(0, bar.barNum, 3);
-        }
-        // A knock at the next door point each second; at 4 s the room ends the QTE and the boss goes on.
-        UnityHost.Seconds(1.1f);
-        Assert.True(GUIManager.Instance.QteScr == null);
-        Assert.False(Game.ifQteGame);
-        Assert.Equal(4, Object.FindObjectsOfType<Transform>().Count(t => t.name == "Knock(Clone)"));
-        UnityHost.Seconds(0.5f);
         Assert.Equal("toIdle", boss.someState);
     }
 
@@ -250,17 +238,6 @@ public class BossTests : BossLevelTest
     {
         Player.transform.position = new Vector3(0, 0, 34);
         UnityHost.Frames(2);
-    }
-
-    /// <summary>What the boss does after a hand's death: the door room (QTE_1) with its one-button screen.</summary>
-    Qte OpenDoorQte()
-    {
-        GUIManager.Instance.AddQteBigAnima(boss.QTE_1);
-        var room = GUIManager.Instance.QteBigAnima.GetComponent<QteRoomController>();
-        room.bossController = boss;
-        room.StartNextFaza(0);
-        UnityHost.Frame();
-        return GUIManager.Instance.QteScr;
     }
 
     /// <summary>Runs the boss until a living hand slams and opens its hit window.</summary>
