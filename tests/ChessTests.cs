@@ -85,53 +85,39 @@ public class ChessTests : BossLevelTest
     }
 
     [Fact]
-    public void Tura_spike_hit_on_a_rook_takes_the_shared_boss_HP_and_its_bar()
+    public void Tura_spikes_take_the_shared_boss_HP_and_a_restart_brings_back_the_rook_removed_at_500_HP()
     {
         ControllerTuraPattern a = null, b = null;
         ShahmatRulesBossTura rules = null;
-        PeakForBoss peak = null;
+        ColonnaForTrap pillar = null;
         UnityHost.Build(() =>
         {
             rules = Tura(out a, out b);
-            peak = Spike(new Vector3(-4, 0, 40), 100);
+            pillar = Pillar(Spike(new Vector3(-4, 0, 40), 250));
         });
         Walk(new Vector3(0, 0, 37));
 
-        // A hit on the pillar raises its spikes (ColonnaForTrap.TakeDamage); the spike clip arms them.
-        peak.UseIt(true);
-        UnityHost.AnimationEvent(peak.gameObject, "DoSomeAnimaEvent", "on");
-        UnityHost.Seconds(1.7f);
-        Assert.Equal(900, rules.bossHP);
-        Assert.Equal(0.9f, GUIManager.Instance.bossHp.ForegroundSprite.localScale.x, 3);
+        // The player strikes the pillar: it raises the spikes where the first rook stops, and the spike clip arms them.
+        Strike(pillar);
+        Until(() => rules.bossHP < 1000, 2);
+        Assert.Equal(750, rules.bossHP);
+        Assert.Equal(0.75f, GUIManager.Instance.bossHp.ForegroundSprite.localScale.x, 3);
         Assert.True(a.m_Animator.GetBool("IsGettingDemage"));
         Assert.False(a.isDead);
-    }
 
-    [Fact]
-    public void Tura_replay_after_a_restart_brings_back_the_rook_removed_at_500_HP()
-    {
-        ControllerTuraPattern a = null, b = null;
-        ShahmatRulesBossTura rules = null;
-        PeakForBoss peak = null;
-        UnityHost.Build(() =>
-        {
-            rules = Tura(out a, out b);
-            peak = Spike(new Vector3(-4, 0, 40), 500);
-        });
-        Walk(new Vector3(0, 0, 37));
-
-        // At 500 HP the hit rook dies; the other waits, and goes mad once the death has played.
-        peak.UseIt(true);
-        UnityHost.AnimationEvent(peak.gameObject, "DoSomeAnimaEvent", "on");
-        UnityHost.Seconds(1.7f);
-        Assert.True(a.isDead);
+        // Back on them two turns later, at 500 HP, that rook dies; the other waits, and goes mad once the death has played.
+        Until(() => a.isDead, 4);
+        Assert.Equal(500, rules.bossHP);
         Assert.Equal("stay", b.State.AIStatus);
         UnityHost.Seconds(2.3f);
         Assert.Equal(8, b.agent.speed);
 
-        // The player dies and restarts: the room reboots; walking back in, the fight starts over with both rooks.
-        Game.RestartGame();
-        UnityHost.Frame();
+        // Its blow kills the player, who restarts: the room reboots; walking back in, the fight starts over with both rooks.
+        Player._HealthPlayer.CurrentHealth = 10;
+        Walk(b.transform.position);
+        Until(() => Game.isDead, 1);
+        UnityHost.Seconds(2);
+        Press("Submit");
         Walk(new Vector3(0, 0, 37));
         UnityHost.Seconds(3.3f);
         Assert.False(a.isDead);
@@ -145,16 +131,19 @@ public class ChessTests : BossLevelTest
     {
         ControllerTuraPattern a = null, b = null;
         ShahmatRulesBossTura rules = null;
-        UnityHost.Build(() => rules = Tura(out a, out b));
+        ColonnaForTrap pillar = null;
+        UnityHost.Build(() =>
+        {
+            rules = Tura(out a, out b);
+            pillar = Pillar(Spike(new Vector3(-4, 0, 40), 500), Spike(new Vector3(6, 0, 40), 500));
+        });
         Walk(new Vector3(0, 0, 37));
 
-        // Both rooks are out within a second; one spike hit of 500 takes the first, the next one ends the boss.
-        UnityHost.Seconds(1);
-        a.DoPeakHit(500);
-        UnityHost.Seconds(2.5f);
-        b.DoPeakHit(500);
+        // Spikes of 500 where the first rook stops and where the other walks when mad: the first takes one, the next ends the boss.
+        Strike(pillar);
+        Until(() => b.isDead, 5);
+        Assert.True(a.isDead);
         Assert.Equal(0, rules.bossHP);
-        Assert.True(b.isDead);
         UnityHost.Frame();
         Assert.True(GUIManager.Instance.bossHp == null);
         Assert.Same(Game.parentRoomManager, Game.roomManager);
@@ -228,11 +217,33 @@ public class ChessTests : BossLevelTest
         rook._EnemyMelee = melee;
         melee.MeleeColliderSmall = Scenes.Obj("HitZone", sprite.transform);
         Scenes.Box(melee.MeleeColliderSmall, Vector3.one, true);
-        melee.MeleeColliderSmall.AddComponent<TuraWeapon>().CollisionMask = Scenes.PlayerMask;
+        var weapon = melee.MeleeColliderSmall.AddComponent<TuraWeapon>();
+        weapon.CollisionMask = Scenes.PlayerMask;
+        weapon.Damage = 20;
         melee.MeleeColliderSmall.SetActive(false);
 
         rook.waypoints = points.Select(p => Scenes.Obj(name + "Waypoint", null, p).transform).ToArray();
         return rook;
+    }
+
+    /// <summary>A usable ColonnaForTrap pillar right of the entry, raising the spikes.</summary>
+    static ColonnaForTrap Pillar(params PeakForBoss[] spikes)
+    {
+        GameObject go = Scenes.Obj("TrapPillar", null, new Vector3(2, 0, 37), Scenes.WallLayer);
+        go.AddComponent<CapsuleCollider>();
+        go.AddComponent<NavMeshObstacle>();
+        var pillar = go.AddComponent<ColonnaForTrap>();
+        pillar.anima = go.AddComponent<Animator>();
+        pillar.ifUsable = true;
+        pillar.targets = spikes;
+        return pillar;
+    }
+
+    /// <summary>One X swing at the pillar; the clip of each spike raised (ifOpen) arms it.</summary>
+    static void Strike(ColonnaForTrap pillar)
+    {
+        Attack(pillar, 1);
+        foreach (PeakForBoss spike in pillar.targets.Where(p => p.anima.GetBool("ifOpen"))) UnityHost.AnimationEvent(spike.gameObject, "DoSomeAnimaEvent", "on");
     }
 
     static PeakForBoss Spike(Vector3 at, int damage)
