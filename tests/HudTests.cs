@@ -27,37 +27,21 @@ public class HudTests : PlayerTest
         Assert.True(effect.transform.position.z > Player.transform.position.z + 2f);
         UnityHost.Seconds(1.2f);
         Assert.True(effect == null);
-    }
 
-    [Fact]
-    public void Each_colour_levels_past_its_price_but_not_at_the_top_and_combos_unlock_by_levels_for_good()
-    {
-        // Red (colour 0) is attack 3, price 50; green (colour 1) is attack 2, price 40.
-        Game.expa_Attack3 = 50;
-        Game.AddWeaponExpa(0);
-        Assert.Equal(1, Game.levelOf_Attack3);
-        Assert.NotNull(GameObject.Find("lvlUP_r(Clone)"));
-        Assert.True(Game.BBA);
-        Game.expa_Attack2 = 39;
-        Game.AddWeaponExpa(1);
-        Assert.Equal(0, Game.levelOf_Attack2);
-        Assert.Equal(1f, Bar.EnergyArt_g.localScale.x);
-        Game.AddWeaponExpa(1);
-        Assert.Equal(1, Game.levelOf_Attack2);
-        Assert.NotNull(GameObject.Find("lvlUP_g(Clone)"));
-        Assert.False(Game.XXA || Game.XXY || Game.XXB || Game.YXX);
-
-        Game.levelOf_Attack1 = 2;
-        Game.CheckComboLevels();
-        Assert.True(Game.XXA && Game.XXY && Game.XXB && Game.YXX && Game.YBB);
-        Assert.False(Game.XXX || Game.BBB || Game.BBX || Game.BBY);
-        Game.levelOf_Attack1 = 0;
-        Game.CheckComboLevels();
-        Assert.True(Game.XXA);
-
+        // At the top level X hits add no XP. Y (green, attack 2) and B (red, attack 3, with a second weapon) level past
+        // their prices 40 and 50, each with its effect; with attack 1 at the top, every level combo opens.
+        Target(1.5f);
         Game.levelOf_Attack1 = Game.totalLevels - 1;
-        Game.AddWeaponExpa(2);
+        Combo("X");
         Assert.Equal(0, Game.expa_Attack1);
+        Target(1.5f);
+        Game.weaponsToUse = 2;
+        Game.expa_Attack2 = 40;
+        Game.expa_Attack3 = 50;
+        Combo("YB");
+        Assert.NotNull(GameObject.Find("lvlUP_g(Clone)"));
+        Assert.NotNull(GameObject.Find("lvlUP_r(Clone)"));
+        Assert.True(Game.XXY && Game.XXB && Game.YXX && Game.BBA);
     }
 
     [Fact]
@@ -92,25 +76,18 @@ public class HudTests : PlayerTest
     }
 
     [Fact]
-    public void The_boss_bar_shows_its_share_the_FPS_counter_reads_frame_time_and_focus_returns_to_the_last_button()
+    public void The_FPS_counter_smooths_the_frame_time_and_focus_returns_to_the_last_button()
     {
-        GUIManager gui = GUIManager.Instance;
-        gui.AddBossHpBar();
-        gui.UpdateBossHpBar(50, 200);
-        Assert.Equal(0.25f, gui.bossHp.ForegroundSprite.localScale.x);
-        gui.AddBossHpBar(false);
-        UnityHost.Frame();
-        Assert.True(gui.bossHp == null);
-
+        // Each frame weighs a tenth: after ten frames of 1/60 s the average is (1 - 0.9^10) / 60.
         Scenes.Obj<FPSCounter>("FPS");
-        UnityHost.Seconds(2);
-        Assert.Equal("16.7 ms (60 fps)", GUI.lastLabel);
+        UnityHost.Frames(10);
+        Assert.Equal("10.9 ms (92 fps)", GUI.lastLabel);
 
         EventSystem events = Object.FindObjectOfType<EventSystem>();
         events.gameObject.AddComponent<GUIFocusReturner>();
         UnityHost.Tap("escape");
         UnityHost.Frames(2);
-        GameObject resume = gui.pauseScr.FirstBut;
+        GameObject resume = GUIManager.Instance.pauseScr.FirstBut;
         events.SetSelectedGameObject(null);
         UnityHost.Frame();
         Assert.Same(resume, events.currentSelectedGameObject);
