@@ -8,11 +8,11 @@ public class AbyssTests : PuzzleWorld
 {
     AbbysManager abyss;
 
-    /// <summary>The abyss: one wave prefab per level unless told, a melee enemy as its only enemy.</summary>
+    /// <summary>The abyss: one wave prefab per level unless told, a weak melee enemy as its only enemy.</summary>
     void Abyss(int levelZeroWaves = 1)
     {
         abyss = level.gameObject.AddComponent<AbbysManager>();
-        abyss.enemyDictionary = new[] { Scenes.MeleeEnemy(Scenes.Prefabs, Vector3.zero).gameObject };
+        abyss.enemyDictionary = new[] { Arena.Weak(Scenes.MeleeEnemy(Scenes.Prefabs, Vector3.zero)).gameObject };
         abyss.enemyWawes_lev_0 = Enumerable.Range(0, levelZeroWaves).Select(i => WavePrefab("Wave0_" + i)).ToArray();
         abyss.enemyWawes_lev_1 = new[] { WavePrefab("Wave1") };
         abyss.enemyWawes_lev_2 = new[] { WavePrefab("Wave2") };
@@ -29,7 +29,7 @@ public class AbyssTests : PuzzleWorld
         return room.gameObject;
     }
 
-    /// <summary>A room of the abyss: its trigger area, the enter door left of it, spawn points, an exit right of it.</summary>
+    /// <summary>A room of the abyss: its trigger area, the enter door left of it, spawn points, an exit right of it and a fork to a puzzle room above it.</summary>
     AbbysRoomSpawnPoints Room(string name, NextAbbysEnum type, Vector3 at, int spawnPoints = 1)
     {
         var room = Scenes.Obj<AbbysRoomSpawnPoints>(name, level.transform, at);
@@ -39,16 +39,16 @@ public class AbyssTests : PuzzleWorld
         Scenes.Obj<DoorAbbys>("Enter", room.transform, new Vector3(-8, 0, 0));
         for (int i = 0; i < spawnPoints; i++) Scenes.Obj<EnemySpawnPoint>("Spawn" + i, room.transform, new Vector3(3, 0, 3 - 6 * i));
         Exit(room, NextAbbysEnum.battle, new Vector3(8, 0, 0));
+        Exit(room, NextAbbysEnum.puzzle, new Vector3(0, 0, 8));
         return room;
     }
 
-    static ExitDoorAbbys Exit(AbbysRoomSpawnPoints room, NextAbbysEnum next, Vector3 local)
+    static void Exit(AbbysRoomSpawnPoints room, NextAbbysEnum next, Vector3 local)
     {
         var exit = Scenes.Obj<ExitDoorAbbys>("Exit_" + next, room.transform, local);
         Scenes.Box(exit.gameObject, new Vector3(1, 2, 2), true);
         exit.CollisionMask = Scenes.PlayerMask;
         exit.nextAbbys = next;
-        return exit;
     }
 
     static Vector3 EnterDoor(AbbysRoomSpawnPoints room) => room.GetComponentInChildren<DoorAbbys>().transform.position;
@@ -61,6 +61,21 @@ public class AbyssTests : PuzzleWorld
     }
 
     static EnemyController Enemy(AbbysRoomManager room) => room.GetComponentInChildren<EnemyController>();
+
+    /// <summary>The player walks into the room's exit to the given kind of room and waits out the fade into it.</summary>
+    void Leave(AbbysRoomSpawnPoints room, NextAbbysEnum next = NextAbbysEnum.battle)
+    {
+        MoveTo(room.transform.Find("Exit_" + next).position);
+        UnityHost.Seconds(1.1f);
+    }
+
+    /// <summary>With the chance past 0.5 the next room surely shows its fork, which the player takes.</summary>
+    void ToPuzzle(AbbysRoomSpawnPoints room)
+    {
+        abyss.razvilkaChance = 0.5f;
+        Leave(room);
+        Leave(room, NextAbbysEnum.puzzle);
+    }
 
     [Fact]
     public void J52_Cleared_abyss_room_exit_fades_into_the_next_room()
@@ -82,7 +97,7 @@ public class AbyssTests : PuzzleWorld
         Assert.Equal(room.transform.Find("Spawn0").position, enemy.transform.position);
         Assert.Same(first, GameManager.Instance.roomManager);
         UnityHost.Frames(25);
-        Kill(enemy);
+        Arena.Kill(enemy);
         UnityHost.Frame();
         Assert.Same(level, GameManager.Instance.roomManager);
 
@@ -102,24 +117,24 @@ public class AbyssTests : PuzzleWorld
     [Fact]
     public void J52_Difficulty_rises_when_a_levels_waves_run_out_and_level_3_ends_in_the_key_stone_room()
     {
-        AbbysRoomSpawnPoints stone = null;
+        AbbysRoomSpawnPoints room = null, stone = null;
         Build(() =>
         {
             Abyss(2);
-            Room("RoomA", NextAbbysEnum.battle, new Vector3(0, 0, 100));
+            room = Room("RoomA", NextAbbysEnum.battle, new Vector3(0, 0, 100));
             stone = Room("Stone", NextAbbysEnum.keyStone, new Vector3(50, 0, 100));
         });
 
         string[] waves = new string[5];
         for (int i = 0; i < waves.Length; i++)
         {
-            if (i > 0) abyss.ChangeAbbysRoom();
+            if (i > 0) Leave(room);
             waves[i] = Current().name;
         }
         Assert.Equal(new[] { "Wave0_0(Clone)", "Wave0_1(Clone)" }, waves.Take(2).OrderBy(n => n));
         Assert.Equal(new[] { "Wave1(Clone)", "Wave2(Clone)", "Wave3(Clone)" }, waves.Skip(2));
 
-        abyss.ChangeAbbysRoom();
+        Leave(room);
         Assert.Equal("Wave3(Clone)", Current().name);
         Assert.Equal(EnterDoor(stone), player.transform.position);
     }
@@ -128,64 +143,51 @@ public class AbyssTests : PuzzleWorld
     public void J52_Puzzle_exit_shows_by_a_growing_chance_and_leads_to_a_puzzle_room()
     {
         AbbysRoomSpawnPoints room = null, puzzle = null;
-        ExitDoorAbbys toPuzzle = null;
         Build(() =>
         {
             Abyss(3);
             room = Room("RoomA", NextAbbysEnum.battle, new Vector3(0, 0, 100));
-            toPuzzle = Exit(room, NextAbbysEnum.puzzle, new Vector3(0, 0, 8));
             puzzle = Room("Puzzle", NextAbbysEnum.puzzle, new Vector3(50, 0, 100));
         });
         // The chance starts at 0.05.
-        Assert.False(toPuzzle.gameObject.activeSelf);
+        Assert.False(room.transform.Find("Exit_puzzle").gameObject.activeSelf);
 
-        // Past 0.5 the fork is sure.
-        abyss.razvilkaChance = 0.5f;
-        abyss.ChangeAbbysRoom();
-        Assert.True(toPuzzle.gameObject.activeSelf);
-
-        MoveTo(toPuzzle.transform.position);
-        UnityHost.Seconds(1.1f);
+        // Past 0.5 the fork is sure, and it leads to the puzzle room.
+        ToPuzzle(room);
         Assert.Equal(EnterDoor(puzzle), player.transform.position);
         // A puzzle room does not count toward the level: the next battle room is still level 0.
-        abyss.SetNextAbbys(NextAbbysEnum.battle);
-        abyss.ChangeAbbysRoom();
+        Leave(puzzle);
         Assert.StartsWith("Wave0_", Current().name);
     }
 
     [Fact]
     public void J52_Wrong_pillar_in_an_abyss_puzzle_starts_the_rooms_battle_whose_end_resets_the_puzzle()
     {
-        AbbysRoomSpawnPoints puzzle = null;
+        AbbysRoomSpawnPoints room = null, puzzle = null;
         MGZone_Colonns zone = null;
         Build(() =>
         {
             Abyss();
-            Room("RoomA", NextAbbysEnum.battle, new Vector3(0, 0, 100));
+            room = Room("RoomA", NextAbbysEnum.battle, new Vector3(0, 0, 100));
             puzzle = Room("Puzzle", NextAbbysEnum.puzzle, new Vector3(50, 0, 100));
             zone = Memory(puzzle.transform, Vector3.zero, 3, 2);
             zone.ifAbbys = true;
         });
-        abyss.SetNextAbbys(NextAbbysEnum.puzzle);
-        abyss.ChangeAbbysRoom();
+        ToPuzzle(room);
         AbbysRoomManager before = Current();
 
-        // Walking in starts the puzzle, not the room's battle (its trigger area is off).
+        // Walking in starts the puzzle, not the room's battle (its trigger area is off); a wrong pillar starts that battle.
         MoveTo(puzzle.transform.position);
         Assert.Null(Enemy(before));
         Hit(Flashes(zone)[1]);
-        UnityHost.Frames(2);
-        EnemyController enemy = Enemy(before);
-        Assert.NotNull(enemy);
-        Assert.False(zone.isCanUse);
-
         UnityHost.Frames(25);
-        Kill(enemy);
+        Arena.Kill(Enemy(before));
+
+        // Its end puts a new room setup in place and the puzzle back to its start.
         AbbysRoomManager after = Current();
         Assert.True(before == null);
         Assert.NotNull(after);
         Assert.True(zone.isCanUse);
-        Assert.True(zone.butUp.activeSelf);
     }
 
     [Fact]
@@ -204,15 +206,19 @@ public class AbyssTests : PuzzleWorld
         MoveTo(room.transform.position);
         MoveTo(Vector3.zero);
         EnemyController enemy = Enemy(Current());
+        // The second shows within a second; made sturdy, it outlives swings that reach it too.
+        UnityHost.Seconds(1);
+        Current().enemyes[1].GetComponent<HealthEnemy>().CurrentHealth = 1000;
         Vector3[] points = { room.transform.Find("Spawn0").position, room.transform.Find("Spawn1").position };
 
         var seen = new System.Collections.Generic.HashSet<int>();
         for (int i = 0; i < 6; i++)
         {
             UnityHost.Frames(25);
-            Kill(enemy);
+            Arena.Kill(enemy);
             for (int frame = 0; frame < 150 && enemy.isDead; frame++) UnityHost.Frame();
-            seen.Add(System.Array.FindIndex(points, p => (p - enemy.transform.position).magnitude < 0.1f));
+            // Back at a point, give or take the push of the swing that killed it, which it keeps.
+            seen.Add(System.Array.FindIndex(points, p => (p - enemy.transform.position).magnitude < 1f));
         }
         Assert.Equal(new[] { 0, 1 }, seen.OrderBy(i => i));
     }

@@ -93,8 +93,10 @@ public class FlowTests : LevelTest
         Assert.Equal(100, Game.manaNow);
         Assert.True(Game.parentRoomManager.gameObject.activeSelf);
         Near(Vector3.zero, Player.transform.position);
-        // The start room, entered since the checkpoint, is rebooted: its enemy is back in its place.
+        // The start room, entered since the checkpoint, is rebooted: its enemy is back in its place,
+        // its fight started anew and counting it once.
         Near(new Vector3(4, 0, 1), enemy.transform.position);
+        Assert.Equal(1, Arena.Named<DreamRoomManager>("StartRoom").EnemyesNum);
 
         Player._HealthPlayer.TakeDamage(200, 99f, 0, -1);
         UnityHost.Seconds(2.1f);

@@ -260,13 +260,26 @@ public class ItemTests : HubTest
             var after = enemy.AddComponent<UpgradeAfterDeath>();
             after.upgradeObj = upgrade.gameObject;
             after.spawnPos = Player.transform;
+            Game.parentRoomManager = Game.roomManager;
         });
         UnityHost.Frames(3);
 
-        // The fifth upgrade adds 20 to the max.
+        // The fifth upgrade adds 20 to the max and fills the player to it.
+        HealthPlayer health = Player._HealthPlayer;
         Assert.Equal(5, Game.upg_HP);
-        Assert.Equal(Game.healthMax + 20, Game.GetMaxHeath());
+        Assert.Equal(120, health.MaxHealth);
+        Assert.Equal(120, health.CurrentHealth);
         Assert.Empty(Object.FindObjectsOfType<UpgradeHp>());
+
+        // A new checkpoint's heal stops at the new max, and a restart there keeps it.
+        health.CurrentHealth = 105;
+        Scenes.CheckPoint(Vector3.zero);
+        UnityHost.Frames(12);
+        Assert.Equal(120, health.CurrentHealth);
+        health.TakeDamage(500, 0.9f, 0, -1);
+        UnityHost.Seconds(2.1f);
+        Press("Submit");
+        Assert.Equal(120, health.MaxHealth);
     }
 
     [Fact]

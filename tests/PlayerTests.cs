@@ -203,34 +203,6 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void HP_upgrades_raise_max_HP_heals_stop_there_and_a_restart_at_a_later_checkpoint_keeps_it()
-    {
-        Target(-8f);
-        HealthPlayer health = Player._HealthPlayer;
-        for (int i = 0; i < 5; i++) Game.AddUpgradeHP();
-        Assert.Equal(120, health.MaxHealth);
-        Assert.Equal(120, health.CurrentHealth);
-        health.CurrentHealth = 50;
-        health.AddHP(30);
-        Assert.Equal(80, health.CurrentHealth);
-        health.AddHP();
-        Assert.Equal(120, health.CurrentHealth);
-        health.CurrentHealth = 105;
-        Press("g");
-        UnityHost.Frames(10);
-        Assert.Equal(120, health.CurrentHealth);
-
-        CheckPoint later = Scenes.CheckPoint(new Vector3(-3, 0, 0));
-        UnityHost.Frame();
-        Player.transform.position = later.transform.position;
-        UnityHost.Frames(2);
-        health.TakeDamage(500, 0.9f, 0, -1);
-        Game.RestartGame();
-        Assert.Equal(120, health.MaxHealth);
-        Assert.Equal(120, health.CurrentHealth);
-    }
-
-    [Fact]
     public void J20_Developer_keys_fly_heal_level_zoom_arm_teleport_and_reload()
     {
         Target(-8f);

@@ -42,9 +42,6 @@ public abstract class PuzzleWorld : EngineTest
     protected static bool Hit(HitObject target, int color = 0, int damage = 10) =>
         target.ifUsable && target.TakeDamage(damage, ++swing, 0.3f, color);
 
-    protected static void Kill(EnemyControllerBase enemy) =>
-        enemy.GetComponent<HealthEnemy>().TakeDamage(100, ++swing, 0, -1);
-
     /// <summary>A door a puzzle opens: closed, its solid collider on.</summary>
     protected static DoorWithAnima PuzzleDoor(Transform parent)
     {
@@ -138,7 +135,7 @@ public class PuzzleTests : PuzzleWorld
         {
             zone = Memory(level.transform, new Vector3(0, 0, 20), 3, 2);
             DreamRoomManager battle = Scenes.Room("MemoryBattle", Scenes.Prefabs, Vector3.zero, new Vector3(10, 2, 10));
-            Scenes.Wave(battle, Scenes.MeleeEnemy(battle.transform, new Vector3(4, 0, 0)));
+            Scenes.Wave(battle, Arena.Weak(Scenes.MeleeEnemy(battle.transform, new Vector3(4, 0, 0))));
             zone.mgBattle = battle.gameObject;
         });
         MoveTo(zone.transform.position);
@@ -152,7 +149,7 @@ public class PuzzleTests : PuzzleWorld
         DreamRoomManager battleRoom = GameObject.Find("MemoryBattle(Clone)").GetComponent<DreamRoomManager>();
         Assert.Same(battleRoom, GameManager.Instance.roomManager);
 
-        Kill(battleRoom.Waves[0].enemyes[0]);
+        Arena.Kill(battleRoom.Waves[0].enemyes[0]);
         UnityHost.Frame();
         Assert.True(zone.isCanUse);
         Assert.True(zone.butUp.activeSelf);
@@ -163,7 +160,7 @@ public class PuzzleTests : PuzzleWorld
         Assert.Equal(2, Flashes(zone).Count);
     }
 
-    /// <summary>The power room: a battle room with one enemy, two timed targets and a key and door reward.</summary>
+    /// <summary>The power room: a battle room with one weak enemy, two timed targets and a key and door reward.</summary>
     MGZone_Power Power(float gameTime)
     {
         var room = Scenes.Obj<MGZone_Power>("PowerRoom", level.transform, new Vector3(0, 0, 20));
@@ -171,7 +168,7 @@ public class PuzzleTests : PuzzleWorld
         room.gameObject.AddComponent<EnterZoneTrigger>().CollisionMask = Scenes.PlayerMask;
         room.Waves = new EnemyWaves[0];
         room.Doors = new DoorBase[0];
-        EnemyController enemy = Scenes.MeleeEnemy(room.transform, new Vector3(5, 0, 5));
+        EnemyController enemy = Arena.Weak(Scenes.MeleeEnemy(room.transform, new Vector3(5, 0, 5)));
         Scenes.Wave(room, enemy);
         room.butUp = Scenes.Obj("ButUp", room.transform);
         room.butDown = Scenes.Obj("ButDown", room.transform);
@@ -227,7 +224,7 @@ public class PuzzleTests : PuzzleWorld
         UnityHost.Frames(25);
         Assert.False(Hit(target, 0, 40));
 
-        Kill(room.Waves[0].enemyes[0]);
+        Arena.Kill(room.Waves[0].enemyes[0]);
         UnityHost.Frame();
         Assert.Same(level, GameManager.Instance.roomManager);
         Assert.False(Exists("Key(Clone)"));
@@ -340,11 +337,11 @@ public class PuzzleTests : PuzzleWorld
         Build(() =>
         {
             DreamRoomManager room = Scenes.Room("AbsorbRoom", level.transform, new Vector3(0, 0, 20), new Vector3(24, 2, 8));
-            // Two enemies die beside the traps, one far away; they stand still.
+            // Two weak enemies die beside the traps, one far away; they stand still.
             Vector3[] at = { new Vector3(-10, 0, 0), new Vector3(8, 0, 1), new Vector3(8, 0, -1) };
             for (int i = 0; i < 3; i++)
             {
-                enemies[i] = Scenes.MeleeEnemy(room.transform, at[i]);
+                enemies[i] = Arena.Weak(Scenes.MeleeEnemy(room.transform, at[i]));
                 enemies[i].DefaultParameters.Speed = 0;
             }
             Scenes.Wave(room, enemies);
@@ -357,17 +354,17 @@ public class PuzzleTests : PuzzleWorld
         MoveTo(new Vector3(0, 0, 20));
         UnityHost.Seconds(1.5f);
 
-        Kill(enemies[0]);
+        Arena.Kill(enemies[0]);
         UnityHost.Frame();
         Assert.Equal(0, circle.energyNow);
-        Kill(enemies[1]);
+        Arena.Kill(enemies[1]);
         UnityHost.Frame();
         Assert.Equal(15, circle.energyNow);
         Assert.True(circle.energyOrbs[0].activeSelf);
         Assert.False(circle.energyOrbs[1].activeSelf);
         // Not full yet: a hit does nothing.
         circle.TakeDamage(10, 1, 0, 0);
-        Kill(enemies[2]);
+        Arena.Kill(enemies[2]);
         UnityHost.Frames(2);
         Assert.False(Exists("CircleBoom(Clone)"));
 

@@ -8,11 +8,29 @@ public static class Arena
 
     public static EnemyController StartEnemy => Object.FindObjectOfType<EnemyController>();
 
-    /// <summary>A hit that kills a spawned enemy, in the colour it takes.</summary>
-    public static void Kill(EnemyControllerBase enemy) =>
-        Assert.True(enemy.GetComponent<HealthEnemy>().TakeDamage(1000, Random.value, 0, enemy.colorToHit));
+    /// <summary>Leaves a melee enemy 20 HP, which one swing takes.</summary>
+    public static EnemyController Weak(EnemyController enemy)
+    {
+        enemy.GetComponent<HealthEnemy>().CurrentHealth = 20;
+        return enemy;
+    }
 
-    /// <summary>A battle room under the level at z -30, with one wave of melee enemies per size given.</summary>
+    /// <summary>The player's X swings from just left of a spawned enemy until it dies; then the player stands where it stood.</summary>
+    public static void Kill(EnemyControllerBase enemy)
+    {
+        Transform player = GameManager.Instance.Player.transform;
+        Vector3 stood = player.position;
+        for (int i = 0; i < 3 && !enemy.isDead; i++)
+        {
+            player.position = enemy.transform.position + Vector3.left;
+            UnityHost.Tap("mouse 0");
+            UnityHost.Frames(14);
+        }
+        Assert.True(enemy.isDead);
+        player.position = stood;
+    }
+
+    /// <summary>A battle room under the level at z -30, with one wave of weak melee enemies per size given.</summary>
     public static DreamRoomManager Room(params int[] waveSizes) => Room(null, waveSizes);
 
     /// <summary>The same, with more pieces built into the room before it wakes.</summary>
@@ -26,7 +44,7 @@ public static class Arena
             foreach (int size in waveSizes)
             {
                 var enemies = new EnemyControllerBase[size];
-                for (int i = 0; i < size; i++) enemies[i] = Scenes.MeleeEnemy(room.transform, new Vector3(-4 + 2 * i, 0, 2));
+                for (int i = 0; i < size; i++) enemies[i] = Weak(Scenes.MeleeEnemy(room.transform, new Vector3(-4 + 2 * i, 0, 2)));
                 Scenes.Wave(room, enemies);
             }
             room.Doors = new DoorBase[] { Scenes.Door("ArenaDoor", room.transform, new Vector3(6, 0, 0)) };
@@ -211,7 +229,7 @@ public class RoomTests : LevelTest
         DreamRoomManager room = Arena.Room(t =>
         {
             svetofor = Scenes.Obj<SvetoforForRoom>("Svetofor", t);
-            svetofor.timing = new[] { new Vector2(0.5f, 0), new Vector2(0.5f, 5) };
+            svetofor.timing = new[] { new Vector2(0.5f, 2), new Vector2(0.5f, 5) };
             svetofor.colors = new[] { Scenes.Obj("Red", t), Scenes.Obj("Green", t), Scenes.Obj("Blue", t), Scenes.Obj("White", t) };
         }, 1);
         room.svetofor = svetofor;
@@ -219,17 +237,17 @@ public class RoomTests : LevelTest
         Arena.Enter(room);
 
         UnityHost.Seconds(0.6f);
-        Assert.True(svetofor.colors[0].activeSelf);
-        Assert.Equal(0, enemy.colorToHit);
+        Assert.True(svetofor.colors[2].activeSelf);
+        Assert.Equal(2, enemy.colorToHit);
         // A colour above 3 turns the light off.
         UnityHost.Seconds(0.5f);
-        Assert.False(svetofor.colors[0].activeSelf);
+        Assert.False(svetofor.colors[2].activeSelf);
         Assert.Equal(-1, enemy.colorToHit);
         UnityHost.Seconds(0.5f);
-        Assert.Equal(0, enemy.colorToHit);
+        Assert.Equal(2, enemy.colorToHit);
 
         Arena.Kill(enemy);
-        Assert.False(svetofor.colors[0].activeSelf);
+        Assert.False(svetofor.colors[2].activeSelf);
         Assert.Equal(-1, room.roomColor);
     }
 
@@ -284,30 +302,6 @@ public class RoomTests : LevelTest
         Assert.False(timer.gameObject.activeSelf);
         UnityHost.Seconds(0.5f);
         Assert.Same(Game.parentRoomManager, Game.roomManager);
-    }
-
-    [Fact]
-    public void RebootRoom_after_a_restart_sets_the_fight_up_again()
-    {
-        DreamRoomManager startRoom = Arena.Named<DreamRoomManager>("StartRoom");
-        Door door = Arena.Named<Door>("DoorToCorridor");
-        EnemyController enemy = Arena.StartEnemy;
-        UnityHost.Frames(60);
-        Assert.True(enemy.GetComponent<HealthEnemy>().TakeDamage(20, 0.5f, 0, -1));
-        Player._HealthPlayer.TakeDamage(1000, 0.5f, 0, -1);
-        UnityHost.Frame();
-
-        Game.RestartGame();
-        Assert.False(enemy.gameObject.activeSelf);
-        Assert.Equal(60, enemy.GetComponent<HealthEnemy>().CurrentHealth);
-        Assert.Equal(enemy.basePos, enemy.transform.position);
-        Assert.True(door.ifDoorOpened);
-
-        // Back at the checkpoint in the start room, the re-armed trigger starts the fight again.
-        UnityHost.Frames(2);
-        Assert.True(enemy.gameObject.activeSelf);
-        Assert.False(door.ifDoorOpened);
-        Assert.Equal(1, startRoom.EnemyesNum);
     }
 
     [Fact]
