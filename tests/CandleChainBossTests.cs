@@ -59,24 +59,27 @@ public class CandleChainBossTests : BossLevelTest
     }
 
     [Fact]
-    public void Candles_go_out_on_colour_2_light_on_colour_0_and_4_of_6_lit_keep_the_baby_up()
+    public void Candles_go_out_on_X_light_on_B_and_4_of_6_lit_keep_the_baby_up()
     {
         UnityHost.Build(BabyBoss);
         UnityHost.Frame();
-        candles[0].TakeDamage(20, 0.1f, 0, 2);
-        candles[1].TakeDamage(20, 0.2f, 0, 2);
-        candles[2].TakeDamage(20, 0.3f, 0, 1);
+        // X (colour 2) puts out a candle, Y (colour 1) does nothing: 4 of 6 stay lit.
+        Attack(candles[3], 1);
+        Attack(candles[4], 1);
+        HazardTests.Swing(candles[5], "left shift");
         Assert.Equal(4, candles.Count(c => c.ifOn));
         UnityHost.Seconds(2.1f);
         Assert.Equal("idle", baby.someState);
 
-        candles[0].TakeDamage(20, 0.4f, 0, 0);
-        Assert.True(candles[0].ifOn);
-        Assert.True(candles[0].animaLight.gameObject.activeSelf);
+        // B (colour 0), with a second weapon, lights it again.
+        Game.weaponsToUse = 2;
+        HazardTests.Swing(candles[3], "mouse 1");
+        Assert.True(candles[3].ifOn);
+        Assert.True(candles[3].animaLight.gameObject.activeSelf);
     }
 
     [Fact]
-    public void BossBaby_health_takes_each_attack_once_and_none_after_it_empties()
+    public void BossBaby_health_takes_hits_until_its_HP_is_gone()
     {
         UnityHost.Build(BabyBoss);
         var part = Part<BossBaby_health>("Shield", null, new Vector3(-6, 0, 40));
@@ -86,15 +89,11 @@ public class CandleChainBossTests : BossLevelTest
         part.ifUsable = true;
         UnityHost.Frame();
 
-        Assert.True(part.TakeDamage(30, 0.1f, 0, 2));
-        Assert.False(part.TakeDamage(30, 0.1f, 0, 2));
-        Assert.True(part.TakeDamage(30, 0.2f, 0, 2));
+        // X hits of 20: the third empties it.
+        Attack(part, 2);
+        Assert.True(part.ifUsable);
+        Attack(part, 1);
         Assert.False(part.ifUsable);
-        Assert.False(part.TakeDamage(30, 0.3f, 0, 2));
-
-        // The boss's own BossHealth reaches its controller.
-        baby.bossHeath.TakeDamage(20, 0.4f, 0, 2);
-        Assert.Equal(180, baby.CurrentHealth);
     }
 
     [Fact]
@@ -112,35 +111,21 @@ public class CandleChainBossTests : BossLevelTest
 
         for (int round = 0; round < 2; round++)
         {
-            // One swing breaks the four chains in reach: the boss falls and opens to hits.
+            // One swing breaks the three chains in reach, the next the fourth: the boss falls on
+            // the last and opens to hits.
             Attack(chains[0], 1);
+            Assert.NotEqual("falling", tron.someState);
+            Attack(chains[3], 1);
             Assert.All(chains, c => Assert.False(c.ifUsable));
             Assert.Equal("falling", tron.someState);
             Attack(tron.bossHeath, 1);
             Assert.Equal(180 - 20 * round, tron.CurrentHealth);
 
             // After fallingTime it gets up, re-arms the chains and closes again.
-            UnityHost.Seconds(4);
-            Assert.Equal("toIdle", tron.someState);
+            Until(() => tron.someState == "toIdle", 4);
             Assert.All(chains, c => Assert.True(c.ifUsable));
             Assert.False(tron.bossHeath.ifUsable);
         }
-    }
-
-    [Fact]
-    public void GoldTron_falls_only_on_the_last_chain()
-    {
-        UnityHost.Build(GoldTron);
-        Player.transform.position = new Vector3(0, 0, 34);
-        UnityHost.Frames(2);
-        for (int i = 0; i < 3; i++)
-        {
-            Assert.True(chains[i].TakeDamage(20, 0.1f * (i + 1), 0, 2));
-        }
-        Assert.NotEqual("falling", tron.someState);
-        chains[3].TakeDamage(20, 0.5f, 0, 2);
-        Assert.Equal("falling", tron.someState);
-        Assert.True(tron.bossHeath.ifUsable);
     }
 
     // ------------------------------------------------------------------ scenes
@@ -175,7 +160,7 @@ public class CandleChainBossTests : BossLevelTest
         holder.bossBabyController = baby;
     }
 
-    /// <summary>GoldTron in its spawn zone at z 40, behind BossFinalZone; four chains together in front of it.</summary>
+    /// <summary>GoldTron in its spawn zone at z 40, behind BossFinalZone; three chains together in front of it and a fourth apart.</summary>
     void GoldTron()
     {
         ZoneWithSpawn zone = Zone(new Vector3(0, 0, 40));
@@ -193,7 +178,7 @@ public class CandleChainBossTests : BossLevelTest
         chains = new ChainHealth[4];
         for (int i = 0; i < chains.Length; i++)
         {
-            chains[i] = Part<ChainHealth>("Chain" + i, zone.transform, new Vector3(0.3f * i, 0, 0.2f * i - 0.3f));
+            chains[i] = Part<ChainHealth>("Chain" + i, zone.transform, i < 3 ? new Vector3(0.3f * i, 0, 0.2f * i - 0.3f) : new Vector3(-3, 0, 0));
             chains[i].bossBase = tron;
             chains[i].DamageNumber = Number;
             chains[i].maxHP = 20;

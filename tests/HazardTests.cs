@@ -22,6 +22,23 @@ public class HazardTests : LevelTest
         set(t);
     }, size);
 
+    /// <summary>The player steps up left of the target, faces it and swings: "mouse 0" X (colour 2), "left shift" Y (colour 1), "mouse 1" B (colour 0).</summary>
+    public static void Swing(Component target, string key)
+    {
+        Player.transform.position = target.transform.position - new Vector3(1, 0, 0);
+        HoldFor("d", 2);
+        UnityHost.Tap(key);
+        UnityHost.Frames(40);
+    }
+
+    /// <summary>A floor plate under the player that raises the spikes while it is pressed.</summary>
+    static void Plate(GroundPeak peak) => Zone<GroundButton>("Plate", Player.transform.position, b =>
+    {
+        b.targets = new[] { peak };
+        b.butUp = Scenes.Obj("Up", b.transform);
+        b.butDown = Scenes.Obj("Down", b.transform);
+    }, Vector3.one);
+
     static Sprite[] Art() => new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
 
     [Fact]
@@ -78,18 +95,16 @@ public class HazardTests : LevelTest
             p.DamagePlayer = 20;
             p.anima = p.gameObject.AddComponent<Animator>();
         });
-        peak.UseIt(false);
-        UnityHost.Frames(2);
         int hp = Hp.CurrentHealth;
-        peak.UseIt(true);
+        Plate(peak);
         UnityHost.Frames(2);
+        Assert.True(peak.anima.GetBool("ifOpen"));
         Assert.Equal(hp, Hp.CurrentHealth);
         float x = Player.transform.position.x;
         UnityHost.AnimationEvent(peak.gameObject, "DoSomeAnimaEvent", "up");
         UnityHost.Frames(5);
         Assert.Equal(hp - 20, Hp.CurrentHealth);
         Assert.True(Player.transform.position.x > x + 1);
-        peak.UseIt(false);
 
         UnityHost.Frames(30);
         Laser laser = null;
@@ -121,9 +136,8 @@ public class HazardTests : LevelTest
             p.anima = p.gameObject.AddComponent<Animator>();
             p.HitEffect = Scenes.Effect("PeakHit");
         });
-        peak.UseIt(false);
-        UnityHost.Frame();
-        peak.UseIt(true);
+        Plate(peak);
+        UnityHost.Frames(2);
         UnityHost.AnimationEvent(peak.gameObject, "DoSomeAnimaEvent", "up");
         UnityHost.Frame();
         Assert.Equal(60, health.CurrentHealth);
@@ -138,7 +152,7 @@ public class HazardTests : LevelTest
             s.p2 = Scenes.Obj("P2", null, enemy.transform.position + new Vector3(0, 0, 5)).transform;
             s.HitEffect = Scenes.Effect("SawHit");
         });
-        UnityHost.Frame();
+        UnityHost.Frames(2);
         Assert.Equal(45, health.CurrentHealth);
     }
 
@@ -270,36 +284,55 @@ public class HazardTests : LevelTest
     }
 
     [Fact]
-    public void WallHP_shows_its_cracks_breaks_and_comes_back_when_its_room_reboots()
+    public void WallHP_shows_its_cracks_breaks_with_its_drops_and_comes_back_when_its_room_reboots()
     {
-        DreamRoomManager startRoom = Arena.Named<DreamRoomManager>("StartRoom");
+        Calm();
         Sprite[] art = Art();
         WallHP wall = null;
+        DisableAfterDeath drops = null;
         UnityHost.Build(() =>
         {
-            wall = Scenes.Obj<WallHP>("Crack", startRoom.transform, new Vector3(0, 0, -3), Scenes.WallLayer);
+            wall = Scenes.Obj<WallHP>("Crack", Arena.Named<DreamRoomManager>("StartRoom").transform, new Vector3(0, 0, -3), Scenes.WallLayer);
             wall.inSprite = wall.gameObject.AddComponent<SpriteRenderer>();
             wall.ArtStates = art;
-            wall.CurrentHealth = 30;
+            wall.colorToHit = 2;
+            drops = wall.gameObject.AddComponent<DisableAfterDeath>();
+            drops.someCollider = Scenes.Box(wall.gameObject, Vector3.one, false);
+            drops.someNavMesh = wall.gameObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+            drops.someArt = Scenes.Obj("Art", wall.transform);
+            drops.spawnObj = Scenes.Obj("Rubble", wall.transform);
+            drops.spawnObj.SetActive(false);
+            wall.gameObject.AddComponent<PieceAfterDeath>().spawnObj = Scenes.Prefab("Piece");
+            wall.gameObject.AddComponent<SpawnAfterDeath>().spawnObj = Scenes.Prefab("Smoke");
         });
-        UnityHost.Frame();
-        Assert.True(wall.TakeDamage(15, 0.1f, 0, 2));
+        // Only X (colour 2) counts, 20 of its 40 a hit; the second breaks it.
+        Swing(wall, "left shift");
+        Assert.Equal(40, wall.CurrentHealth);
+        Swing(wall, "mouse 0");
         Assert.Same(art[1], wall.inSprite.sprite);
-        Assert.False(wall.TakeDamage(15, 0.1f, 0, 2));
-        Assert.True(wall.TakeDamage(15, 0.2f, 0, 2));
+        Swing(wall, "mouse 0");
         Assert.Same(art[3], wall.inSprite.sprite);
-        Assert.False(wall.TakeDamage(15, 0.3f, 0, 2));
+        Assert.True(drops.someCollider.isTrigger);
+        Assert.False(drops.someNavMesh.enabled || drops.someArt.activeSelf);
+        Assert.True(drops.spawnObj.activeSelf);
+        Assert.Equal(wall.transform.position, GameObject.Find("Piece(Clone)").transform.position);
+        Assert.NotNull(GameObject.Find("Smoke(Clone)"));
 
-        startRoom.RebootRoom();
+        // The player dies and restarts: the start room reboots and the wall is whole again.
+        Hp.TakeDamage(1000, 0.5f, 0, -1);
+        UnityHost.Seconds(2);
+        Press("Submit");
         Assert.Same(art[0], wall.inSprite.sprite);
-        Assert.Equal(30, wall.CurrentHealth);
-        wall.colorToHit = 1;
-        Assert.False(wall.TakeDamage(15, 0.4f, 0, 2));
+        Assert.Equal(40, wall.CurrentHealth);
+        Assert.False(drops.someCollider.isTrigger || drops.spawnObj.activeSelf);
+        Assert.True(drops.someNavMesh.enabled && drops.someArt.activeSelf);
     }
 
     [Fact]
     public void Cristal_breaks_after_its_numOfHits_and_is_whole_after_a_restart_and_CristalBomb_blows_up_after_its_last()
     {
+        Calm();
+        Game.weaponsToUse = 2;
         Sprite[] art = Art();
         Cristal cristal = null;
         CristalBomb bomb = null;
@@ -312,21 +345,21 @@ public class HazardTests : LevelTest
             cristal.inSprite.gameObject.AddComponent<TestScript>();
             cristal.ArtStates = art;
             cristal.numOfHits = 2;
-            bomb = Scenes.Obj<CristalBomb>("CristalBomb", null, new Vector3(2, 0, -3));
+            bomb = Scenes.Obj<CristalBomb>("CristalBomb", null, new Vector3(2, 0, -3), Scenes.WallLayer);
+            Scenes.Box(bomb.gameObject, Vector3.one, false);
             bomb.anima = bomb.gameObject.AddComponent<Animator>();
+            bomb.ifUsable = true;
             bomb.numOfHits = 2;
             bomb.colorNum = 2;
-            bomb.destroyTimer = 0.5f;
+            bomb.destroyTimer = 1;
             bomb.boomSpawnObj = Scenes.Prefab("Boom");
         });
-        UnityHost.Frame();
-        Assert.True(cristal.TakeDamage(1, 0.1f, 0, 2));
+        Swing(cristal, "mouse 0");
         Assert.Same(art[2], cristal.inSprite.sprite);
-        Assert.True(cristal.TakeDamage(1, 0.2f, 0, 2));
+        Swing(cristal, "mouse 0");
         Assert.Same(art[3], cristal.inSprite.sprite);
         Assert.False(cristal.GetComponent<BoxCollider>().enabled);
         Assert.False(cristal.navMeshObst.enabled);
-        Assert.False(cristal.TakeDamage(1, 0.3f, 0, 2));
 
         // The player dies and restarts: the start room reboots and the crystal is whole again.
         Hp.TakeDamage(1000, 0.5f, 0, -1);
@@ -336,16 +369,16 @@ public class HazardTests : LevelTest
         Assert.True(cristal.GetComponent<BoxCollider>().enabled);
         Assert.True(cristal.navMeshObst.enabled);
         Assert.True(cristal.inSprite.GetComponent<TestScript>().ifSort);
-        Assert.True(cristal.TakeDamage(1, 0.4f, 0, 2));
+        Swing(cristal, "mouse 0");
         Assert.Same(art[2], cristal.inSprite.sprite);
 
-        // The bomb takes colour 0 and its own colour only.
-        Assert.False(bomb.TakeDamage(1, 0.1f, 0, 1));
-        Assert.True(bomb.TakeDamage(1, 0.2f, 0, 0));
-        Assert.True(bomb.TakeDamage(1, 0.3f, 0, 2));
-        UnityHost.Frame();
+        // The bomb takes colour 0 (B) and its own colour (X) only.
+        Swing(bomb, "left shift");
+        Swing(bomb, "mouse 1");
+        Assert.False(bomb.anima.GetBool("ifBoom"));
+        Swing(bomb, "mouse 0");
         Assert.True(bomb.anima.GetBool("ifBoom"));
-        UnityHost.Seconds(0.5f);
+        UnityHost.Seconds(0.6f);
         Assert.True(bomb == null);
         Assert.NotNull(GameObject.Find("Boom(Clone)"));
     }

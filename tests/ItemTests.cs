@@ -97,7 +97,7 @@ public class ItemTests : HubTest
         ItemPrefab(ItemCodeName.Chili, "Chili");
         Game.AddInventoryItem(ItemCodeName.Ricin);
         Game.AddInventoryItem(ItemCodeName.Chili);
-        Game.dreamMoney = 20;
+        Game.dreamMoney = 45;
 
         Press("tab");
         UpgInvParentScreen menu = GUIManager.Instance.upgradeScr;
@@ -105,13 +105,29 @@ public class ItemTests : HubTest
         Assert.True(Game.Paused);
         Assert.Equal("But_Upgrade_att1", Selected.name);
 
-        // Holding X on the focused button turns money into attack 1's experience, 2 at a time.
-        HoldFor("mouse 0", 90);
-        Assert.Equal(0, Game.dreamMoney);
-        Assert.Equal(20, Game.expa_Attack1);
+        // Holding X on the focused button turns money into that attack's experience, 2 at a time:
+        // 22 steps, and attack 2 passes its price of 40 at 42, restarts at 0 on level 1 and gets 2 more.
         var upgrade = menu.GetComponentInChildren<UpgradeScreen>();
+        upgrade.Energy_Attack2_but.Select();
+        UnityHost.Hold("mouse 0");
+        UnityHost.Frames(200);
+        Assert.Equal(1, Game.dreamMoney);
+        Assert.Equal(1, Game.levelOf_Attack2);
+        Assert.Equal(2, Game.expa_Attack2);
+        Assert.Equal(0, Game.expa_Attack1);
+        Assert.Equal(1, upgrade.energy_Attack2_Img.nowImgNum);
+        Assert.Equal(2f / 70f, upgrade.Energy_Attack2.localScale.x, 3);
+
+        // Still held: new money is not spent until X is pressed again.
+        Game.dreamMoney = 10;
+        UnityHost.Frames(30);
+        Assert.Equal(10, Game.dreamMoney);
+        UnityHost.Release("mouse 0");
+        UnityHost.Frame();
+        HoldFor("mouse 0", 45);
+        Assert.Equal(0, Game.dreamMoney);
+        Assert.Equal(12, Game.expa_Attack2);
         Assert.Equal("0", upgrade.energyText.text);
-        Assert.Equal(20f / 60f, upgrade.Energy_Attack1.localScale.x, 3);
 
         Press("e");
         var inventory = menu.GetComponentInChildren<InventoryScreen>();
@@ -155,35 +171,6 @@ public class ItemTests : HubTest
             UnityHost.Frames(3);
             Assert.False(altar.icon.activeSelf);
         }
-    }
-
-    [Fact]
-    public void X_upgrade_feeds_the_focused_attack_and_stops_below_2_money_until_pressed_again()
-    {
-        Game.dreamMoney = 45;
-        Press("tab");
-        UpgradeScreen upgrade = GUIManager.Instance.upgradeScr.GetComponentInChildren<UpgradeScreen>();
-        upgrade.Energy_Attack2_but.Select();
-
-        // 22 steps of 2: attack 2 passes its price of 40 at 42, restarts at 0 on level 1 and gets 2 more.
-        UnityHost.Hold("mouse 0");
-        UnityHost.Frames(200);
-        Assert.Equal(1, Game.dreamMoney);
-        Assert.Equal(1, Game.levelOf_Attack2);
-        Assert.Equal(2, Game.expa_Attack2);
-        Assert.Equal(0, Game.expa_Attack1);
-        Assert.Equal(1, upgrade.energy_Attack2_Img.nowImgNum);
-        Assert.Equal(2f / 70f, upgrade.Energy_Attack2.localScale.x, 3);
-
-        // Still held: new money is not spent until X is pressed again.
-        Game.dreamMoney = 10;
-        UnityHost.Frames(30);
-        Assert.Equal(10, Game.dreamMoney);
-        UnityHost.Release("mouse 0");
-        UnityHost.Frame();
-        HoldFor("mouse 0", 45);
-        Assert.Equal(0, Game.dreamMoney);
-        Assert.Equal(12, Game.expa_Attack2);
     }
 
     [Fact]
@@ -232,7 +219,7 @@ public class ItemTests : HubTest
         Assert.Equal(0f, Game.Camera.Fade);
     }
 
-    /// <summary>A melee enemy away from the player, with its drops, spawned and then killed.</summary>
+    /// <summary>A melee enemy away from the player, with its drops, spawned and then burnt to death by a floor fire under it.</summary>
     static EnemyController KilledEnemy(System.Action<GameObject> drops)
     {
         EnemyController enemy = null;
@@ -244,7 +231,12 @@ public class ItemTests : HubTest
             drops(enemy.gameObject);
         });
         UnityHost.Frames(25);
-        enemy.GetComponent<HealthEnemy>().TakeDamage(100, 0.5f, 0, -1);
+        HazardTests.Trap<GroundGorelka>(enemy.transform.position, new Vector3(2, 2, 2), g =>
+        {
+            g.CollisionMask = Scenes.EnemyMask;
+            g.Damage = 100;
+        });
+        Until(() => enemy.isDead, 1);
         return enemy;
     }
 
@@ -356,42 +348,6 @@ public class ItemTests : HubTest
         Assert.Equal(3, Game.expa_Attack2);
     }
 
-    [Fact]
-    public void Wall_drops_hide_and_show_on_death_and_come_back_on_reboot()
-    {
-        WallHP wall = null;
-        DisableAfterDeath disable = null;
-        UnityHost.Build(() =>
-        {
-            wall = Scenes.Obj<WallHP>("Wall", null, new Vector3(0, 0, 6));
-            wall.inSprite = wall.gameObject.AddComponent<SpriteRenderer>();
-            wall.ArtStates = new Sprite[4];
-            disable = wall.gameObject.AddComponent<DisableAfterDeath>();
-            disable.someCollider = Scenes.Box(wall.gameObject, Vector3.one, false);
-            disable.someNavMesh = wall.gameObject.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            disable.someArt = Scenes.Obj("Art", wall.transform);
-            disable.spawnObj = Scenes.Obj("Rubble", wall.transform);
-            disable.spawnObj.SetActive(false);
-            wall.gameObject.AddComponent<PieceAfterDeath>().spawnObj = Scenes.Prefab("Piece");
-            wall.gameObject.AddComponent<SpawnAfterDeath>().spawnObj = Scenes.Prefab("Smoke");
-        });
-        UnityHost.Frame();
-
-        wall.TakeDamage(40, 0.5f, 0, -1);
-        Assert.True(disable.someCollider.isTrigger);
-        Assert.False(disable.someNavMesh.enabled);
-        Assert.False(disable.someArt.activeSelf);
-        Assert.True(disable.spawnObj.activeSelf);
-        Assert.Equal(new Vector3(0, 0, 6), GameObject.Find("Piece(Clone)").transform.position);
-        Assert.NotNull(GameObject.Find("Smoke(Clone)"));
-
-        wall.Reboot();
-        Assert.False(disable.someCollider.isTrigger);
-        Assert.True(disable.someNavMesh.enabled);
-        Assert.True(disable.someArt.activeSelf);
-        Assert.False(disable.spawnObj.activeSelf);
-    }
-
     /// <summary>A closed door: a trigger box to touch, the solid box and the animator.</summary>
     static DoorWithAnima ColourDoor(int color, Vector3 position)
     {
@@ -469,41 +425,6 @@ public class ItemTests : HubTest
         KilledEnemy(enemy => enemy.AddComponent<OpenDoorAfterDeath>().doorToOpen = arenaDoor.gameObject);
         UnityHost.Seconds(0.3f);
         Assert.False(Closed(arenaDoor));
-    }
-
-    [Fact]
-    public void Mine_cart_hit_green_rolls_into_its_door_waits_and_rolls_on()
-    {
-        DoorWithAnimaVagonetka door = null;
-        MineTrack cart = null;
-        UnityHost.Build(() =>
-        {
-            door = Scenes.Obj<DoorWithAnimaVagonetka>("CartDoor", null, new Vector3(8, 0, 0));
-            Scenes.Box(door.gameObject, new Vector3(1, 2, 2), true);
-            door.boxCol = Scenes.Box(door.gameObject, new Vector3(0.5f, 2, 2), false);
-            door.anima = door.gameObject.AddComponent<Animator>();
-            door.CollisionMask = 1 << Scenes.WallLayer;
-            door.ifDoorOpened = false;
-            cart = Scenes.Obj<MineTrack>("Cart", null, default, Scenes.WallLayer);
-            Scenes.Box(cart.gameObject, Vector3.one, false);
-            cart.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-            cart.trackEmpty = Scenes.Obj("Empty", cart.transform);
-            cart.trackFull = Scenes.Obj("Full", cart.transform);
-            cart.wayPoints = new[] { Scenes.Obj("P0", null, new Vector3(4, 0, 0)).transform, Scenes.Obj("P1", null, new Vector3(14, 0, 0)).transform };
-        });
-        UnityHost.Frame();
-
-        // Only a green (colour 1) hit moves it.
-        Assert.False(cart.TakeDamage(10, 0.1f, 0, 0));
-        Assert.True(cart.TakeDamage(10, 0.2f, 0, 1));
-        UnityHost.Seconds(2);
-        Assert.True(door.ifDoorOpened);
-        Assert.False(door.boxCol.enabled);
-        Assert.InRange(cart.transform.position.x, 6.5f, 8f);
-
-        Assert.True(cart.TakeDamage(10, 0.3f, 0, 1));
-        UnityHost.Seconds(3);
-        Assert.Equal(14f, cart.transform.position.x);
     }
 
     [Fact]

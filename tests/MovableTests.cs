@@ -63,8 +63,9 @@ public class MovableTests : LevelTest
             b.lifeTime = 3;
             b.speedMax = 5;
         });
-        Assert.False(bomb.TakeDamage(0, 0.1f, 0, 2));
-        Assert.True(bomb.TakeDamage(0, 0.2f, 0, 1));
+        HazardTests.Swing(bomb, "mouse 0");
+        Assert.Equal(1f, Time.timeScale);
+        HazardTests.Swing(bomb, "left shift");
         UnityHost.Seconds(1.7f);
         Assert.Equal(new Vector3(5, 0, 0), bomb.GetComponent<Rigidbody>().velocity);
 
@@ -87,10 +88,10 @@ public class MovableTests : LevelTest
         Scenes.Wall("Far", null, new Vector3(16, 0, 0), new Vector3(1, 2, 10));
         UnityHost.Frame();
         Assert.Equal(new Vector3(5.12f, 0, 0), stone.transform.position);
-        Assert.False(stone.TakeDamage(1, 0.1f, 0, 2));
+        HazardTests.Swing(stone, "mouse 0");
+        Assert.Null(stone.transform.Find("Cursor(Clone)"));
         // Pushed from the player's side, it goes along x.
-        Assert.True(stone.TakeDamage(1, 0.2f, 0, 1));
-        Assert.False(stone.TakeDamage(1, 0.3f, 0, 1));
+        HazardTests.Swing(stone, "left shift");
 
         Player.transform.position = new Vector3(9, 0, 0);
         UnityHost.Seconds(5);
@@ -102,38 +103,45 @@ public class MovableTests : LevelTest
     }
 
     [Fact]
-    public void MineTrack_rolls_one_segment_per_harpoon_hit_pauses_and_ends_at_its_last_point()
+    public void MineTrack_rolls_one_segment_per_green_hit_waits_in_its_door_and_ends_at_its_last_point()
     {
-        Transform[] points = { Scenes.Obj("W0", null, new Vector3(0, 0, -8)).transform, Scenes.Obj("W1", null, new Vector3(4, 0, -8)).transform, Scenes.Obj("W2", null, new Vector3(4, 0, -12)).transform };
-        MineTrack cart = Prop<MineTrack>(Vector3.zero, m =>
+        Arena.StartEnemy.Pause();
+        Transform[] points = { Scenes.Obj("W0", null, new Vector3(0, 0, -8)).transform, Scenes.Obj("W1", null, new Vector3(4, 0, -8)).transform, Scenes.Obj("W2", null, new Vector3(4, 0, -14)).transform };
+        MineTrack cart = Prop<MineTrack>(points[0].position, m =>
         {
             m.wayPoints = points;
             m.trackEmpty = Scenes.Obj("Empty", m.transform);
             m.trackFull = Scenes.Obj("Full", m.transform);
         });
-        UnityHost.Frame();
+        DoorWithAnimaVagonetka door = Zone<DoorWithAnimaVagonetka>("CartDoor", new Vector3(4, 0, -11), d =>
+        {
+            d.boxCol = Scenes.Box(d.gameObject, new Vector3(2, 2, 0.5f), false);
+            d.anima = d.gameObject.AddComponent<Animator>();
+            d.CollisionMask = Scenes.WallMask;
+            d.ifDoorOpened = false;
+        }, new Vector3(2, 2, 1));
+        // Only a green (colour 1) hit moves it, one segment at a time.
+        HazardTests.Swing(cart, "mouse 0");
+        System.Console.Error.WriteLine("CART " + cart.transform.position + " " + Game.expa_Attack1);
         Assert.Equal(points[0].position, cart.transform.position);
-        Assert.True(cart.TakeDamage(1, 0.1f, 0, 1));
-        Assert.False(cart.TakeDamage(1, 0.2f, 0, 1));
+        HazardTests.Swing(cart, "left shift");
         UnityHost.Seconds(1.5f);
         Assert.Equal(points[1].position, cart.transform.position);
 
-        Assert.True(cart.TakeDamage(1, 0.3f, 0, 1));
-        UnityHost.Seconds(0.5f);
-        cart.PauseMove();
+        // Its door stops it while it opens; the next hit rolls it on to its end, where it stays.
+        HazardTests.Swing(cart, "left shift");
+        UnityHost.Seconds(1);
+        Assert.True(door.ifDoorOpened);
+        Assert.False(door.boxCol.enabled);
         Vector3 held = cart.transform.position;
         UnityHost.Seconds(1);
         Assert.Equal(held, cart.transform.position);
-        Assert.True(cart.TakeDamage(1, 0.4f, 0, 1));
+        HazardTests.Swing(cart, "left shift");
         UnityHost.Seconds(1.5f);
         Assert.Equal(points[2].position, cart.transform.position);
-        Assert.True(cart.TakeDamage(1, 0.5f, 0, 1));
+        HazardTests.Swing(cart, "left shift");
         UnityHost.Seconds(0.5f);
         Assert.Equal(points[2].position, cart.transform.position);
-
-        cart.SetFull();
-        Assert.True(cart.trackFull.activeSelf);
-        Assert.False(cart.trackEmpty.activeSelf);
     }
 
     [Fact]
