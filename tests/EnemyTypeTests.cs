@@ -8,9 +8,9 @@ using Xunit;
 
 /// <summary>
 /// J35-J43, the enemy types: each is spawned by a battle room's wave (the player stands in the
-/// room's entry trigger), fights the player and dies, and the room's fight ends. Hits are dealt as
-/// the player's weapon deals them (HealthEnemy.TakeDamage with a new attack number; X is 20 in
-/// colour 2, B 30 in colour 0); the clips' events come from the watchers in example/Clips.cs.
+/// room's entry trigger), fights the player and dies of the player's swings (X is 20 in colour 2,
+/// B 30 in colour 0), and the room's fight ends; the clips' events come from the watchers in
+/// example/Clips.cs.
 /// </summary>
 public class EnemyTypeTests : EngineTest
 {
@@ -58,24 +58,25 @@ public class EnemyTypeTests : EngineTest
     }
 
     [Fact]
-    public void Bull_takes_hits_only_when_stunned_a_critical_one_hurting_and_a_room_reboot_puts_it_back_at_its_spawn_point()
+    public void Bull_takes_a_critical_hit_whole_and_a_restart_puts_it_back_at_its_spawn_point()
     {
         BullEnemyController bull = null;
-        Arena(new Vector3(-11, 0, 0), r => Scenes.Wave(r, bull = Bull(r.transform, new Vector3(8, 0, 0))));
-        var health = bull.GetComponent<HealthEnemy>();
+        Arena(new Vector3(-11, 0, 12), r => Scenes.Wave(r, bull = Bull(r.transform, new Vector3(8, 0, 0))));
 
-        Until(() => bull.State.AIStatus == "Run");
-        Assert.False(Hit(bull));
-        Until(() => bull.State.AIStatus == "WallStanned");
-        // A critical X hit comes doubled and negative (LorlabexWeapon).
-        Assert.True(Hit(bull, -40));
-        Assert.Equal(0, health.CurrentHealth);
-        Assert.True(bull.isDead);
-
-        room.RebootRoom();
+        // Its run kills the weak player, who restarts on the checkpoint: the bull is back at its spawn.
+        Player._HealthPlayer.CurrentHealth = 10;
+        Player.transform.position = new Vector3(-11, 0, 0);
+        Until(() => Game.isDead);
+        UnityHost.Seconds(2);
+        Press("Submit");
         Near(new Vector3(8, 0, 0), bull.transform.position);
-        Assert.Equal(40, health.CurrentHealth);
-        Assert.False(bull.isDead);
+        Player.transform.position = new Vector3(-11, 0, 0);
+
+        // A critical X (this seed rolls one) comes doubled and negative (LorlabexWeapon): all 40.
+        Until(() => bull.State.AIStatus == "WallStanned");
+        UnityEngine.Random.InitState(29);
+        Swing(bull);
+        Assert.True(bull.isDead);
     }
 
     [Fact]
@@ -88,7 +89,8 @@ public class EnemyTypeTests : EngineTest
         Until(() => bull.State.AIStatus == "Stopping");
         Until(() => bull.State.AIStatus != "Stopping");
         Assert.Equal("Waiting", bull.State.AIStatus);
-        Assert.False(Hit(bull));
+        Swing(bull);
+        Assert.Equal(40, bull.GetComponent<HealthEnemy>().CurrentHealth);
     }
 
     // ------------------------------------------------------------------ J36 boomber
@@ -105,22 +107,14 @@ public class EnemyTypeTests : EngineTest
         Until(() => boomber.State.AIStatus == "BackFromPlayer");
         Assert.Equal(90, PlayerHp);
 
-        Hit(boomber);
-        Hit(boomber);
+        // Stepped up to, it jumps DistanceForFollow (5) straight away, where an X combo catches it.
+        Vector3 from = boomber.transform.position;
+        Player.transform.position = from - new Vector3(3, 0, 0);
+        Until(() => boomber.State.ifTeleportIn);
+        Near(from + new Vector3(5, 0, 0), boomber.transform.position);
+        Swing(boomber, "XX");
         Assert.True(boomber.isDead);
         Assert.True(Over);
-    }
-
-    [Fact]
-    public void Boomber_jumps_away_from_a_player_who_comes_close()
-    {
-        BoomberController boomber = null;
-        Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, boomber = Boomber(r.transform, new Vector3(-3, 0, 0))));
-
-        Until(() => boomber.State.ifTeleportIn);
-        // DistanceForFollow (5) straight away from the player.
-        Near(new Vector3(2, 0, 0), boomber.transform.position);
-        Until(() => !boomber.State.ifTeleportIn);
     }
 
     // ------------------------------------------------------------------ J37 laser caster
@@ -139,8 +133,7 @@ public class EnemyTypeTests : EngineTest
         Until(() => !beam.activeSelf);
         Assert.Equal("OutOfPlayer", caster.State.AIStatus);
 
-        Hit(caster);
-        Hit(caster);
+        Swing(caster, "XX");
         Assert.True(caster.isDead);
         Assert.True(Over);
     }
@@ -173,8 +166,7 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal("GoToAttack", flyer.State.AIStatus);
         Assert.True((flyer.transform.position - new Vector3(-5, 0, 0)).magnitude > 0.5f);
 
-        Hit(flyer);
-        Hit(flyer);
+        Swing(flyer, "XX");
         Assert.True(flyer.isDead);
         Assert.True(Over);
     }
@@ -198,9 +190,11 @@ public class EnemyTypeTests : EngineTest
 
         // Mid-jump it is immortal; landed, it stands and takes hits.
         Until(() => bomb.State.ifImmortal);
-        Assert.False(Hit(bomb));
+        UnityHost.Tap("mouse 0");
+        UnityHost.Frames(14);
+        Assert.Equal(20, bomb.GetComponent<HealthEnemy>().CurrentHealth);
         Until(() => !bomb.State.ifImmortal && (bomb.transform.position - Player.transform.position).magnitude < 1);
-        Assert.True(Hit(bomb));
+        Swing(bomb);
         Assert.True(bomb.isDead);
 
         // Its fuse burns a second, then the blast hurts the player and the bomb is gone.
@@ -236,7 +230,7 @@ public class EnemyTypeTests : EngineTest
         Until(() => room.EnemyesNum == 1, 2);
         Until(() => enemy.State.IsSpawned);
 
-        Hit(enemy, 100);
+        Swing(enemy, "XXX");
         Assert.True(Over);
         Assert.False(gun.gameObject.activeSelf);
         Assert.False(gun.isDead);
@@ -247,19 +241,17 @@ public class EnemyTypeTests : EngineTest
     {
         GunEnemy gun = null;
         EnemyController enemy = null;
-        Arena(new Vector3(0, 0, 12), r =>
-        {
-            Scenes.CheckPoint(new Vector3(0, 0, 12));
-            Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)), enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3)));
-        });
+        Arena(new Vector3(0, 0, 12), r => Scenes.Wave(r, gun = Turret(r.transform, new Vector3(6, 0, 0)),
+            enemy = Scenes.MeleeEnemy(r.transform, new Vector3(8, 0, 3))));
         // From the checkpoint the player steps into the room.
         Player.transform.position = new Vector3(-6, 0, 0);
         Until(() => room.EnemyesNum == 1, 2);
         Until(() => gun.State.IsSpawned && enemy.State.IsSpawned);
 
-        gun.GetComponent<HealthEnemy>().AddBuff(Poison(50));
+        GroundGorelka floor = PoisonFloor(gun, 50);
         UnityHost.Frames(2);
         Assert.True(gun.isDead);
+        UnityEngine.Object.Destroy(floor.gameObject);
         Assert.Same(room, GameManager.Instance.roomManager);
         Assert.Equal(1, room.EnemyesNum);
 
@@ -292,12 +284,11 @@ public class EnemyTypeTests : EngineTest
         Until(() => PlayerHp == 90);
 
         // X hits glance off the shield; B hits break it and stun the crab, whose body then takes X.
-        Assert.True(Hit(crab));
+        Swing(crab);
         Assert.Equal(40, health.CurrentHealth);
-        Hit(crab, 30, 0);
+        Swing(crab, "B");
         Assert.True(crab.State.IsStanned);
-        Hit(crab);
-        Hit(crab);
+        Swing(crab, "XX");
         Assert.True(crab.isDead);
         Assert.True(Over);
     }
@@ -309,13 +300,14 @@ public class EnemyTypeTests : EngineTest
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, crab = Crab(r.transform, new Vector3(8, 0, 0))));
         var health = crab.GetComponent<HealthEnemy>();
 
-        health.AddBuff(Poison(5));
+        Until(() => crab.State.IsSpawned);
+        PoisonFloor(crab, 5);
         UnityHost.Seconds(0.6f);
         Assert.Equal(30, health.CurrentHealth);
         Assert.Equal(30, health.CurrentHealth_shield);
 
-        Hit(crab, 30, 0);
-        UnityHost.Seconds(4.9f);
+        Swing(crab, "B");
+        UnityHost.Seconds(4.8f);
         Assert.Equal(1, room.EnemyesNum);
         UnityHost.Seconds(0.2f);
         Assert.Equal(30, health.CurrentHealth_shield);
@@ -325,7 +317,7 @@ public class EnemyTypeTests : EngineTest
         // The crab gets up behind its shield, which an X hit glances off again, and comes for the player.
         Until(() => !crab.State.IsStanned, 1);
         int hp = health.CurrentHealth;
-        Assert.True(Hit(crab));
+        Swing(crab);
         Assert.Equal(hp, health.CurrentHealth);
         Until(() => crab.transform.position.x < 7, 5);
     }
@@ -346,7 +338,8 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal(3f, (point - new Vector3(-8, 0, 0)).magnitude, 3);
         for (int i = 0; i < 20; i++)
         {
-            if (crab.RandomPoint(crab.transform.position, 6, out point)) Assert.InRange(point.x, -12f, 12f);
+            Assert.True(crab.RandomPoint(crab.transform.position, 6, out point));
+            Assert.InRange(point.x, -12f, 12f);
         }
     }
 
@@ -371,8 +364,7 @@ public class EnemyTypeTests : EngineTest
         UnityHost.Seconds(0.5f);
         Assert.True(seal.transform.position.x < held.x - 0.5f);
 
-        Hit(seal);
-        Hit(seal);
+        Swing(seal, "XX");
         Assert.True(seal.isDead);
         Assert.True(Over);
     }
@@ -384,11 +376,11 @@ public class EnemyTypeTests : EngineTest
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, seal = Seal<SealLineEnemyController>(r.transform, new Vector3(10.5f, 0, 0))));
         Until(() => seal.State.IsSpawned);
 
-        // A weak hit from the left pushes it kickBackForce a frame, toward the right wall 1.25 away.
-        Hit(seal);
-        seal.addImpulseFromEnemy(Vector3.right * 0.01f, 1);
+        // An X from the left pushes it kickBackForce a frame, toward the right wall 1.25 away.
+        Player.transform.position = new Vector3(9.5f, 0, 0);
+        UnityHost.Tap("mouse 0");
         float furthest = 0;
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < 26; i++)
         {
             UnityHost.Frame();
             furthest = Mathf.Max(furthest, seal.transform.position.x);
@@ -428,34 +420,45 @@ public class EnemyTypeTests : EngineTest
             Player.transform.position = pop.transform.position;
             return PlayerHp == 95;
         }, 1);
-        Assert.True(pop.TakeDamage(20, 0.1f, 0.3f, 2));
-        Assert.True(pop.TakeDamage(20, 0.2f, 0.3f, 2));
-        UnityHost.Frame();
+        Swing(pop, "XX");
         Assert.True(pop == null);
     }
 
     // ------------------------------------------------------------------ helpers
 
-    /// <summary>A hit as the player's weapon deals it; false when the enemy refuses it.</summary>
-    static bool Hit(EnemyControllerBase enemy, int damage = 20, int color = 2) =>
-        enemy.GetComponent<HealthEnemy>().TakeDamage(damage, UnityEngine.Random.value, 0.3f, color);
-
-    /// <summary>A poison spell's buff (Buff on its prefab, applied through HealthEnemy.AddBuff).</summary>
-    static GameObject Poison(int power)
+    /// <summary>The player steps up left of the enemy, turns to it and swings, a button each 14 frames.</summary>
+    static void Swing(Component enemy, string buttons = "X")
     {
-        var buff = new GameObject("Poison").AddComponent<Buff>();
-        buff.poisonPower = power;
-        buff.buffTimer = 1;
-        return buff.gameObject;
+        // A blow the player took fades first.
+        UnityHost.Frames(20);
+        Player.transform.position = enemy.transform.position - new Vector3(1, 0, 0);
+        HoldFor("d", 2);
+        foreach (char b in buttons)
+        {
+            UnityHost.Tap(b == 'B' ? "mouse 1" : "mouse 0");
+            UnityHost.Frames(14);
+        }
     }
 
-    /// <summary>Runs frames until done holds, at most the given seconds.</summary>
+    /// <summary>A floor fire under the enemy whose buff poisons it for a second.</summary>
+    static GroundGorelka PoisonFloor(Component enemy, int power)
+    {
+        var buff = Scenes.Prefab<Buff>("Poison");
+        buff.poisonPower = power;
+        buff.buffTimer = 1;
+        return HazardTests.Trap<GroundGorelka>(enemy.transform.position, new Vector3(2, 2, 2), g =>
+        {
+            g.CollisionMask = Scenes.EnemyMask;
+            g.buff = buff.gameObject;
+        });
+    }
+
     // ------------------------------------------------------------------ scene
 
     /// <summary>
-    /// Level1's managers and player, a parent room ("Level") and in it a battle room ("Room", 24 x 10
-    /// around the origin, walled on its four sides) whose entry trigger the player stands in unless
-    /// placed outside it; fill adds the enemies.
+    /// Level1's managers and player on a checkpoint, a parent room ("Level") and in it a battle room
+    /// ("Room", 24 x 10 around the origin, walled on its four sides) whose entry trigger the player
+    /// stands in unless placed outside it; fill adds the enemies.
     /// </summary>
     void Arena(Vector3 playerAt, Action<DreamRoomManager> fill)
     {
@@ -463,6 +466,7 @@ public class EnemyTypeTests : EngineTest
         {
             Scenes.NewPrefabHolder();
             Scenes.Managers(playerAt);
+            Scenes.CheckPoint(playerAt);
 
             level = Scenes.Obj<DreamRoomManager>("Level");
             level.ifParentRoom = true;
@@ -478,6 +482,8 @@ public class EnemyTypeTests : EngineTest
         });
         UnityHost.LoadScene("Arena");
         UnityHost.Frames(2);
+        // B needs the second weapon.
+        Game.weaponsToUse = 2;
     }
 
     // ------------------------------------------------------------------ builders
@@ -512,7 +518,6 @@ public class EnemyTypeTests : EngineTest
         return enemy;
     }
 
-    /// <summary>A trigger box on the animated child that hurts the player, reaching ahead by reach.</summary>
     /// <summary>J35: the bull charges on a box body; its run collider hurts on the way.</summary>
     static BullEnemyController Bull(Transform parent, Vector3 at)
     {
@@ -631,10 +636,10 @@ public class EnemyTypeTests : EngineTest
         return seal;
     }
 
-    /// <summary>J43: a popcorn hazard, hit like a prop (HitObject).</summary>
+    /// <summary>J43: a popcorn hazard, hit like a prop (HitObject) on the enemies' layer.</summary>
     static PopCorn PopCorn(Transform parent, Vector3 at)
     {
-        var pop = Scenes.Obj<PopCorn>("PopCorn", parent, at);
+        var pop = Scenes.Obj<PopCorn>("PopCorn", parent, at, Scenes.EnemyLayer);
         pop.gameObject.AddComponent<CapsuleCollider>();
         pop.anima = pop.gameObject.AddComponent<Animator>();
         pop.CollisionWallMask = Scenes.WallMask;

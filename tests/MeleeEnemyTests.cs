@@ -62,11 +62,18 @@ public class MeleeEnemyTests : LevelTest
             UnityHost.Frames(14);
         }
 
-        Assert.True(enemy.isDead);
+        Assert.True(enemy.isDead && enemy.State.isDead);
+        Assert.False(enemy.State.CanMelee || enemy.State.CanMoveFreely);
         Assert.False(enemy.GetComponent<CapsuleCollider>().enabled);
         Assert.Equal(0, startRoom.EnemyesNum);
         GotoDarkAfterTime body = Object.FindObjectOfType<GotoDarkAfterTime>();
         Assert.True(body.GetComponent<Rigidbody>().velocity.x > 0);
+
+        // The pause screen's Restart reboots the room: its enemy is alive again, able to move and strike.
+        EnemyController dead = enemy;
+        Press("escape");
+        GameObject.Find("Restart").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+        Assert.True(!dead.State.isDead && dead.State.CanMelee && dead.State.CanMoveFreely);
     }
 
     [Fact]
