@@ -66,14 +66,14 @@ public class CandleChainBossTests : BossLevelTest
         // X (colour 2) puts out a candle, Y (colour 1) does nothing: 4 of 6 stay lit.
         Attack(candles[3], 1);
         Attack(candles[4], 1);
-        HazardTests.Swing(candles[5], "left shift");
+        Swing(candles[5], "Y");
         Assert.Equal(4, candles.Count(c => c.ifOn));
         UnityHost.Seconds(2.1f);
         Assert.Equal("idle", baby.someState);
 
         // B (colour 0), with a second weapon, lights it again.
         Game.weaponsToUse = 2;
-        HazardTests.Swing(candles[3], "mouse 1");
+        Swing(candles[3], "B");
         Assert.True(candles[3].ifOn);
         Assert.True(candles[3].animaLight.gameObject.activeSelf);
     }

@@ -426,20 +426,6 @@ public class EnemyTypeTests : EngineTest
 
     // ------------------------------------------------------------------ helpers
 
-    /// <summary>The player steps up left of the enemy, turns to it and swings, a button each 14 frames.</summary>
-    static void Swing(Component enemy, string buttons = "X")
-    {
-        // A blow the player took fades first.
-        UnityHost.Frames(20);
-        Player.transform.position = enemy.transform.position - new Vector3(1, 0, 0);
-        HoldFor("d", 2);
-        foreach (char b in buttons)
-        {
-            UnityHost.Tap(b == 'B' ? "mouse 1" : "mouse 0");
-            UnityHost.Frames(14);
-        }
-    }
-
     /// <summary>A floor fire under the enemy whose buff poisons it for a second.</summary>
     static GroundGorelka PoisonFloor(Component enemy, int power)
     {

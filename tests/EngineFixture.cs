@@ -38,6 +38,22 @@ public abstract class EngineTest : IDisposable
         UnityHost.Release(key);
     }
 
+    /// <summary>
+    /// After a blow the player took has faded, the player steps up left of the target, turns to it and
+    /// swings a button each 14 frames: X ("mouse 0", colour 2), Y ("left shift", colour 1), B ("mouse 1", colour 0).
+    /// </summary>
+    protected static void Swing(Component target, string buttons = "X")
+    {
+        UnityHost.Frames(20);
+        Player.transform.position = target.transform.position - new Vector3(1, 0, 0);
+        HoldFor("d", 2);
+        foreach (char b in buttons)
+        {
+            UnityHost.Tap(b == 'B' ? "mouse 1" : b == 'Y' ? "left shift" : "mouse 0");
+            UnityHost.Frames(14);
+        }
+    }
+
     /// <summary>Runs frames until done holds, for at most the given seconds.</summary>
     protected static void Until(Func<bool> done, float seconds = 10)
     {

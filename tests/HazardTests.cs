@@ -22,15 +22,6 @@ public class HazardTests : LevelTest
         set(t);
     }, size);
 
-    /// <summary>The player steps up left of the target, faces it and swings: "mouse 0" X (colour 2), "left shift" Y (colour 1), "mouse 1" B (colour 0).</summary>
-    public static void Swing(Component target, string key)
-    {
-        Player.transform.position = target.transform.position - new Vector3(1, 0, 0);
-        HoldFor("d", 2);
-        UnityHost.Tap(key);
-        UnityHost.Frames(40);
-    }
-
     /// <summary>A floor plate under the player that raises the spikes while it is pressed.</summary>
     static void Plate(GroundPeak peak) => Zone<GroundButton>("Plate", Player.transform.position, b =>
     {
@@ -306,11 +297,11 @@ public class HazardTests : LevelTest
             wall.gameObject.AddComponent<SpawnAfterDeath>().spawnObj = Scenes.Prefab("Smoke");
         });
         // Only X (colour 2) counts, 20 of its 40 a hit; the second breaks it.
-        Swing(wall, "left shift");
+        Swing(wall, "Y");
         Assert.Equal(40, wall.CurrentHealth);
-        Swing(wall, "mouse 0");
+        Swing(wall);
         Assert.Same(art[1], wall.inSprite.sprite);
-        Swing(wall, "mouse 0");
+        Swing(wall);
         Assert.Same(art[3], wall.inSprite.sprite);
         Assert.True(drops.someCollider.isTrigger);
         Assert.False(drops.someNavMesh.enabled || drops.someArt.activeSelf);
@@ -354,9 +345,9 @@ public class HazardTests : LevelTest
             bomb.destroyTimer = 1;
             bomb.boomSpawnObj = Scenes.Prefab("Boom");
         });
-        Swing(cristal, "mouse 0");
+        Swing(cristal);
         Assert.Same(art[2], cristal.inSprite.sprite);
-        Swing(cristal, "mouse 0");
+        Swing(cristal);
         Assert.Same(art[3], cristal.inSprite.sprite);
         Assert.False(cristal.GetComponent<BoxCollider>().enabled);
         Assert.False(cristal.navMeshObst.enabled);
@@ -369,14 +360,15 @@ public class HazardTests : LevelTest
         Assert.True(cristal.GetComponent<BoxCollider>().enabled);
         Assert.True(cristal.navMeshObst.enabled);
         Assert.True(cristal.inSprite.GetComponent<TestScript>().ifSort);
-        Swing(cristal, "mouse 0");
+        Swing(cristal);
         Assert.Same(art[2], cristal.inSprite.sprite);
 
         // The bomb takes colour 0 (B) and its own colour (X) only.
-        Swing(bomb, "left shift");
-        Swing(bomb, "mouse 1");
+        Swing(bomb, "Y");
+        Swing(bomb, "B");
         Assert.False(bomb.anima.GetBool("ifBoom"));
-        Swing(bomb, "mouse 0");
+        Swing(bomb);
+        UnityHost.Frames(26);
         Assert.True(bomb.anima.GetBool("ifBoom"));
         UnityHost.Seconds(0.6f);
         Assert.True(bomb == null);

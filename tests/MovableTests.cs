@@ -63,9 +63,9 @@ public class MovableTests : LevelTest
             b.lifeTime = 3;
             b.speedMax = 5;
         });
-        HazardTests.Swing(bomb, "mouse 0");
+        Swing(bomb);
         Assert.Equal(1f, Time.timeScale);
-        HazardTests.Swing(bomb, "left shift");
+        Swing(bomb, "Y");
         UnityHost.Seconds(1.7f);
         Assert.Equal(new Vector3(5, 0, 0), bomb.GetComponent<Rigidbody>().velocity);
 
@@ -88,10 +88,10 @@ public class MovableTests : LevelTest
         Scenes.Wall("Far", null, new Vector3(16, 0, 0), new Vector3(1, 2, 10));
         UnityHost.Frame();
         Assert.Equal(new Vector3(5.12f, 0, 0), stone.transform.position);
-        HazardTests.Swing(stone, "mouse 0");
+        Swing(stone);
         Assert.Null(stone.transform.Find("Cursor(Clone)"));
         // Pushed from the player's side, it goes along x.
-        HazardTests.Swing(stone, "left shift");
+        Swing(stone, "Y");
 
         Player.transform.position = new Vector3(9, 0, 0);
         UnityHost.Seconds(5);
@@ -121,25 +121,25 @@ public class MovableTests : LevelTest
             d.ifDoorOpened = false;
         }, new Vector3(2, 2, 1));
         // Only a green (colour 1) hit moves it, one segment at a time.
-        HazardTests.Swing(cart, "mouse 0");
+        Swing(cart);
         System.Console.Error.WriteLine("CART " + cart.transform.position + " " + Game.expa_Attack1);
         Assert.Equal(points[0].position, cart.transform.position);
-        HazardTests.Swing(cart, "left shift");
+        Swing(cart, "Y");
         UnityHost.Seconds(1.5f);
         Assert.Equal(points[1].position, cart.transform.position);
 
         // Its door stops it while it opens; the next hit rolls it on to its end, where it stays.
-        HazardTests.Swing(cart, "left shift");
+        Swing(cart, "Y");
         UnityHost.Seconds(1);
         Assert.True(door.ifDoorOpened);
         Assert.False(door.boxCol.enabled);
         Vector3 held = cart.transform.position;
         UnityHost.Seconds(1);
         Assert.Equal(held, cart.transform.position);
-        HazardTests.Swing(cart, "left shift");
+        Swing(cart, "Y");
         UnityHost.Seconds(1.5f);
         Assert.Equal(points[2].position, cart.transform.position);
-        HazardTests.Swing(cart, "left shift");
+        Swing(cart, "Y");
         UnityHost.Seconds(0.5f);
         Assert.Equal(points[2].position, cart.transform.position);
     }
