@@ -57,7 +57,7 @@ public class AbsorbCircle : AbsorbObject, CanTakeDamage {
 		if( !ifCharged & someIfOn ){
 			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
-			anima.SetBool( "ifCharged", ifOn );
+			anima.SetBool( "ifCharged", someIfOn );
 		}
 		ifCharged = someIfOn;
 		if( !someIfOn ){

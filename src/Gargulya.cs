@@ -48,7 +48,7 @@ public class Gargulya : AbsorbObject {
 		if( !ifCharged & someIfOn ){
 			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
-			anima.SetBool( "ifCharged", ifOn );
+			anima.SetBool( "ifCharged", someIfOn );
 		}
 		ifCharged = someIfOn;
 		if( !someIfOn ){

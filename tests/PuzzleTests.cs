@@ -368,7 +368,8 @@ public class PuzzleTests : PuzzleWorld
         UnityHost.Frames(2);
         Assert.False(Exists("CircleBoom(Clone)"));
 
-        // Full: the circle arms at once and blows up on a hit; 0.4 s later it is empty again.
+        // Full: the circle shows itself charged, arms at once and blows up on a hit; 0.4 s later it is empty again.
+        Assert.True(circle.anima.GetBool("ifCharged"));
         circle.TakeDamage(10, 2, 0, 0);
         Assert.True(Exists("CircleBoom(Clone)"));
         UnityHost.Seconds(0.5f);
