@@ -1,7 +1,8 @@
 /*
- * Timed target. StartGame arms a countdown of gameTime seconds. If the countdown reaches zero, the
- * object restores full health, stops, and sends GameFail to its parent. Each distinct attack id
- * deals damage once, and health reaching zero sends GameWin to the parent.
+ * Timed target. StartGame restores full health and arms a countdown of gameTime seconds. If the
+ * countdown reaches zero, the object restores full health, stops, and sends GameFail to its parent.
+ * Each distinct attack id deals damage once, and health reaching zero stops the object and sends
+ * GameWin to the parent.
  */
 using UnityEngine;
 
@@ -25,6 +26,7 @@ public class PowerObj : HitObject, CanTakeDamage
     public void StartGame()
     {
         gameTimer = gameTime;
+        CurrentHealth = MaxHealth;
         ifUsable = true;
     }
     void Update()
@@ -81,6 +83,7 @@ public class PowerObj : HitObject, CanTakeDamage
 
     void EndGame()
     {
+        ifUsable = false;
         transform.parent.SendMessage("GameWin");
     }
 

@@ -198,8 +198,9 @@ public class PuzzleTests : PuzzleWorld
         Assert.False(Exists("Key(Clone)"));
         Assert.True(Hit(target, 0, 40));
 
-        // GameWin: the room opens and FinishGame gives its reward.
+        // GameWin: the room opens, the broken target stops counting down, and FinishGame gives its reward.
         Assert.True(room.ifGameFinished);
+        Assert.False(target.ifUsable);
         Assert.Equal(room.PosToKey.position, GameObject.Find("Key(Clone)").transform.position);
         Assert.True(room.doorToOpen.GetComponent<DoorWithAnima>().ifDoorOpened);
 
