@@ -29,8 +29,7 @@ public class ParallaxElement : MonoBehaviour {
 		if (GameManager.Instance == null) {
 			_previousCameraPosition = _cameraTransform.position;
 		} else {
-            Transform player = GameManager.Instance.Player.transform;
-            _previousCameraPosition = new Vector3(player.position.x, player.position.z, player.position.z);
+            _previousCameraPosition = GetCamPos();
         } 
 
 

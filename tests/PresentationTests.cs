@@ -167,7 +167,7 @@ public class PresentationTests : PuzzleWorld
         parallax.VerticalSpeed = 0.25f;
         Transform hill = Scenes.Obj("Hill", parallax.transform, new Vector3(10, 0, 0)).transform;
 
-        // Start: each layer moves back by its distance from the player times the speed.
+        // Start: each layer moves back by its distance from the camera times the speed.
         UnityHost.Frame();
         Assert.Equal(new Vector3(5, 0, 0), hill.position);
         MoveTo(new Vector3(8, 0, 4));
@@ -188,6 +188,16 @@ public class PresentationTests : PuzzleWorld
             if (shown.Count == 0 || shown[shown.Count - 1] != now) shown.Add(now);
         }
         Assert.Equal(new Texture[] { pictures[0], pictures[1], pictures[2], pictures[0] }, shown.GetRange(0, 4));
+    }
+
+    [Fact]
+    public void J54_Parallax_stays_put_while_the_camera_behind_the_player_stands_still()
+    {
+        Build(() => Scenes.Obj("Camera up", Object.FindObjectOfType<Camera>().transform, new Vector3(0, 0, -6)));
+        var parallax = Scenes.Obj<ParallaxElement>("Far");
+        parallax.VerticalSpeed = 0.25f;
+        UnityHost.Frames(2);
+        Assert.Equal(Vector3.zero, parallax.transform.position);
     }
 }
 
