@@ -117,7 +117,7 @@ public class AbbysManager : MonoBehaviour
 
     private void GoToStoneRoom() {
         ClearOld();
-        nowRoom = abbysKeyStoneSpawnPoints[(int)(Random.value * abbysKeyStoneSpawnPoints.Count)];
+        nowRoom = abbysKeyStoneSpawnPoints[Random.Range(0, abbysKeyStoneSpawnPoints.Count)];
         if (nowRoomManager != null)
         {
             Destroy(nowRoomManager.gameObject);
@@ -176,14 +176,14 @@ public class AbbysManager : MonoBehaviour
     {
         // ClearOld first, since DifficultEngine may swap nowWaves before it is indexed.
         ClearOld();
-        nowRoom = abbysPuzzleSpawnPoints[(int)(Random.value * abbysPuzzleSpawnPoints.Count)];
+        nowRoom = abbysPuzzleSpawnPoints[Random.Range(0, abbysPuzzleSpawnPoints.Count)];
         if (nowRoomManager != null)
         {
             Destroy(nowRoomManager.gameObject);
         }
         // Puzzles take a random wave and do not advance nowRomCount, so only regular rooms raise
         // difficulty.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[(int)(Random.value * nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         DoorAbbys door = nowRoom.GetDoor();
 
@@ -213,7 +213,7 @@ public class AbbysManager : MonoBehaviour
         {
             Destroy(nowRoomManager.gameObject);
         }
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[(int)(Random.value * nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         nowRoom.mGZoneBase.RebootGame();
     }
@@ -228,7 +228,7 @@ public class AbbysManager : MonoBehaviour
         print("34444");
         ClearOld();
         print("555");
-        nowRoom = abbysRoomSpawnPoints[(int)(Random.value * abbysRoomSpawnPoints.Count)];
+        nowRoom = abbysRoomSpawnPoints[Random.Range(0, abbysRoomSpawnPoints.Count)];
         if (nowRoomManager != null)
         {
             Destroy(nowRoomManager.gameObject);
@@ -315,11 +315,11 @@ public class AbbysManager : MonoBehaviour
 
     public GameObject GetBomb() {
         // Bombs sit at the start of interactiveObj, and move ships start at index 2.
-        return interactiveObj[(int)(Random.value*2)];
+        return interactiveObj[Random.Range(0, 2)];
     }
     public GameObject GetMoveShip()
     {
-        return interactiveObj[(int)(Random.value * 3+2)];
+        return interactiveObj[Random.Range(2, 5)];
     }
     public GameObject GetAbsorbObj()
     {

@@ -98,7 +98,7 @@ public class AbbysRoomManager : RoomManager {
         ////spawnMoveShip///
         ////////////////////
         if (UnityEngine.Random.value < .35f && abbysRoomSpawnPoints.moveShipPoints.Length > 0) {
-            MoveShipP tPSpawn = abbysRoomSpawnPoints.moveShipPoints[(int)(UnityEngine.Random.value * abbysRoomSpawnPoints.moveShipPoints.Length)];
+            MoveShipP tPSpawn = abbysRoomSpawnPoints.moveShipPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.moveShipPoints.Length)];
             Instantiate(AbbysManager.Instance.GetMoveShip(), tPSpawn.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
         }
 
@@ -112,7 +112,7 @@ public class AbbysRoomManager : RoomManager {
         ////spawnBomb//
         ///////////////
         if (UnityEngine.Random.value < .35f && abbysRoomSpawnPoints.bombPoints.Length > 0) {
-            BombPoint tPSpawn = abbysRoomSpawnPoints.bombPoints[(int)(UnityEngine.Random.value * abbysRoomSpawnPoints.bombPoints.Length)];
+            BombPoint tPSpawn = abbysRoomSpawnPoints.bombPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.bombPoints.Length)];
             Instantiate(AbbysManager.Instance.GetBomb(), tPSpawn.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
         }
 
@@ -134,9 +134,9 @@ public class AbbysRoomManager : RoomManager {
         ////spavnSvetofor///
         ////////////////////
         if (abbysWawes.ifSvetofor & abbysRoomSpawnPoints.svetoforPoints.Length > 0) {
-            SvetoforPoint svetoforPoint = abbysRoomSpawnPoints.svetoforPoints[(int)(UnityEngine.Random.value * abbysRoomSpawnPoints.svetoforPoints.Length)];
+            SvetoforPoint svetoforPoint = abbysRoomSpawnPoints.svetoforPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.svetoforPoints.Length)];
             Vector3 tCVV = svetoforPoint.transform.position;
-            GameObject tCVA = AbbysManager.Instance.svetofors[(int)(UnityEngine.Random.value * AbbysManager.Instance.svetofors.Length)];
+            GameObject tCVA = AbbysManager.Instance.svetofors[UnityEngine.Random.Range(0, AbbysManager.Instance.svetofors.Length)];
             svetofor = Instantiate(tCVA, tCVV, tCVA.transform.localRotation, transform).GetComponent<SvetoforBase>();
         }
     }
@@ -273,7 +273,7 @@ public class AbbysRoomManager : RoomManager {
         if (tLECB.Count == 0) {
             return;
         }
-        EnemyControllerBase tSpawnOne = tLECB[(int)(UnityEngine.Random.value * tLECB.Count)];
+        EnemyControllerBase tSpawnOne = tLECB[UnityEngine.Random.Range(0, tLECB.Count)];
 
         tSpawnOne.gameObject.SetActive(true);
         tSpawnOne.Reboot();
@@ -311,7 +311,7 @@ public class AbbysRoomManager : RoomManager {
     /// Position of a random enemy spawn point; the room needs at least one.
     /// </summary>
     Vector3 GetAbbysPoint() {
-        return abbysRoomSpawnPoints.enemySpawnPoints[(int)(UnityEngine.Random.value * abbysRoomSpawnPoints.enemySpawnPoints.Length)].transform.position;
+        return abbysRoomSpawnPoints.enemySpawnPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.enemySpawnPoints.Length)].transform.position;
     }
 
     ///////////////

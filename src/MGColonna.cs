@@ -36,6 +36,7 @@ public class MGColonna : MGHitObject, CanTakeDamage
 		//бесконечные
 		if (rulesColor == null) 
 		{
+			mgZone.HitFromObject(mgObjectNum, false);
 			nowHitNum++;
 
 			upState = -1;

@@ -207,11 +207,11 @@ public class MGZone_Colonns : MGZoneBase
 			if (ifTwoColors)
 			{
 				// Two-colour mode flashes each pillar twice, and the two colours may match.
-				rulesColors[i] = new int[] {(int)allTypes[(int)(Random.value * allTypes.Count)], (int)allTypes[(int)(Random.value * allTypes.Count)]};
+				rulesColors[i] = new int[] {(int)allTypes[Random.Range(0, allTypes.Count)], (int)allTypes[Random.Range(0, allTypes.Count)]};
 			}
 			else
 			{
-				rulesColors[i] = new int[] {(int)allTypes[(int)(Random.value * allTypes.Count)]};
+				rulesColors[i] = new int[] {(int)allTypes[Random.Range(0, allTypes.Count)]};
 			}
 		}
 	}

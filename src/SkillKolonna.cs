@@ -139,7 +139,7 @@ public class SkillKolonna : HitObject, CanTakeDamage
         {
             hitTimer = hitTime;
         }
-        int IndColNum = (int)(UnityEngine.Random.value * colonColors.Count);
+        int IndColNum = UnityEngine.Random.Range(0, colonColors.Count);
         // With all three colours enabled the list index equals the colour id, so the same colour
         // is not shown twice in a row.
         if (nowColor == IndColNum)

@@ -15,7 +15,7 @@ public class TestScript : MonoBehaviour
     public int sortingOrderNum { get; set; }
 
     void Start () {
-        randomCount = (int)(UnityEngine.Random.value * .3f);
+        randomCount = UnityEngine.Random.value * .3f;
         tempRend = GetComponent<SpriteRenderer>();
         // Cancels the sprite's own local z, so sorting follows the remaining z.
         if( autoPaddingZ ) paddingZ = -transform.localPosition.z;
