@@ -198,8 +198,9 @@ public class PuzzleTests : PuzzleWorld
         Assert.False(Exists("Key(Clone)"));
         Assert.True(Hit(target, 0, 40));
 
-        // GameWin: the room opens and FinishGame gives its reward.
+        // GameWin: the room opens, the broken target stops counting down, and FinishGame gives its reward.
         Assert.True(room.ifGameFinished);
+        Assert.False(target.ifUsable);
         Assert.Equal(room.PosToKey.position, GameObject.Find("Key(Clone)").transform.position);
         Assert.True(room.doorToOpen.GetComponent<DoorWithAnima>().ifDoorOpened);
 
@@ -368,7 +369,8 @@ public class PuzzleTests : PuzzleWorld
         UnityHost.Frames(2);
         Assert.False(Exists("CircleBoom(Clone)"));
 
-        // Full: the circle arms at once and blows up on a hit; 0.4 s later it is empty again.
+        // Full: the circle shows itself charged, arms at once and blows up on a hit; 0.4 s later it is empty again.
+        Assert.True(circle.anima.GetBool("ifCharged"));
         circle.TakeDamage(10, 2, 0, 0);
         Assert.True(Exists("CircleBoom(Clone)"));
         UnityHost.Seconds(0.5f);
