@@ -174,7 +174,7 @@ public class BossController : BossControllerBase
     /// </summary>
     public void SwitchStatus(string someStat)
     {
-        WaitingToStartTime = 0;
+        WaitingToStartTimer = 0;
         ifBusy = false;
         someState = someStat;
         switch (someStat)

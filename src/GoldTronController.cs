@@ -209,7 +209,7 @@ public class GoldTronController : BossControllerBase {
 
     public void SwitchStatus(string someStat)
     {
-        WaitingToStartTime = 0f;
+        WaitingToStartTimer = 0f;
         ifBusy = false;
         someState = someStat;
 
