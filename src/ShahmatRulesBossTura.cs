@@ -65,9 +65,9 @@ public class ShahmatRulesBossTura : ShahmatRules
 			{
 				shahmatEnemy[0].StartMove();
 				shahmatEnemy[1].StartMove();
-				// Both pieces move, but only one EndMove is awaited: the first to finish starts
+				// Both pieces move, and both EndMoves are awaited: the last to finish starts
 				// the next turn.
-				totalEnds = 1;
+				totalEnds = 2;
 			}
 		}
 	}

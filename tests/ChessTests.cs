@@ -85,6 +85,26 @@ public class ChessTests : BossLevelTest
     }
 
     [Fact]
+    public void Tura_two_rook_turn_ends_when_the_rook_with_the_longer_walk_arrives()
+    {
+        ControllerTuraPattern a = null, b = null;
+        UnityHost.Build(() =>
+        {
+            Tura(out a, out b);
+            b.waypoints[0].position = new Vector3(6, 0, 46);
+        });
+        Walk(new Vector3(0, 0, 37));
+
+        // Second turn: the first rook arrives a second in, the other walks 2.5 s; the first waits for it.
+        UnityHost.Seconds(4.3f);
+        Near(new Vector3(-4, 0, 44), a.transform.position);
+        Assert.Equal("move", b.State.AIStatus);
+        UnityHost.Seconds(1.9f);
+        Near(new Vector3(-4, 0, 40), a.transform.position);
+        Near(new Vector3(6, 0, 44), b.transform.position);
+    }
+
+    [Fact]
     public void Tura_spikes_take_the_shared_boss_HP_and_a_restart_brings_back_the_rook_removed_at_500_HP()
     {
         ControllerTuraPattern a = null, b = null;
