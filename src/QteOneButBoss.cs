@@ -59,7 +59,8 @@ public class QteOneButBoss : Qte
 
         if (barNum >= barNumMax)
         {
-            
+            // The win stops the timer, so it cannot also run out and report a loss.
+            ifStarted = false;
             GameManager.Instance.EndQte();
             backScript.SendMessage("EndQte", true);
         }
@@ -68,7 +69,8 @@ public class QteOneButBoss : Qte
     public override void Update()
     {
 
-        // Nothing runs, the timer included, until the StartQteFromAnima event arrives.
+        // Nothing runs, the timer included, until the StartQteFromAnima event arrives, nor after
+        // a win.
         if (!ifStarted)
         {
             return;

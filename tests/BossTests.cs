@@ -168,6 +168,17 @@ public class BossTests : BossLevelTest
     }
 
     [Fact]
+    public void Boss_QTE_won_on_its_last_frame_is_a_win_only()
+    {
+        Enter();
+        // The 13th press lands on the frame the QTE's 2 s run out.
+        Attack(Slam(), 3);
+        WinBossQte(95);
+        Assert.Equal(1, boss.fazaNum);
+        Assert.Equal(140, boss.CurrentHealth);
+    }
+
+    [Fact]
     public void Slam_hit_box_hurts_the_player_once_and_knocks_them_back()
     {
         Enter();
@@ -248,14 +259,14 @@ public class BossTests : BossLevelTest
         return open(boss.handL) ? boss.handL : boss.handR;
     }
 
-    /// <summary>The boss QTE's clip arms it; the player stands at it and presses Submit.</summary>
-    static void WinBossQte()
+    /// <summary>The boss QTE's clip arms it; the player stands at it, waits the frames given and presses Submit.</summary>
+    static void WinBossQte(int wait = 0)
     {
         Qte qte = GUIManager.Instance.QteScr;
         Assert.IsType<QteOneButBoss>(qte);
         UnityHost.AnimationEvent(qte.gameObject, "DoSomeAnimaEvent", "StartQteFromAnima");
         Player.transform.position = qte.transform.position - new Vector3(0, 0, 2);
-        UnityHost.Frame();
+        UnityHost.Frames(1 + wait);
         Tap("Submit", 13);
     }
 
