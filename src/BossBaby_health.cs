@@ -72,7 +72,7 @@ public class BossBaby_health : HitObject, CanTakeDamage
         }
         // SendMessage calls SetNumber on the spawned object's components, passing the damage
         // value.
-        UnityEngine.Object.Instantiate<GameObject>(this.DamageNumber, base.transform.position + new Vector3(0f, 0f, 0.5f), new Quaternion(0f, 0f, 0f, 0f)).SendMessage("SetNumber", damage);
+        UnityEngine.Object.Instantiate<GameObject>(this.DamageNumber, base.transform.position + new Vector3(0f, 0f, 0.5f), Quaternion.identity).SendMessage("SetNumber", damage);
     }
 
     public void TurnON()

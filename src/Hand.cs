@@ -336,8 +336,7 @@ public class Hand : MonoBehaviour
     private void SetNewButPositions()
     {
         smoothTime = Random.Range(0.1f, 0.3f);
-        // This is the integer overload, whose max is exclusive, so the result is always 1.
-        maxSpeed = Random.Range(1, 2);
+        maxSpeed = Random.Range(1f, 2f);
         float randDir = Random.Range(0, 360);
         // The next drift target is 0.1 to 0.7 units from startPos, in a random whole-degree
         // direction.

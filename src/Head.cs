@@ -245,7 +245,7 @@ public class Head : MonoBehaviour
     private void SetNewButPositions()
     {
         smoothTime = Random.Range(0.2f, 0.5f);
-        maxSpeed = Random.Range(2, 3);
+        maxSpeed = Random.Range(2f, 3f);
         float randDir = Random.Range(0, 360);
         newPos = (Quaternion.Euler(0, randDir, 0) * new Vector3(Random.Range(0.1f, 1f), 0, 0));
         newPos += startPos;

@@ -41,7 +41,7 @@ public class ShahmatRules : MonoBehaviour {
 		if (enemyesNums.Count==1) {
 			return ((int)enemyesNums[0]);
 		}
-		int num = (int)(Random.value*enemyesNums.Count);
+		int num = Random.Range(0, enemyesNums.Count);
 		int enemyNum = (int)enemyesNums[num];
 		if (nowEnemy == enemyNum)
 		{

@@ -81,7 +81,7 @@ public class ZoneWithSpawn : RoomManager
 			{
 				// Index runs from 0 to nowFazaNum, so in phase 2 types 0–2 can spawn. enemyesTypes
 				// needs at least nowFazaNum+1 entries.
-				SpawnEnemy(Mathf.FloorToInt(Random.value * (nowFazaNum+1)));
+				SpawnEnemy(Random.Range(0, nowFazaNum+1));
 			}
 		}
 	}
