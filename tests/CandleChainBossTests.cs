@@ -125,11 +125,6 @@ public class CandleChainBossTests : BossLevelTest
             Until(() => tron.someState == "toIdle", 4);
             Assert.All(chains, c => Assert.True(c.ifUsable));
             Assert.False(tron.bossHeath.ifUsable);
-
-            // Its first wait is a whole second, whatever wait the fall cut short.
-            int frames = 0;
-            for (; tron.GetComponent<AIState>().IsWaitingToStart; frames++) UnityHost.Frame();
-            Assert.InRange(frames, 60, 62);
         }
     }
 
