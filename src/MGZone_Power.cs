@@ -178,7 +178,7 @@ public class MGZone_Power : DreamRoomManager
         ifGameFinished = true;
         //выбиваем ключ
         if (PosToKey != null)
-            Instantiate(Key, PosToKey.position, new Quaternion(0, 0, 0, 0));
+            Instantiate(Key, PosToKey.position, Quaternion.identity);
 
         if (doorToOpen != null)
             doorToOpen.SendMessage("openDoorFromPuzzle", true);
