@@ -237,6 +237,10 @@ public class DreamRoomManager : RoomManager
 		}
 		GetAbbysPoint(item);
 		item.gameObject.SetActive(true);
+		if (item is ShieldCrabController)
+		{
+			((ShieldCrabController) item).EndIdleWait();
+		}
 		item.SetHitColorFromRoom(roomColor);
 		if (!item.CheckIfNoEnemyCount())
 		{

@@ -119,11 +119,11 @@ public class EnemyControllerBase : MonoBehaviour
 
     public virtual void SetCollider(bool someBool)
     {
-        // With a capsule, someBool true restores collision with the player and false ignores it.
+        // someBool true restores collision with the player and false ignores it.
         if (GetComponent<CapsuleCollider>() != null)
             Physics.IgnoreCollision(GameManager.Instance.Player.GetComponent<CapsuleCollider>(), GetComponent<CapsuleCollider>(), !someBool);
         else
-            Physics.IgnoreCollision(GameManager.Instance.Player.GetComponent<CapsuleCollider>(), GetComponent<BoxCollider>());
+            Physics.IgnoreCollision(GameManager.Instance.Player.GetComponent<CapsuleCollider>(), GetComponent<BoxCollider>(), !someBool);
     }
 
     public virtual void LateUpdate()

@@ -22,10 +22,12 @@ public class GotoDarkAfterTime : MoveGarpunBase
     }
     void OnEnable()
     {
-        // The first OnEnable comes right after Awake. Only later enables reach anima.Update.
+        // The first OnEnable comes right after Awake. Only later enables reach anima.Update, and
+        // they start the fade again, which hiding the object stopped.
         if(ifUsed)
         {
             anima.Update(1);
+            StartCoroutine(ChangeDeathColor());
         }
         ifUsed = true;
     }

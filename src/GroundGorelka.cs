@@ -40,6 +40,7 @@ public class GroundGorelka : MonoBehaviour
     }
     public void UseIt(bool someIfOn)
     {
+        ifOn = someIfOn;
         if (ifOn == false)
         {
             boxCollider.enabled = ifOn;

@@ -195,6 +195,8 @@ public class LaserCasterMelee : EnemyMeleeBase
 		canPressBut = true;
 		_AIcontroller.State.IsPreparingToAttack = false;
 		PrepareToAttackTimer = 0;
+		ifLaser = false;
+		LaserTimer = 0;
 	}
 	public override void disableAllZones()
 	{

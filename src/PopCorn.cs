@@ -157,6 +157,9 @@ public class PopCorn : HitObject, CanTakeDamage {
 	}
 	void DoDeath()
 	{
+		if (isDead)
+			return;
+		isDead = true;
 		ActionAfterDeath();
 		Destroy(this.gameObject);
 	}

@@ -146,9 +146,9 @@ public class StoneGarpun : HitObject
 		GameManager.Instance.StartTimeSlow(0.3f, 0.2f);
 		StartCoroutine(EndSlowMo(0.3f));
 		AddTargetCursor();
-		// z is tested first, so any z offset of 0.5 or more wins: an offset of (3,0,1) from the
-		// player becomes (0,0,1).
-		MoveTargetCursor(Set4SideVector(transform.position - GameManager.Instance.Player.transform.position).normalized);
+		// The offset is normalized first, so the larger axis wins: an offset of (3,0,1) from the
+		// player becomes (1,0,0).
+		MoveTargetCursor(Set4SideVector((transform.position - GameManager.Instance.Player.transform.position).normalized));
 	}
 
 	IEnumerator EndSlowMo(float someFloat)

@@ -153,6 +153,35 @@ public class EnemyTypeTests : EngineTest
         Until(() => caster.State.AIStatus == "Attack", 1);
     }
 
+    [Fact]
+    public void Laser_caster_stunned_mid_beam_gives_its_next_beam_the_whole_LaserTime()
+    {
+        LaserCasterController caster = null;
+        Arena(new Vector3(-6, 0, 0), r =>
+        {
+            Scenes.Wave(r, caster = Laser(r.transform, new Vector3(8, 0, 0)));
+            caster.DefaultParameters.StaminaRegenSpeed = 2;
+        });
+        var melee = (LaserCasterMelee)caster._EnemyMelee;
+        melee.LaserTime = 4;
+        Until(() => melee.Magic.activeSelf);
+        UnityHost.Seconds(0.2f);
+        // A bomb going off beside it stuns it for a second, which ends the beam.
+        HazardTests.Trap<TimerBomb>(caster.transform.position, new Vector3(2.5f, 2, 2.5f), b =>
+        {
+            b.CollisionMask = Scenes.EnemyMask;
+            b.Damage = 1;
+            b.ShockTime = 1;
+            b.DemageTime = 0.2f;
+            b.EndTimer = 0.5f;
+        });
+        Until(() => !melee.Magic.activeSelf, 0.2f);
+        Until(() => melee.Magic.activeSelf, 3);
+        int frames = 0;
+        for (; melee.Magic.activeSelf && frames < 300; frames++) UnityHost.Frame();
+        Assert.InRange(frames, 240, 250);
+    }
+
     // ------------------------------------------------------------------ J38 random-fly bomber
 
     [Fact]
@@ -291,6 +320,15 @@ public class EnemyTypeTests : EngineTest
         Swing(crab, "XX");
         Assert.True(crab.isDead);
         Assert.True(Over);
+    }
+
+    [Fact]
+    public void Shield_crab_second_in_its_wave_wakes_after_its_delay()
+    {
+        ShieldCrabController crab = null;
+        Arena(new Vector3(0, 0, 12), r => Scenes.Wave(r, Crab(r.transform, new Vector3(4.8f, 0, 0)), crab = Crab(r.transform, new Vector3(-4.8f, 0, 0))));
+        Player.transform.position = new Vector3(0, 0, -3);
+        Until(() => crab.State.AIStatus != "IdleWait", 2);
     }
 
     [Fact]

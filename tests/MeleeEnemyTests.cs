@@ -77,6 +77,35 @@ public class MeleeEnemyTests : LevelTest
     }
 
     [Fact]
+    public void Body_part_goes_dark_though_the_player_left_its_room_and_came_back_before()
+    {
+        GameObject part = Scenes.Prefab("Part");
+        part.AddComponent<BoxCollider>();
+        part.AddComponent<Rigidbody>();
+        var dark = part.AddComponent<GotoDarkAfterTime>();
+        dark.spriteRenderer = part.AddComponent<SpriteRenderer>();
+        dark.anima = part.AddComponent<Animator>();
+        enemy.Parameters.PartAfterDeath = part;
+        UnityHost.Frames(25);
+        Arena.Kill(enemy);
+        GotoDarkAfterTime body = Object.FindObjectOfType<GotoDarkAfterTime>();
+
+        // Through the door into the corridor, which hides the start room, and back, within its 2 s.
+        RoomManager startRoom = Arena.Named<RoomManager>("StartRoom");
+        UnityHost.Hold("d");
+        for (int i = 0; i < 300 && Game.roomManager == Game.parentRoomManager; i++) UnityHost.Frame();
+        UnityHost.Release("d");
+        Assert.False(body.gameObject.activeInHierarchy);
+        UnityHost.Hold("s");
+        for (int i = 0; i < 300 && Game.roomManager != startRoom; i++) UnityHost.Frame();
+        UnityHost.Release("s");
+        Assert.True(body.gameObject.activeInHierarchy);
+        UnityHost.Seconds(4.5f);
+        Assert.False(body.GetComponent<Collider>().enabled);
+        Assert.True(body.spriteRenderer.color.r < 0.5f);
+    }
+
+    [Fact]
     public void Hit_during_a_swing_shocks_without_stopping_it_and_a_long_stun_downs_the_enemy()
     {
         UnityHost.Frames(25);

@@ -90,8 +90,12 @@ public class MovableTests : LevelTest
         Assert.Equal(new Vector3(5.12f, 0, 0), stone.transform.position);
         Swing(stone);
         Assert.Null(stone.transform.Find("Cursor(Clone)"));
-        // Pushed from the player's side, it goes along x.
-        Swing(stone, "Y");
+        // Pushed from the player's side, a little off its row, it goes along x.
+        UnityHost.Frames(20);
+        Player.transform.position = stone.transform.position - new Vector3(1.5f, 0, 0.6f);
+        HoldFor("d", 2);
+        UnityHost.Tap("left shift");
+        UnityHost.Frames(14);
 
         Player.transform.position = new Vector3(9, 0, 0);
         UnityHost.Seconds(5);
