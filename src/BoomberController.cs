@@ -325,6 +325,7 @@ public class BoomberController : EnemyControllerBase
             {
                 SwitchStatus("Attack");
                 State.IsWaitingToStart = true;
+                WaitingToStartTimer = 0f;
                 agent.ResetPath();
                 return;
             }
@@ -445,7 +446,7 @@ public class BoomberController : EnemyControllerBase
             return;
         }
 
-        agent.SetDestination(GameManager.Instance.roomManager.AI_escapePoints[Mathf.FloorToInt(UnityEngine.Random.value * GameManager.Instance.roomManager.AI_escapePoints.Length)].position);
+        agent.SetDestination(GameManager.Instance.roomManager.AI_escapePoints[UnityEngine.Random.Range(0, GameManager.Instance.roomManager.AI_escapePoints.Length)].position);
     }
     /// <summary>
     /// Aims a jump of DistanceForFollow straight away from the player and tries up to 8 directions.

@@ -301,11 +301,10 @@ public class BullEnemyController : EnemyControllerBase
         }else
         if (State.AIStatus == "StopFlipAndRun")
         {
-            // Once any pending turn has ended, the count is reset and a new heading toward the
-            // player is chosen before the run resumes.
+            // Once any pending turn has ended, a new heading toward the player is chosen before
+            // the run resumes. The count is kept, so the charge turns no more.
             if (((AIStateBull)State).ifFlipEnds)
             {
-                zigzagsNowNum = 0f;
                 GetZigZagVelosityFirst();
                 SwitchStatus("Run");
             }
@@ -426,8 +425,8 @@ public class BullEnemyController : EnemyControllerBase
                 State.IsWaitingToStart = false;
                 State.AIStatus = "Run";
                 RunCollider.GetComponent<EnemyWeapon>().SetRandomNum();
-                // Both a new charge and StopFlipAndRun arrive with the count at zero, so the first
-                // heading is recalculated here.
+                // A new charge arrives with the count at zero, so the first heading is calculated
+                // here; StopFlipAndRun has chosen its own.
                 if (zigzagsNowNum == 0f )
                 {
                     GetZigZagVelosityFirst();

@@ -214,7 +214,7 @@ public class DreamRoomManager : RoomManager
 		{
 			return;
 		}
-		EnemyControllerBase enemyToReboot = removedEnemy[(int)(Random.value*removedEnemy.Count)];
+		EnemyControllerBase enemyToReboot = removedEnemy[Random.Range(0, removedEnemy.Count)];
 		// The object is activated so Reboot runs on a live object. The off/on toggle then makes
 		// Unity call OnDisable and OnEnable again on the rebooted state.
 		enemyToReboot.gameObject.SetActive(true);
@@ -252,7 +252,7 @@ public class DreamRoomManager : RoomManager
 	{
 		if (ifAbbysRoom)
 		{
-			item.gameObject.transform.position = enemySpawnPoints[(int)(Random.value * enemySpawnPoints.Length)].transform.position;
+			item.gameObject.transform.position = enemySpawnPoints[Random.Range(0, enemySpawnPoints.Length)].transform.position;
 		}
 	}
 

@@ -404,6 +404,7 @@ public class EnemyController : EnemyControllerBase
             {
                 SwitchStatus("Attack");
                 State.IsWaitingToStart = true;
+                WaitingToStartTimer = 0f;
                 agent.ResetPath();
             }
             else

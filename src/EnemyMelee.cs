@@ -113,7 +113,7 @@ public class EnemyMelee : EnemyMeleeBase
 
         if (weapon.DustEffect != null)
         {
-            GameObject effect3 = Instantiate(weapon.DustEffect, cr.childToRotate.transform.position, new Quaternion(0, 0, 0, 0));
+            GameObject effect3 = Instantiate(weapon.DustEffect, cr != null ? cr.childToRotate.transform.position : pos, new Quaternion(0, 0, 0, 0));
             // The dust is mirrored to match this object's x scale.
             effect3.transform.localScale = new Vector3(transform.localScale.x, 1, 1);
         }

@@ -371,6 +371,7 @@ public class LaserCasterController : EnemyControllerBase
 			{
 				SwitchStatus("Attack");
 				State.IsWaitingToStart = true;
+				WaitingToStartTimer = 0;
 
 				agent.ResetPath();
 
@@ -525,8 +526,8 @@ public class LaserCasterController : EnemyControllerBase
 			return;
 		}
 
-		agent.SetDestination(GameManager.Instance.roomManager.AI_escapePoints[Mathf.FloorToInt(
-		Random.value * GameManager.Instance.roomManager.AI_escapePoints.Length)].position);
+		agent.SetDestination(GameManager.Instance.roomManager.AI_escapePoints[Random.Range(0,
+		GameManager.Instance.roomManager.AI_escapePoints.Length)].position);
 	}
 	/// <summary>
 	/// Builds an offset pointing away from the player, about DistanceForFollow long (0.8 to 1.2

@@ -140,6 +140,7 @@ public class MineTrack : HitObject
         //иначе ищем следующую точку пути
         if (CalcWay())
         {
+            speed = speedMax;
             ifMove = true;
         }
     }

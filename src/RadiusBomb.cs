@@ -71,9 +71,9 @@ public class RadiusBomb : BaseMagic
                 }
 
                 // The step is scaled by frame time relative to 0.01656635 s. A frame twice that
-                // long moves twice as far.
+                // long moves twice as far, but never past the target.
                 float timeD = Time.deltaTime / 0.01656635f;
-                transform.position += velosity * speed * timeD;
+                transform.position += Vector3.ClampMagnitude(velosity * speed * timeD, (endPos - transform.position).magnitude);
 
                 CheckWall();
             }

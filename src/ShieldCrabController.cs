@@ -180,7 +180,8 @@ public class ShieldCrabController : EnemyControllerBase
 	}
 
     public override void GetDemage(){
-        // A hit during Attack drops the crab back to chasing, with a wait before it moves.
+        // A hit during Attack drops the crab back to GoToAttack with its preparation pause, during
+        // which it chases, as the other enemies do.
         if(State.AIStatus=="Attack"){
             State.AIStatus = "GoToAttack";
             State.IsWaitingToStart = true;
@@ -414,6 +415,7 @@ public class ShieldCrabController : EnemyControllerBase
                 Mathf.Abs(_distanceZ) < Parameters.DistanceToAttack) {
 		        SwitchStatus("Attack");
 		        State.IsWaitingToStart = true;
+		        WaitingToStartTimer = 0;
 	            
 		        agent.ResetPath();
 	        }else{

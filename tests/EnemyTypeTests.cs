@@ -352,12 +352,12 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal(2, room.EnemyesNum);
         Assert.Single(crab.poolForEnemyes.GetComponentsInChildren<EnemyController>());
 
-        // The crab gets up behind its shield, which an X hit glances off again, and comes for the player.
+        // The crab gets up behind its shield, which an X hit glances off again, and bites at the player again.
         Until(() => !crab.State.IsStanned, 1);
         int hp = health.CurrentHealth;
         Swing(crab);
         Assert.Equal(hp, health.CurrentHealth);
-        Until(() => crab.transform.position.x < 7, 5);
+        Until(() => crab.State.MeleeAttacking, 5);
     }
 
     [Fact]
