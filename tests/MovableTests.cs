@@ -126,7 +126,6 @@ public class MovableTests : LevelTest
         }, new Vector3(2, 2, 1));
         // Only a green (colour 1) hit moves it, one segment at a time.
         Swing(cart);
-        System.Console.Error.WriteLine("CART " + cart.transform.position + " " + Game.expa_Attack1);
         Assert.Equal(points[0].position, cart.transform.position);
         Swing(cart, "Y");
         UnityHost.Seconds(1.5f);
