@@ -60,6 +60,8 @@ public class FrostOnGround : Frost
         // particles can fade.
         yield return new WaitForSeconds(EndTimer);
         boxCollider.enabled = false;
+        // Stops Update, which would turn the collider on again the next frame.
+        enabled = false;
         foreach (var particleSystem in GetComponentsInChildren<ParticleSystem>())
         {
             var emissionModule = particleSystem.emission;

@@ -98,6 +98,21 @@ public class SpellTests : PlayerTest
     }
 
     [Fact]
+    public void FrostOnGround_hits_nothing_after_its_EndTimer()
+    {
+        Game.BBA = true;
+        Combo("BB");
+        HealthEnemy enemy = Target(1.5f);
+        Combo("a");
+        // EndTimer is 1 s; the patch lives 0.7 s more for its particles, and hits nothing then.
+        UnityHost.Seconds(1.1f);
+        int hit = enemy.CurrentHealth;
+        Assert.True(hit < 1000);
+        UnityHost.Seconds(0.6f);
+        Assert.Equal(hit, enemy.CurrentHealth);
+    }
+
+    [Fact]
     public void Locked_finishers_play_as_plain_hits_or_the_dash_and_XXX_unlocked_bursts()
     {
         // XXB locked: the B press is a plain red hit.
