@@ -30,6 +30,8 @@ public class LIft : MonoBehaviour
 
 	void StartLift()
 	{
+		// The empty button shows only while the lift stands; a press during a trip is ignored.
+		if (!ButEmpty.activeSelf) return;
 		Particles.Play();
 		// Floor 1 is the top. Arriving from it opens doorBottom and sets floor 0.
 		if (nowFloorNum == 1)

@@ -239,11 +239,17 @@ public class TalkTests : HubTest
         Assert.True(lift.Particles.isPlaying);
         Assert.True(lift.ButDown.activeSelf);
         Assert.False(lift.doorUp.activeSelf || lift.doorBottom.activeSelf);
-        UnityHost.Seconds(3.1f);
+        // The lever pulled during the trip changes nothing.
+        GameObject lever = Scenes.Obj<EventInAnima>("Lever").gameObject;
+        UnityHost.Seconds(1);
+        UnityHost.AnimationEvent(lever, "doEvent", "LiftButton");
+        UnityHost.Seconds(2.1f);
         Assert.Equal(0, lift.nowFloorNum);
         Assert.True(lift.doorBottom.activeSelf && lift.ButEmpty.activeSelf);
+        UnityHost.Seconds(1.5f);
+        Assert.True(lift.nowFloorNum == 0 && !lift.doorUp.activeSelf);
 
-        UnityHost.AnimationEvent(Scenes.Obj<EventInAnima>("Lever").gameObject, "doEvent", "LiftButton");
+        UnityHost.AnimationEvent(lever, "doEvent", "LiftButton");
         Assert.True(lift.ButUp.activeSelf);
         UnityHost.Seconds(3.1f);
         Assert.Equal(1, lift.nowFloorNum);
