@@ -1,6 +1,6 @@
 /*
- * When a collider on a CollisionMask layer enters this trigger, the script waits three seconds and
- * then starts mindTrigger's conversation.
+ * The first time a collider on a CollisionMask layer enters this trigger, the script waits three
+ * seconds and then starts mindTrigger's conversation.
  */
 using UnityEngine;
 using System.Collections;
@@ -23,7 +23,7 @@ public class MRT_start : MonoBehaviour
 	public void  OnTriggerEnter (Collider collider)
 	{
 		// Shifting 1 by the layer index picks that layer's bit, so layer 8 tests mask bit 256.
-		if ((CollisionMask.value & 1 << collider.gameObject.layer) == 0) {
+		if ((CollisionMask.value & 1 << collider.gameObject.layer) == 0 || ifUsed) {
 			return;
 		}
 		ifUsed = true; 	

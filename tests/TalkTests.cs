@@ -119,7 +119,7 @@ public class TalkTests : HubTest
     }
 
     [Fact]
-    public void Zones_start_talks_and_quests_MRT_after_3_s_and_the_mole_when_it_has_mail()
+    public void Zones_start_talks_and_quests_once_MRT_after_3_s_and_the_mole_when_it_has_mail()
     {
         Conversation("Mind");
         var mrt = Zone<MRT_start>("Mrt");
@@ -142,12 +142,14 @@ public class TalkTests : HubTest
         UnityHost.Seconds(6.1f);
         Assert.False(Player.BehaviorState.InDialogueZone);
 
-        // The pose is spent: leaving and coming back does not play it again.
+        // Both are spent: leaving and coming back starts nothing.
         Player.transform.position = new Vector3(0, 0, 6);
         UnityHost.Frames(3);
         Player.transform.position = Vector3.zero;
         UnityHost.Frames(3);
         Assert.False(Player.BehaviorState.InDialogueZone);
+        UnityHost.Seconds(3.5f);
+        Assert.Null(DialogueManager.ConversationController);
 
         // A quest zone used once; the mole's quest starts only with mail to send.
         CollideAndUseZone board = UseZone("Board", new Vector3(0, 0, 6));
