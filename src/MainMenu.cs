@@ -16,8 +16,8 @@ public class MainMenu : MonoBehaviour
 
     void Update()
     {
-        // Any held key or mouse button loads Level1, including input meant for the menu buttons.
-        if (Input.anyKey)
+        // A key or button pressed loads Level1 once; a click or a submit is left to the menu buttons.
+        if (Input.anyKeyDown && !Input.GetKeyDown("mouse 0") && !Input.GetButtonDown("Submit"))
         {
             StartGame();
         }

@@ -46,7 +46,10 @@ public class MenuTests : EngineTest
         UnityHost.Frame();
         var menu = Object.FindObjectOfType<MainMenu>();
 
+        // A click is the clicked button's, and a submit the selected one's: neither starts the game.
+        UnityHost.Tap("mouse 0");
         MenuButton("VolumeBut").onClick.Invoke();
+        UnityHost.Frames(2);
         Assert.False(menu.MainScreen.activeSelf);
         Assert.True(menu.ChangeVolumeScreen.activeSelf);
         Assert.Equal(menu.ChangeVolumeScreenFirstBut, menu.eventSystem.currentSelectedGameObject);
@@ -62,7 +65,9 @@ public class MenuTests : EngineTest
         Assert.Equal(0f, SoundManager.Instance.SfxVolume);
         Assert.Equal(0f, menu.volumeSfxLine.transform.localScale.x);
 
-        MenuButton("BackBut").onClick.Invoke();
+        UnityHost.Tap("Submit");
+        UnityHost.Frames(2);
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.True(menu.MainScreen.activeSelf);
         Assert.Equal(menu.MainScreenFirstBut, menu.eventSystem.currentSelectedGameObject);
     }

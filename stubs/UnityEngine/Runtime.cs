@@ -71,6 +71,7 @@ namespace UnityEngine
         }
 
         public static bool anyKey => now.Count > 0;
+        public static bool anyKeyDown => !before.IsSupersetOf(now);
 
         public static bool GetKey(string name) => now.Contains(name);
         public static bool GetKeyDown(string name) => now.Contains(name) && !before.Contains(name);
