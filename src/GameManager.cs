@@ -537,8 +537,7 @@ public class GameManager : MonoBehaviour
 
     public void LoadGame()
     {
-        PixelCrushers.DialogueSystem.LevelManager lm = DialogueManager.Instance.GetComponent<PixelCrushers.DialogueSystem.LevelManager>();
-        lm.LoadGame(PersistentDataManager.GetSaveData());
+        GameSave.LoadGame();
     }
 
     /// <summary>

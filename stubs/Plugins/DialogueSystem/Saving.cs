@@ -8,26 +8,33 @@ namespace PixelCrushers.DialogueSystem
 {
     public static class PersistentDataManager
     {
-        internal static string saveData = "";
-
-        /// <summary>What the last GameSaver.SaveGame stored.</summary>
+        /// <summary>The state now, as save data: the active scene's name and the Lua variables and quests.</summary>
         public static string GetSaveData()
-        {
-            return saveData;
-        }
-    }
-
-    public class GameSaver : MonoBehaviour
-    {
-        /// <summary>Stores the active scene's name and the Lua variables and quests.</summary>
-        public void SaveGame()
         {
             Script lua = Lua.State;
             var data = new Table(lua);
             data["level"] = SceneManager.GetActiveScene().name;
             data["Variable"] = lua.Globals.Get("Variable");
             data["Quest"] = lua.Globals.Get("Quest");
-            PersistentDataManager.saveData = JsonTableConverter.TableToJson(data);
+            return JsonTableConverter.TableToJson(data);
+        }
+    }
+
+    public class GameSaver : MonoBehaviour
+    {
+        /// <summary>The stored save; it outlives scene loads, as the player's preferences the asset writes do.</summary>
+        static string savedGame = "";
+
+        /// <summary>Stores the state now.</summary>
+        public void SaveGame()
+        {
+            savedGame = PersistentDataManager.GetSaveData();
+        }
+
+        /// <summary>Hands the stored save to the Dialogue Manager's LevelManager.</summary>
+        public void LoadGame()
+        {
+            DialogueManager.Instance.GetComponent<LevelManager>().LoadGame(savedGame);
         }
     }
 
