@@ -34,8 +34,10 @@ public class GetWeapon : MonoBehaviour {
 		}
 		
 		doTimer = doTime;
-		iconAnima.gameObject.SetActive( false );
-		iconAnima.SetBool( "IfOn", false );		
+		if( iconAnima != null ){
+			iconAnima.gameObject.SetActive( false );
+			iconAnima.SetBool( "IfOn", false );		
+		}
 	}
 	
 	public virtual void ReleaseIt(){

@@ -20,8 +20,10 @@ public class GetWeaponFast : MonoBehaviour {
 
 	
 	void Start(){
-		iconAnima.gameObject.SetActive( false );
-		iconAnima.SetBool( "IfOn", false );		
+		if( iconAnima != null ){
+			iconAnima.gameObject.SetActive( false );
+			iconAnima.SetBool( "IfOn", false );		
+		}
 	}
 	
 	public virtual void DoIt(){	
@@ -52,7 +54,7 @@ public class GetWeaponFast : MonoBehaviour {
 		enabled = false;
 		
 		if( objToSpawn != null ){
-			Instantiate( objToSpawn, GameManager.Instance.Player.transform.position, new Quaternion( 0,0,0,0 ) ); 
+			Instantiate( objToSpawn, GameManager.Instance.Player.transform.position, Quaternion.identity ); 
 		}
 		
 		SoundManager.Instance.PlaySoundByName( "snd_getRedWeapon",transform.position  );

@@ -217,6 +217,11 @@ public class ItemTests : HubTest
         // Black for the 2 s pause, then the fade out.
         UnityHost.Seconds(2f);
         Assert.Equal(0f, Game.Camera.Fade);
+
+        // One with neither icon nor art is taken on entering.
+        Zone<GetWeapon>("PlainWeapon", default, w => w.weaponToGet = 2);
+        UnityHost.Frames(3);
+        Assert.Equal(2, Game.weaponsToUse);
     }
 
     /// <summary>A melee enemy away from the player, with its drops, spawned and then burnt to death by a floor fire under it.</summary>
