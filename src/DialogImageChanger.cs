@@ -16,6 +16,9 @@ public class DialogImageChanger : MonoBehaviour
     public GameObject Line_L;
     public GameObject NPC_panel;
 
+    // The NPC portrait sprite built last; each new one replaces and destroys it.
+    Sprite npcSprite;
+
     public void OnConversationStart(Transform actor)
     {
         var name = DialogueManager.ConversationController.ConversantInfo.nameInDatabase;
@@ -26,7 +29,8 @@ public class DialogImageChanger : MonoBehaviour
         if (name != "Autsider" && name != "Stan_autsider")
         {
             // Builds a sprite over the whole portrait texture with its pivot at the centre.
-            NPC_image.sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
+            Destroy(npcSprite);
+            NPC_image.sprite = npcSprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
 
             NPC_image.color = Color.white;
             GG_Stan_image.color = Color.gray;
@@ -64,7 +68,8 @@ public class DialogImageChanger : MonoBehaviour
 
         if (name != "Autsider" && name != "Stan_autsider")
         {
-            NPC_image.sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
+            Destroy(npcSprite);
+            NPC_image.sprite = npcSprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), new Vector2(0.5f, 0.5f));
 
             NPC_image.color = Color.white;
             GG_Stan_image.color = Color.gray;

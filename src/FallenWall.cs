@@ -24,9 +24,9 @@ public class FallenWall : BaseMagic {
     }
 
     void Start () {
-        // Snaps to a 2.56 grid. For x = 3.0: (3.0 + 1.28) / 2.56 = 1.67, truncated to 1, giving
-        // 2.56. The int cast truncates toward zero.
-        transform.position = new Vector3(2.56f * (int)((transform.position.x + 1.28f)/2.56f), 0, 2.56f * (int)((transform.position.z + 1.28f) / 2.56f));
+        // Snaps to a 2.56 grid. For x = 3.0: (3.0 + 1.28) / 2.56 = 1.67, floored to 1, giving
+        // 2.56. Flooring keeps negative positions in their own cell: x = -1.5 gives -2.56.
+        transform.position = new Vector3(2.56f * Mathf.FloorToInt((transform.position.x + 1.28f)/2.56f), 0, 2.56f * Mathf.FloorToInt((transform.position.z + 1.28f) / 2.56f));
         // The art starts 30 units out along local z and descends from there.
         wallArt.transform.localPosition = new Vector3(0, 0, 30);
     }

@@ -29,8 +29,8 @@ public class MobileUI : MonoBehaviour
         }
 
         // Focus moves to the scroller because the name buttons that held it are now hidden.
-        GUIManager.Instance.eventSystem.SetSelectedGameObject(scrollObj);
         scrollObj.SetActive(true);
+        GUIManager.Instance.eventSystem.SetSelectedGameObject(scrollObj);
 
         ifInScroller = true;
     }

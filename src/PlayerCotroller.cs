@@ -387,7 +387,7 @@ public class PlayerCotroller : MonoBehaviour
 
     /// <summary>
     /// The step's x is mirrored by this object's x scale. Only x is applied, and y is forced to 0.
-    /// A wall hit snaps the hero to the hit point.
+    /// A wall hit snaps the hero to the hit point, on the ground (the ray is cast 0.2 up).
     /// </summary>
     public void AddStep(Vector3 someVec)
     {
@@ -395,7 +395,7 @@ public class PlayerCotroller : MonoBehaviour
         Vector3 HitVector = CheckWallInStep(someVec);
         if (HitVector != Vector3.zero)
         {
-            gameObject.transform.position = HitVector;
+            gameObject.transform.position = new Vector3(HitVector.x, 0, HitVector.z);
         }
         else
         {
@@ -536,7 +536,7 @@ public class PlayerCotroller : MonoBehaviour
             BehaviorState.Dashing = true;
             // CanDash stays false until Boost ends.
             BehaviorState.CanDash = false;
-            Instantiate(dashPointEffectObj, transform.position, new Quaternion(0,0,0,0));
+            Instantiate(dashPointEffectObj, transform.position, Quaternion.identity);
 
             StartCoroutine(Boost(BehaviorParameters.DashDuration, someMove.normalized, "dash"));
         }

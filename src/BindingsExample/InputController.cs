@@ -90,6 +90,12 @@ namespace BindingsExample
             playerInput.ListenOptions.MaxAllowedBindings = 4u;
         }
 
+        private void OnDisable()
+        {
+            // The set built in OnEnable is taken out of the input manager; the next enable builds another.
+            playerInput.Destroy();
+        }
+
 
         // Use this for initialization
         void Start()

@@ -24,6 +24,9 @@ namespace InControl
 
         protected PlayerTwoAxisAction CreateTwoAxisPlayerAction(PlayerAction negativeX, PlayerAction positiveX, PlayerAction negativeY, PlayerAction positiveY) =>
             new PlayerTwoAxisAction(negativeX, positiveX, negativeY, positiveY);
+
+        /// <summary>The asset takes the set out of its input manager; the stand-in keeps no list of sets.</summary>
+        public void Destroy() { }
     }
 
     /// <summary>One binding is an input name of the engine stand-in, or a mouse axis direction.</summary>
