@@ -333,15 +333,15 @@ public class EnemyControllerBase : MonoBehaviour
     }
 
     /// <summary>
-    /// On a wall hit the enemy snaps to the hit point. Otherwise only the x part of the step is
-    /// applied and y and z are ignored.
+    /// On a wall hit the enemy snaps to the hit point, at its own height (the ray is cast 0.2 up).
+    /// Otherwise only the x part of the step is applied and y and z are ignored.
     /// </summary>
     public virtual void AddStep(Vector3 someVec)
     {
         Vector3 wallpoint = CheckWallInStep(someVec);
         if (wallpoint != Vector3.zero)
         {
-            this.gameObject.transform.position = wallpoint;
+            this.gameObject.transform.position = new Vector3(wallpoint.x, this.gameObject.transform.position.y, wallpoint.z);
             return;
         }
 
