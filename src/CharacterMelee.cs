@@ -649,7 +649,7 @@ public class CharacterMelee : MonoBehaviour
 		{
 			// numOfGreenWeaponSkin is stored so that AddStep and HitStartEvent use the same Y
 			// collider.
-			numOfGreenWeaponSkin = (int)(Random.value * 2f);
+			numOfGreenWeaponSkin = Random.Range(0, 2);
 			GameObject gameObject = NowColliders[numOfGreenWeaponSkin];
 			component = gameObject.GetComponent<LorlabexWeapon>();
 		}
