@@ -38,7 +38,7 @@ namespace UnityEngine
         internal static void RegisterComponent(Component c)
         {
             components.Add(c);
-            if (deferDepth > 0 && !(c.GetType().Assembly == typeof(Engine).Assembly)) InitSerializedDefaults(c);
+            if (deferDepth > 0 && !IsEngineType(c.GetType())) InitSerializedDefaults(c);
         }
 
         internal static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.isDestroyed).ToList();
