@@ -174,7 +174,7 @@ namespace UnityEngine
             {
                 copy = CloneHierarchy(src.transform, map);
                 foreach (var pair in map.ToList())
-                    if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
+                    if (pair.Key is Component sc) CopyFields(sc, pair.Value, map);
                 foreach (var pair in map)
                     if (pair.Value is Component dc) dc.AfterClone();
                 Transform root = copy.transform;
