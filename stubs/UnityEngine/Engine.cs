@@ -38,7 +38,7 @@ namespace UnityEngine
         internal static void RegisterComponent(Component c)
         {
             components.Add(c);
-            if (deferDepth > 0 && !(c.GetType().Assembly == typeof(Engine).Assembly)) InitSerializedDefaults(c);
+            if (deferDepth > 0 && !IsEngineType(c.GetType())) InitSerializedDefaults(c);
         }
 
         internal static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.isDestroyed).ToList();
@@ -174,7 +174,7 @@ namespace UnityEngine
             {
                 copy = CloneHierarchy(src.transform, map);
                 foreach (var pair in map.ToList())
-                    if (pair.Key is Component sc) CopyFields(sc, (Component)pair.Value, map);
+                    if (pair.Key is Component sc) CopyFields(sc, pair.Value, map);
                 foreach (var pair in map)
                     if (pair.Value is Component dc) dc.AfterClone();
                 Transform root = copy.transform;
