@@ -33,7 +33,7 @@ public class BlockWithTimer : BaseMagic {
                 Vector3 tmpVec = transform.position;
                 // The bomb is placed at y = 0 whatever height the block has.
                 tmpVec.y = 0;
-                GameObject tmpPref = Instantiate(Bomb, tmpVec, transform.rotation);
+                Instantiate(Bomb, tmpVec, transform.rotation);
             }
         }
     }

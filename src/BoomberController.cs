@@ -87,7 +87,7 @@ public class BoomberController : EnemyControllerBase
 
         if (Parameters.PartAfterDeath != null)
         {
-            GameObject tomb = (GameObject)Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
+            GameObject tomb = Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
             tomb.transform.parent = transform.parent;
             tomb.GetComponent<EnemyPart>().addForce((transform.position - GameManager.Instance.Player.transform.position).normalized);
         }

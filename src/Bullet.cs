@@ -26,8 +26,6 @@ public class Bullet : BaseMagic {
 		HealthPlayer player = (HealthPlayer)collider.gameObject.GetComponent(typeof(HealthPlayer));
 		if (player != null) {
 
-			PlayerCotroller pc = collider.gameObject.GetComponent<PlayerCotroller>();
-
 			// If this returns false, the bullet stays alive and keeps flying.
 			if (player.TakeDamage(Damage, RandomNum,ShockTime,-1,false )) {
 				Destroy(gameObject);
@@ -40,7 +38,6 @@ public class Bullet : BaseMagic {
 		
 		HealthEnemy ene = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
 		if (ene != null) {
-			EnemyController ec = collider.gameObject.GetComponent<EnemyController>();//传过来当前碰撞对象的脚本对象；
 			
 			if (ene.TakeDamage(Damage, RandomNum , ShockTime,-1,false)) {
 				Destroy(gameObject); 

@@ -121,7 +121,7 @@ public class CristalBomb : HitObject
     public void DestroyMe()
     {
 
-        GameObject GO = (GameObject)Instantiate(boomSpawnObj, transform.position, boomSpawnObj.transform.localRotation);
+        Instantiate(boomSpawnObj, transform.position, boomSpawnObj.transform.localRotation);
         ActionAfterDeath();
 
         Destroy(gameObject);

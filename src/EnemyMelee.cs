@@ -80,7 +80,7 @@ public class EnemyMelee : EnemyMeleeBase
     private void PreAttackEffect()
     {
         var weapon = MeleeColliderSmall.GetComponent<EnemyWeapon>();
-        var effect = Instantiate(weapon.PreAttackEffect, transform.parent.transform.position, weapon.SlashEffect.transform.rotation);
+        Instantiate(weapon.PreAttackEffect, transform.parent.transform.position, weapon.SlashEffect.transform.rotation);
     }
 
     private void HitStartEvent()
@@ -108,7 +108,7 @@ public class EnemyMelee : EnemyMeleeBase
 
         if (weapon.SlashSpawnEffect != null)
         {
-            GameObject effect2 = Instantiate(weapon.SlashSpawnEffect, pos, new Quaternion(0, 0, 0, 0));
+            Instantiate(weapon.SlashSpawnEffect, pos, new Quaternion(0, 0, 0, 0));
         }
 
         if (weapon.DustEffect != null)
@@ -145,7 +145,7 @@ public class EnemyMelee : EnemyMeleeBase
     {
         if (SpawnEffect != null)
         {
-            var effect = Instantiate(SpawnEffect, transform.parent.transform.position, new Quaternion(0, 0, 0, 0));
+            Instantiate(SpawnEffect, transform.parent.transform.position, new Quaternion(0, 0, 0, 0));
             // The spawn sound is skipped for enemies idling on territory.
             if (_AIcontroller.State.AIStatus != "OnTerritory") SoundManager.Instance.PlaySoundByName("snd_Spawn", transform.position);
         }
@@ -194,7 +194,7 @@ public class EnemyMelee : EnemyMeleeBase
                 TaleTimer = TaleTime * Random.Range(1f, 1.5f);
                 Vector3 pos = transform.parent.transform.position;
                 pos.y = 0;
-                GameObject tale = Instantiate(weaponTale, pos, new Quaternion(0, 0, 0, 0));
+                Instantiate(weaponTale, pos, new Quaternion(0, 0, 0, 0));
             }
         }
     }
