@@ -314,10 +314,10 @@ public class BoomberController : EnemyControllerBase
         else if (State.AIStatus == "GoToAttack")
         {
             // state: go to attack
-            Vector3 koef = new Vector3(0.3f, 0f, 0f);
+            Vector3 offset = new Vector3(0.3f, 0f, 0f);
             if (_distanceX > 0)
-                koef = new Vector3(-0.3f, 0f, 0f);
-            agent.SetDestination(GameManager.Instance.Player.transform.position + koef);
+                offset = new Vector3(-0.3f, 0f, 0f);
+            agent.SetDestination(GameManager.Instance.Player.transform.position + offset);
             State.ifRun = true;
 
             // если подошёл
@@ -645,14 +645,14 @@ public class BoomberController : EnemyControllerBase
     /// </summary>
     public override void flip()
     {
-        Vector3 direction = _EnemyMelee.gameObject.transform.localScale;
+        Vector3 scale = _EnemyMelee.gameObject.transform.localScale;
         if (_direction.x > 0)
         {
-            _EnemyMelee.gameObject.transform.localScale = new Vector3(Mathf.Abs(direction.x), direction.y, direction.z);
+            _EnemyMelee.gameObject.transform.localScale = new Vector3(Mathf.Abs(scale.x), scale.y, scale.z);
         }
         else if (_direction.x < 0)
         {
-            _EnemyMelee.gameObject.transform.localScale = new Vector3(-Mathf.Abs(direction.x), direction.y, direction.z);
+            _EnemyMelee.gameObject.transform.localScale = new Vector3(-Mathf.Abs(scale.x), scale.y, scale.z);
         }
     }
 }
