@@ -477,8 +477,8 @@ public class BullEnemyController : EnemyControllerBase
         // returns to Waiting. Free steps add 1% speed each, so from base speed it takes 41 frames
         // (1.01^41 ≈ 1.50) to become fast enough to stun.
         Vector3 toAdd = velocity / 15 * bullSpeed;
-        Vector3 pos = CheckWallInMove(toAdd);
-        if (pos != Vector3.zero)
+        Vector3 wallPoint = CheckWallInMove(toAdd);
+        if (wallPoint != Vector3.zero)
         {
             ((AIStateBull)State).ifStopping = false;
             if (bullSpeed > Parameters.Speed*1.5f)
@@ -510,17 +510,17 @@ public class BullEnemyController : EnemyControllerBase
         
         
         
-        Vector3 vecToPlayer = Vector3.right;
+        Vector3 vecToZero = Vector3.right;
         if (velocity.x < 0f )
         {
 
-            vecToPlayer = Vector3.left;
+            vecToZero = Vector3.left;
         }
-        float chengangle = GetAngleWithMinusBetweenTwoVec(velocity, vecToPlayer);
+        float changeAngle = GetAngleWithMinusBetweenTwoVec(velocity, vecToZero);
 
-        chengangle = Mathf.Clamp(chengangle, -45f, 45f);
+        changeAngle = Mathf.Clamp(changeAngle, -45f, 45f);
 
-        velocity = (Quaternion.Euler(0, chengangle, 0) * vecToPlayer).normalized;
+        velocity = (Quaternion.Euler(0, changeAngle, 0) * vecToZero).normalized;
         velocity.y = 0;
 
         _direction = velocity;
@@ -541,16 +541,16 @@ public class BullEnemyController : EnemyControllerBase
 
             vecToZero = Vector3.left;
         }
-        float chengangle = GetAngleWithMinusBetweenTwoVec(vecToPlayer, vecToZero);
+        float changeAngle = GetAngleWithMinusBetweenTwoVec(vecToPlayer, vecToZero);
 
-        if ( Mathf.Abs(chengangle) > 40f )
+        if ( Mathf.Abs(changeAngle) > 40f )
         {
             return;
         }else
         {
             // The angle is within ±40 here, so rotating the axis rebuilds the unit flattened
             // direction to the player.
-            vecToPlayer = (Quaternion.Euler(0, chengangle, 0) * vecToZero).normalized;
+            vecToPlayer = (Quaternion.Euler(0, changeAngle, 0) * vecToZero).normalized;
         }
         
         float angle = Vector3.Angle(vecToPlayer, velocity);
