@@ -136,7 +136,7 @@ public class CristalBomb : HitObject
     public void ActionAfterDeath()
     {
         AfterDeathActions = GetComponents<ActionAfter>();
-        foreach (ActionAfter A in AfterDeathActions)
-            A.DoIt();
+        foreach (ActionAfter action in AfterDeathActions)
+            action.DoIt();
     }
 }

@@ -534,10 +534,10 @@ public class EnemyController : EnemyControllerBase
             if (distance > 3 && distance < 6) break;
         }
 
-        Vector3 point2;
-        if (RandomPoint(point, 3, out point2))
+        Vector3 navPoint;
+        if (RandomPoint(point, 3, out navPoint))
         {
-            agent.SetDestination(point2);
+            agent.SetDestination(navPoint);
         }
     }
 

@@ -551,10 +551,10 @@ public class EnemyControllerBase : MonoBehaviour
         // previous death cached it.
         transform.position = basePos;
 
-        HealthEnemy temp = GetComponent<HealthEnemy>();
-        if (temp != null)
+        HealthEnemy health = GetComponent<HealthEnemy>();
+        if (health != null)
         {
-            temp.Reboot();
+            health.Reboot();
         }
 
         State.Initialize();

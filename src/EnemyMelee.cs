@@ -113,9 +113,9 @@ public class EnemyMelee : EnemyMeleeBase
 
         if (weapon.DustEffect != null)
         {
-            GameObject effect3 = Instantiate(weapon.DustEffect, cr != null ? cr.childToRotate.transform.position : pos, new Quaternion(0, 0, 0, 0));
+            GameObject dust = Instantiate(weapon.DustEffect, cr != null ? cr.childToRotate.transform.position : pos, new Quaternion(0, 0, 0, 0));
             // The dust is mirrored to match this object's x scale.
-            effect3.transform.localScale = new Vector3(transform.localScale.x, 1, 1);
+            dust.transform.localScale = new Vector3(transform.localScale.x, 1, 1);
         }
     }
 
