@@ -34,7 +34,7 @@ public class MeleeEnemyTests : LevelTest
     }
 
     [Fact]
-    public void J34_Melee_enemy_chases_and_hits_the_player_then_dies_to_its_combo()
+    public void Melee_enemy_chases_and_hits_the_player_then_dies_to_its_combo()
     {
         DreamRoomManager startRoom = Arena.Named<DreamRoomManager>("StartRoom");
         GameObject part = Scenes.Prefab("Part");

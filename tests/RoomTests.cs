@@ -94,7 +94,7 @@ public class RoomTests : LevelTest
     }
 
     [Fact]
-    public void J32_Door_takes_play_into_the_corridor_after_the_battle()
+    public void Door_takes_play_into_the_corridor_after_the_battle()
     {
         GameObject startRoom = GameObject.Find("StartRoom");
         Door toStart = Arena.Named<Door>("DoorToCorridor").SecondDoor;
@@ -134,7 +134,7 @@ public class RoomTests : LevelTest
     }
 
     [Fact]
-    public void J33_Start_room_fights_its_wave_behind_closed_doors_then_opens()
+    public void Start_room_fights_its_wave_behind_closed_doors_then_opens()
     {
         DreamRoomManager startRoom = Arena.Named<DreamRoomManager>("StartRoom");
         Door door = Arena.Named<Door>("DoorToCorridor");
