@@ -121,7 +121,7 @@ public class CristalBomb : HitObject
     public void DestroyMe()
     {
 
-        GameObject GO = (GameObject)Instantiate(boomSpawnObj, transform.position, boomSpawnObj.transform.localRotation);
+        Instantiate(boomSpawnObj, transform.position, boomSpawnObj.transform.localRotation);
         ActionAfterDeath();
 
         Destroy(gameObject);
@@ -136,7 +136,7 @@ public class CristalBomb : HitObject
     public void ActionAfterDeath()
     {
         AfterDeathActions = GetComponents<ActionAfter>();
-        foreach (ActionAfter A in AfterDeathActions)
-            A.DoIt();
+        foreach (ActionAfter action in AfterDeathActions)
+            action.DoIt();
     }
 }
