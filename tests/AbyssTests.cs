@@ -3,7 +3,7 @@ using Com.LuisPedroFonseca.ProCamera2D;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J52: the abyss run. AbbysManager sits on the parent room, its rooms below it.</summary>
+/// <summary>The abyss run. AbbysManager sits on the parent room, its rooms below it.</summary>
 public class AbyssTests : PuzzleWorld
 {
     AbbysManager abyss;
@@ -78,7 +78,7 @@ public class AbyssTests : PuzzleWorld
     }
 
     [Fact]
-    public void J52_Cleared_abyss_room_exit_fades_into_the_next_room()
+    public void Cleared_abyss_room_exit_fades_into_the_next_room()
     {
         AbbysRoomSpawnPoints room = null;
         Build(() =>
@@ -115,7 +115,7 @@ public class AbyssTests : PuzzleWorld
     }
 
     [Fact]
-    public void J52_Difficulty_rises_when_a_levels_waves_run_out_and_level_3_ends_in_the_key_stone_room()
+    public void Difficulty_rises_when_a_levels_waves_run_out_and_level_3_ends_in_the_key_stone_room()
     {
         AbbysRoomSpawnPoints room = null, stone = null;
         Build(() =>
@@ -140,7 +140,7 @@ public class AbyssTests : PuzzleWorld
     }
 
     [Fact]
-    public void J52_Puzzle_exit_shows_by_a_growing_chance_and_leads_to_a_puzzle_room()
+    public void Puzzle_exit_shows_by_a_growing_chance_and_leads_to_a_puzzle_room()
     {
         AbbysRoomSpawnPoints room = null, puzzle = null;
         Build(() =>
@@ -161,7 +161,7 @@ public class AbyssTests : PuzzleWorld
     }
 
     [Fact]
-    public void J52_Wrong_pillar_in_an_abyss_puzzle_starts_the_rooms_battle_whose_end_resets_the_puzzle()
+    public void Wrong_pillar_in_an_abyss_puzzle_starts_the_rooms_battle_whose_end_resets_the_puzzle()
     {
         AbbysRoomSpawnPoints room = null, puzzle = null;
         MGZone_Colonns zone = null;
@@ -191,7 +191,7 @@ public class AbyssTests : PuzzleWorld
     }
 
     [Fact]
-    public void J52_Endless_wave_brings_a_dead_enemy_back_at_the_rooms_spawn_points()
+    public void Endless_wave_brings_a_dead_enemy_back_at_the_rooms_spawn_points()
     {
         AbbysRoomSpawnPoints room = null;
         Build(() =>

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J53, the mini games, and J54, the level's presentation pieces.</summary>
+/// <summary>The mini games, and the level's presentation pieces.</summary>
 public class PresentationTests : PuzzleWorld
 {
     static RectTransform Zone(string name, Transform parent, float width)
@@ -35,7 +35,7 @@ public class PresentationTests : PuzzleWorld
     }
 
     [Fact]
-    public void J53_Darts_marker_follows_the_stick_and_Fire1_reports_its_distance_and_ends_the_game()
+    public void Darts_marker_follows_the_stick_and_Fire1_reports_its_distance_and_ends_the_game()
     {
         MiniGameDarts darts = null;
         var log = new List<string>();
@@ -64,7 +64,7 @@ public class PresentationTests : PuzzleWorld
     }
 
     [Fact]
-    public void J53_Line_marker_bounces_OK_counts_one_try_per_pass_and_the_last_try_ends_the_game()
+    public void Line_marker_bounces_OK_counts_one_try_per_pass_and_the_last_try_ends_the_game()
     {
         MiniGameLine line = null;
         Build(() =>
@@ -110,7 +110,7 @@ public class PresentationTests : PuzzleWorld
     }
 
     [Fact]
-    public void J54_Zones_show_an_object_later_glitch_the_camera_and_hide_the_player()
+    public void Zones_show_an_object_later_glitch_the_camera_and_hide_the_player()
     {
         ObjectTimeActivator activator = null;
         GlitchZone glitch = null;
@@ -153,7 +153,7 @@ public class PresentationTests : PuzzleWorld
     }
 
     [Fact]
-    public void J54_Parallax_layers_follow_the_camera_by_their_speeds_and_the_video_plays_its_pictures()
+    public void Parallax_layers_follow_the_camera_by_their_speeds_and_the_video_plays_its_pictures()
     {
         var pictures = new Texture2D[3];
         for (int i = 0; i < 3; i++)
@@ -191,7 +191,7 @@ public class PresentationTests : PuzzleWorld
     }
 
     [Fact]
-    public void J54_Parallax_stays_put_while_the_camera_behind_the_player_stands_still()
+    public void Parallax_stays_put_while_the_camera_behind_the_player_stands_still()
     {
         Build(() => Scenes.Obj("Camera up", Object.FindObjectOfType<Camera>().transform, new Vector3(0, 0, -6)));
         var parallax = Scenes.Obj<ParallaxElement>("Far");
@@ -201,11 +201,11 @@ public class PresentationTests : PuzzleWorld
     }
 }
 
-/// <summary>J54 in the example's Level1: what a fight looks like.</summary>
+/// <summary>In the example's Level1: what a fight looks like.</summary>
 public class FightLookTests : LevelTest
 {
     [Fact]
-    public void J54_Hit_shows_its_number_slash_art_turns_to_the_aim_and_the_dash_leaves_fading_after_images()
+    public void Hit_shows_its_number_slash_art_turns_to_the_aim_and_the_dash_leaves_fading_after_images()
     {
         // The README's run: walk right, then X hits the enemy for 20.
         HoldFor("d", 45);

@@ -100,11 +100,11 @@ public abstract class PuzzleWorld : EngineTest
     protected static bool Exists(string name) => GameObject.Find(name) != null;
 }
 
-/// <summary>J51: the puzzles, the colour and trap pillars, and the absorb traps.</summary>
+/// <summary>The puzzles, the colour and trap pillars, and the absorb traps.</summary>
 public class PuzzleTests : PuzzleWorld
 {
     [Fact]
-    public void J51_Memory_pillars_hit_in_the_flashed_order_drop_the_key_and_open_the_door()
+    public void Memory_pillars_hit_in_the_flashed_order_drop_the_key_and_open_the_door()
     {
         MGZone_Colonns zone = null;
         Build(() => zone = Memory(level.transform, new Vector3(0, 0, 20), 3, 2));
@@ -128,7 +128,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_Wrong_pillar_freezes_the_memory_puzzle_and_its_battle_reboots_it()
+    public void Wrong_pillar_freezes_the_memory_puzzle_and_its_battle_reboots_it()
     {
         MGZone_Colonns zone = null;
         Build(() =>
@@ -186,7 +186,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_Power_target_broken_in_time_opens_the_room_and_gives_the_key_and_door()
+    public void Power_target_broken_in_time_opens_the_room_and_gives_the_key_and_door()
     {
         MGZone_Power room = null;
         Build(() => room = Power(0.3f));
@@ -216,7 +216,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_Power_target_timed_out_leaves_no_key_and_the_room_reboots_after_its_battle()
+    public void Power_target_timed_out_leaves_no_key_and_the_room_reboots_after_its_battle()
     {
         MGZone_Power room = null;
         Build(() => room = Power(0.3f));
@@ -248,7 +248,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_SkillKolonna_three_shown_colours_in_time_open_its_door_a_wrong_or_late_hit_restarts_it()
+    public void SkillKolonna_three_shown_colours_in_time_open_its_door_a_wrong_or_late_hit_restarts_it()
     {
         SkillKolonna column = null;
         Build(() =>
@@ -283,7 +283,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_Hit_pillars_recolour_the_room_and_fire_the_spikes()
+    public void Hit_pillars_recolour_the_room_and_fire_the_spikes()
     {
         DreamRoomManager room = null;
         EnemyController enemy = null;
@@ -330,7 +330,7 @@ public class PuzzleTests : PuzzleWorld
     }
 
     [Fact]
-    public void J51_Absorb_traps_fill_from_deaths_nearby_then_fire()
+    public void Absorb_traps_fill_from_deaths_nearby_then_fire()
     {
         EnemyController[] enemies = new EnemyController[3];
         AbsorbCircle circle = null;
