@@ -123,7 +123,7 @@ public class AbbysManager : MonoBehaviour
             Destroy(nowRoomManager.gameObject);
         }
         // The key-stone room always uses the first wave of the current shuffled array.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[0], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[0], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         DoorAbbys door = nowRoom.GetDoor();
 
@@ -183,7 +183,7 @@ public class AbbysManager : MonoBehaviour
         }
         // Puzzles take a random wave and do not advance nowRomCount, so only regular rooms raise
         // difficulty.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         DoorAbbys door = nowRoom.GetDoor();
 
@@ -213,7 +213,7 @@ public class AbbysManager : MonoBehaviour
         {
             Destroy(nowRoomManager.gameObject);
         }
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         nowRoom.mGZoneBase.RebootGame();
     }
@@ -235,7 +235,7 @@ public class AbbysManager : MonoBehaviour
         }
         // ClearOld has already moved to the next level when the count reached the end. The level's
         // array must not be empty.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[nowRomCount], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[nowRomCount], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         nowRomCount++;
         AddMoreExits();
