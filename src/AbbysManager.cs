@@ -45,19 +45,19 @@ public class AbbysManager : MonoBehaviour
         // Spawn points are sorted into three lists by roomType, and other types are ignored. Each
         // list must hold at least one entry before its picker runs.
         AbbysRoomSpawnPoints[] spawnPoints = GetComponentsInChildren<AbbysRoomSpawnPoints>();
-        foreach (AbbysRoomSpawnPoints succ in spawnPoints) {
-            if (succ.roomType == NextAbbysEnum.battle) {
-                abbysRoomSpawnPoints.Add(succ);
+        foreach (AbbysRoomSpawnPoints spawnPoint in spawnPoints) {
+            if (spawnPoint.roomType == NextAbbysEnum.battle) {
+                abbysRoomSpawnPoints.Add(spawnPoint);
             }
             else
-            if (succ.roomType == NextAbbysEnum.puzzle)
+            if (spawnPoint.roomType == NextAbbysEnum.puzzle)
             {
-                abbysPuzzleSpawnPoints.Add(succ);
+                abbysPuzzleSpawnPoints.Add(spawnPoint);
             }
             else
-            if (succ.roomType == NextAbbysEnum.keyStone)
+            if (spawnPoint.roomType == NextAbbysEnum.keyStone)
             {
-                abbysKeyStoneSpawnPoints.Add(succ);
+                abbysKeyStoneSpawnPoints.Add(spawnPoint);
             }
         }
         GameManager.Instance.ifAbbys = true;
@@ -86,10 +86,10 @@ public class AbbysManager : MonoBehaviour
         }
     }
 
-    private void SetNewDifficult(int someInt)
+    private void SetNewDifficult(int level)
     {
         // Resets the room count, so each level starts at its first shuffled wave.
-        hardLvl = someInt;
+        hardLvl = level;
         nowRomCount = 0;
         if (hardLvl == 0)
             nowWaves = enemyWawes_lev_0;
