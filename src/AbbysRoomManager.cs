@@ -98,8 +98,8 @@ public class AbbysRoomManager : RoomManager {
         ////spawnMoveShip///
         ////////////////////
         if (UnityEngine.Random.value < .35f && abbysRoomSpawnPoints.moveShipPoints.Length > 0) {
-            MoveShipP tPSpawn = abbysRoomSpawnPoints.moveShipPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.moveShipPoints.Length)];
-            Instantiate(AbbysManager.Instance.GetMoveShip(), tPSpawn.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
+            MoveShipP moveShipPoint = abbysRoomSpawnPoints.moveShipPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.moveShipPoints.Length)];
+            Instantiate(AbbysManager.Instance.GetMoveShip(), moveShipPoint.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
         }
 
         //////////////////
@@ -112,21 +112,21 @@ public class AbbysRoomManager : RoomManager {
         ////spawnBomb//
         ///////////////
         if (UnityEngine.Random.value < .35f && abbysRoomSpawnPoints.bombPoints.Length > 0) {
-            BombPoint tPSpawn = abbysRoomSpawnPoints.bombPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.bombPoints.Length)];
-            Instantiate(AbbysManager.Instance.GetBomb(), tPSpawn.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
+            BombPoint bombPoint = abbysRoomSpawnPoints.bombPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.bombPoints.Length)];
+            Instantiate(AbbysManager.Instance.GetBomb(), bombPoint.transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
         }
 
         int trapSpawnPointCount = trapPoint.Length;
         // Traps take points from the end of the shuffled list, and once the points run out every
         // further trap is skipped. With 3 points and two trap types of count 2, the first type
         // gets points 2 and 1, and the second type gets point 0 and no second trap.
-        for (int tIAO = 0; tIAO < abbysWawes.abbysTraps.Length; tIAO++) {
-            for (int tI = 0; tI < abbysWawes.abbysTraps[tIAO].count; tI++) {
+        for (int trapTypeIndex = 0; trapTypeIndex < abbysWawes.abbysTraps.Length; trapTypeIndex++) {
+            for (int trapIndex = 0; trapIndex < abbysWawes.abbysTraps[trapTypeIndex].count; trapIndex++) {
                 if (trapSpawnPointCount == 0) {
                     break;
                 }
                 trapSpawnPointCount--;
-                Instantiate(AbbysManager.Instance.GetTrapObj(abbysWawes.abbysTraps[tIAO].trapObj), trapPoint[trapSpawnPointCount].transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
+                Instantiate(AbbysManager.Instance.GetTrapObj(abbysWawes.abbysTraps[trapTypeIndex].trapObj), trapPoint[trapSpawnPointCount].transform.position, new Quaternion(0f, 0f, 0f, 0f), transform);
             }
         }
 
@@ -135,9 +135,8 @@ public class AbbysRoomManager : RoomManager {
         ////////////////////
         if (abbysWawes.ifSvetofor & abbysRoomSpawnPoints.svetoforPoints.Length > 0) {
             SvetoforPoint svetoforPoint = abbysRoomSpawnPoints.svetoforPoints[UnityEngine.Random.Range(0, abbysRoomSpawnPoints.svetoforPoints.Length)];
-            Vector3 tCVV = svetoforPoint.transform.position;
-            GameObject tCVA = AbbysManager.Instance.svetofors[UnityEngine.Random.Range(0, AbbysManager.Instance.svetofors.Length)];
-            svetofor = Instantiate(tCVA, tCVV, tCVA.transform.localRotation, transform).GetComponent<SvetoforBase>();
+            GameObject svetoforPrefab = AbbysManager.Instance.svetofors[UnityEngine.Random.Range(0, AbbysManager.Instance.svetofors.Length)];
+            svetofor = Instantiate(svetoforPrefab, svetoforPoint.transform.position, svetoforPrefab.transform.localRotation, transform).GetComponent<SvetoforBase>();
         }
     }
     
@@ -157,8 +156,8 @@ public class AbbysRoomManager : RoomManager {
             svetofor.StartZone();
         }
         if (ifHasAbsorbObjects) {
-            foreach (AbsorbObject tI in absorbObjects) {
-                tI.Activate();
+            foreach (AbsorbObject absorbObject in absorbObjects) {
+                absorbObject.Activate();
             }
         }
     }
@@ -171,29 +170,29 @@ public class AbbysRoomManager : RoomManager {
 
         // Each wave entry gives an enemy prefab and a count; every copy spawns at a random enemy
         // point and is appended to enemyes.
-        for (int tIAS = 0; tIAS < abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave.Length; tIAS++) {
-            GameObject tOAIS = AbbysManager.Instance.GetEnemyObj(abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave[tIAS].enemyObj);
-            for (int tI = 0; tI < abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave[tIAS].count; tI++) {
-                EnemyControllerBase tEB = Instantiate(tOAIS, GetAbbysPoint(), new Quaternion(0f, 0f, 0f, 0f), transform).GetComponent<EnemyControllerBase>();
-                enemyes = AddItemToArray(enemyes, tEB);
+        for (int entryIndex = 0; entryIndex < abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave.Length; entryIndex++) {
+            GameObject enemyPrefab = AbbysManager.Instance.GetEnemyObj(abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave[entryIndex].enemyObj);
+            for (int copyIndex = 0; copyIndex < abbysWawes.allAbbysWaves[nowWaveNum].oneAbbysWave[entryIndex].count; copyIndex++) {
+                EnemyControllerBase enemy = Instantiate(enemyPrefab, GetAbbysPoint(), new Quaternion(0f, 0f, 0f, 0f), transform).GetComponent<EnemyControllerBase>();
+                enemyes = AddItemToArray(enemyes, enemy);
 
-                if (tEB is LaserCasterController) {
-                    AddLaserCaster((LaserCasterController)tEB);
+                if (enemy is LaserCasterController) {
+                    AddLaserCaster((LaserCasterController)enemy);
                 }
 
                 // Only the wave's very first enemy appears at once; all others start hidden and
                 // appear after a random delay. Enemies whose CheckIfNoEnemyCount is true never
                 // raise EnemyesNum, so they never hold the room closed.
-                if (tIAS == 0 & tI == 0) {
-                    tEB.SetHitColorFromRoom(roomColor);
-                    if (!tEB.CheckIfNoEnemyCount()) {
+                if (entryIndex == 0 & copyIndex == 0) {
+                    enemy.SetHitColorFromRoom(roomColor);
+                    if (!enemy.CheckIfNoEnemyCount()) {
                         AddEnemy();
                     }
                 } else {
-                    tEB.gameObject.SetActive(false);
-                    IEnumerator tCr = ActivateEnemyWithRandomTime(tEB);
-                    coroutines.Add(tCr);
-                    StartCoroutine(tCr);
+                    enemy.gameObject.SetActive(false);
+                    IEnumerator activation = ActivateEnemyWithRandomTime(enemy);
+                    coroutines.Add(activation);
+                    StartCoroutine(activation);
                 }
             }
         }
@@ -201,10 +200,10 @@ public class AbbysRoomManager : RoomManager {
         // The next wave's countdown starts when this wave is released: a spawnTimer of 10 brings
         // it 10 seconds later, whatever the kills.
         if (nowWaveNum + 1 < abbysWawes.allAbbysWaves.Length) {
-            float tS = abbysWawes.allAbbysWaves[nowWaveNum + 1].spawnTimer;
-            if (tS > 0) {
+            float nextSpawnTimer = abbysWawes.allAbbysWaves[nowWaveNum + 1].spawnTimer;
+            if (nextSpawnTimer > 0) {
                 ifSpawnAfterTimer = true;
-                spawnTimer = tS;
+                spawnTimer = nextSpawnTimer;
             }
         }
     }
@@ -239,8 +238,8 @@ public class AbbysRoomManager : RoomManager {
         // Every laser caster spawned in this room fires together once more than lasersAtTime
         // seconds have passed since the last volley.
         if (lasersAtTimer > lasersAtTime) {
-            foreach (LaserCasterController tI in laserCasterControllers) {
-                tI.DoManualAttack();
+            foreach (LaserCasterController laserCaster in laserCasterControllers) {
+                laserCaster.DoManualAttack();
                 lasersAtTimer = 0;
             }
         }
@@ -264,28 +263,28 @@ public class AbbysRoomManager : RoomManager {
     void RebornOneEnemy() {
         // Only dead enemies that are not ShahmatController are candidates; one is picked at
         // random, and nothing happens if none is dead.
-        List<EnemyControllerBase> tLECB = new List<EnemyControllerBase>();
-        foreach (EnemyControllerBase tI in enemyes) {
-            if (tI.isDead & !(tI is ShahmatController)) {//when player use chainLighting - shahmat cunt be boom after dead
-                tLECB.Add(tI);
+        List<EnemyControllerBase> deadEnemies = new List<EnemyControllerBase>();
+        foreach (EnemyControllerBase enemy in enemyes) {
+            if (enemy.isDead & !(enemy is ShahmatController)) {//when player use chainLighting - shahmat cunt be boom after dead
+                deadEnemies.Add(enemy);
             }
         }
-        if (tLECB.Count == 0) {
+        if (deadEnemies.Count == 0) {
             return;
         }
-        EnemyControllerBase tSpawnOne = tLECB[UnityEngine.Random.Range(0, tLECB.Count)];
+        EnemyControllerBase revived = deadEnemies[UnityEngine.Random.Range(0, deadEnemies.Count)];
 
-        tSpawnOne.gameObject.SetActive(true);
-        tSpawnOne.Reboot();
+        revived.gameObject.SetActive(true);
+        revived.Reboot();
         ///////////////////
         ///turn off turn///
         ///to fix sprites//
         ///////////////////
-        tSpawnOne.gameObject.SetActive(false);
-        tSpawnOne.gameObject.SetActive(true);
+        revived.gameObject.SetActive(false);
+        revived.gameObject.SetActive(true);
 
-        tSpawnOne.transform.position = GetAbbysPoint();
-        tSpawnOne.SetHitColorFromRoom(roomColor);
+        revived.transform.position = GetAbbysPoint();
+        revived.SetHitColorFromRoom(roomColor);
         // The revived enemy counts toward EnemyesNum again, so it must be killed once more before
         // the room clears.
         AddEnemy();
@@ -325,14 +324,14 @@ public class AbbysRoomManager : RoomManager {
         nowWaveNum = 0;
         EnemyesNum = 0;
 
-        foreach (IEnumerator tI in coroutines) {
-            StopCoroutine(tI);
+        foreach (IEnumerator coroutine in coroutines) {
+            StopCoroutine(coroutine);
         }
 
         coroutines = new ArrayList();
-        foreach (EnemyControllerBase tI in enemyes) {
-            if (tI.State != null && tI.State.IsSpawned) {
-                tI.DoDeath();
+        foreach (EnemyControllerBase enemy in enemyes) {
+            if (enemy.State != null && enemy.State.IsSpawned) {
+                enemy.DoDeath();
             }
         }
         StartCoroutine(KillAllAndOpenRoomAfterSomeTime());
@@ -343,9 +342,9 @@ public class AbbysRoomManager : RoomManager {
         // A second kill pass after half a second catches enemies that are still spawned, and only
         // then is control handed back.
         yield return new WaitForSeconds(.5f);
-        foreach (EnemyControllerBase tI in enemyes) {
-            if (tI.State != null && tI.State.IsSpawned) {
-                tI.DoDeath();
+        foreach (EnemyControllerBase enemy in enemyes) {
+            if (enemy.State != null && enemy.State.IsSpawned) {
+                enemy.DoDeath();
             }
         }
         GoToParentZone();
@@ -384,25 +383,25 @@ public class AbbysRoomManager : RoomManager {
         if (ifKillThemAll) {
             return;
         }
-        bool tIFSAPW = true;
-        int tINF = 0;
+        bool ifSpawnAfterPrevWave = true;
+        int spawnIfEnemyLeftNum = 0;
         EnemyesNum--;
         // Absorbers run CheckAbsorbDistanse against the dead enemy, except for ShahmatController
         // deaths.
         if (ifHasAbsorbObjects && !(someEnemy is ShahmatController)) {
-            foreach (AbsorbObject tI in absorbObjects) {
-                tI.CheckAbsorbDistanse(someEnemy);
+            foreach (AbsorbObject absorbObject in absorbObjects) {
+                absorbObject.CheckAbsorbDistanse(someEnemy);
             }
         }
         // The rules come from the next wave; on the last wave the defaults apply, which are to
         // wait for everyone with a threshold of 0.
         if (nowWaveNum + 1 < abbysWawes.allAbbysWaves.Length) {
-            tIFSAPW = abbysWawes.allAbbysWaves[nowWaveNum + 1].ifSpawnAfterPrevWave;
-            tINF = abbysWawes.allAbbysWaves[nowWaveNum + 1].SpawnIfenemyLeftNum;
+            ifSpawnAfterPrevWave = abbysWawes.allAbbysWaves[nowWaveNum + 1].ifSpawnAfterPrevWave;
+            spawnIfEnemyLeftNum = abbysWawes.allAbbysWaves[nowWaveNum + 1].SpawnIfenemyLeftNum;
         }
         // In wait-for-all mode, reaching 0 opens the room on the last wave and otherwise releases
         // the next one, unless its countdown is armed.
-        if (tIFSAPW) {
+        if (ifSpawnAfterPrevWave) {
             if (EnemyesNum <= 0) {
                 if (nowWaveNum + 1 == abbysWawes.allAbbysWaves.Length) {
                     EnemyesNum = 0;
@@ -416,7 +415,7 @@ public class AbbysRoomManager : RoomManager {
                     SetActiveZoneEnemyes();
                 }
             }
-        } else if (EnemyesNum <= tINF) {
+        } else if (EnemyesNum <= spawnIfEnemyLeftNum) {
             if (ifSpawnAfterTimer) {
                 return;
             }
@@ -451,8 +450,8 @@ public class AbbysRoomManager : RoomManager {
             AfterRoomAction.SendMessage("DoSomeAfterBattle");
         }
         if (ifHasAbsorbObjects) {
-            foreach (AbsorbObject tI in absorbObjects) {
-                tI.Deactivate();
+            foreach (AbsorbObject absorbObject in absorbObjects) {
+                absorbObject.Deactivate();
             }
         }
         SoundManager.Instance.PlaySoundByName("snd_openRoom", transform.position);
@@ -472,9 +471,9 @@ public class AbbysRoomManager : RoomManager {
     /// </summary>
     public override void ChangeRoomColor(int someInt) {
         roomColor = someInt;
-        foreach (EnemyControllerBase tE in enemyes) {
-            if (!tE.isDead & tE.State != null) {
-                tE.SetHitColorFromRoom(roomColor);
+        foreach (EnemyControllerBase enemy in enemyes) {
+            if (!enemy.isDead & enemy.State != null) {
+                enemy.SetHitColorFromRoom(roomColor);
             }
         }
     }
