@@ -82,7 +82,7 @@ public class MGZoneBase : MonoBehaviour
 
     }
     //попадание
-    public virtual bool HitFromObject(int someNum, bool someBool, bool someBool2 = true)
+    public virtual bool HitFromObject(int objectNum, bool ifRightColor, bool ifLastColor = true)
     {
         return false;
     }

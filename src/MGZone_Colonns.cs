@@ -295,7 +295,7 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 	//запрос от кнопки, если коррвктная, то
-	public override bool HitFromObject(int someNum, bool someBool, bool someBool2=true)
+	public override bool HitFromObject(int objectNum, bool ifRightColor, bool ifLastColor=true)
 	{
 		if (ifGameFinished)
 		{
@@ -308,10 +308,10 @@ public class MGZone_Colonns : MGZoneBase
 			return (false);
 		}
 
-		if ((rules[nowStep] == someNum) && (someBool))
+		if ((rules[nowStep] == objectNum) && (ifRightColor))
 		{
-			// With someBool2 false, a correct hit returns true without advancing.
-			if (someBool2)
+			// With ifLastColor false, a correct hit returns true without advancing.
+			if (ifLastColor)
 			{	
 				nowStep += 1;
 				//если закончили раунд. press

@@ -163,7 +163,7 @@ public class MGZone_Power : DreamRoomManager
         isCanUse = false;
     }
     
-    public void HitFromObject(int someNum, bool someBool)
+    public void HitFromObject(int objectNum, bool ifRightColor)
     {
         if (ifGameFinished)
             return; //если уже нашли красные, то нефиг
