@@ -55,9 +55,9 @@ public class AbbysRoomSpawnPoints : MonoBehaviour {
 
         // Exits leading to a puzzle are shown or hidden by that result; the enter door is returned
         // either way.
-        foreach (ExitDoorAbbys tI in exitDoorsAbbys) {
-            if (tI.nextAbbys == NextAbbysEnum.puzzle) {
-                tI.gameObject.SetActive(valueIsRazvilka);
+        foreach (ExitDoorAbbys exitDoor in exitDoorsAbbys) {
+            if (exitDoor.nextAbbys == NextAbbysEnum.puzzle) {
+                exitDoor.gameObject.SetActive(valueIsRazvilka);
             }
         }
         return enterDoor;
@@ -71,8 +71,8 @@ public class AbbysRoomSpawnPoints : MonoBehaviour {
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) {
             return;
         }
-        PlayerCotroller tPC = collider.gameObject.GetComponent<PlayerCotroller>();
-        if (tPC != null) {
+        PlayerCotroller player = collider.gameObject.GetComponent<PlayerCotroller>();
+        if (player != null) {
             AbbysManager.Instance.StartZone();
             // Keeps the trigger from firing again until Reboot.
             ifUsed = true;
