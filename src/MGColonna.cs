@@ -78,11 +78,11 @@ public class MGColonna : MGHitObject, CanTakeDamage
 		return false;
 	}
 
-	public void DoMove (int[] someInts, int someInt) 
+	public void DoMove (int[] colors, int colorIndex) 
 	{
-		rulesColor = someInts;
-		// someInt must index someInts; the trigger name is that colour number as text.
-		anima.SetTrigger(someInts[someInt].ToString());
+		rulesColor = colors;
+		// colorIndex must index colors; the trigger name is that colour number as text.
+		anima.SetTrigger(colors[colorIndex].ToString());
 	}
 
 	public void ResetAllStates () 
