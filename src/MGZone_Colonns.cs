@@ -48,10 +48,10 @@ public class MGZone_Colonns : MGZoneBase
 
 		//количество доступных правил. 
 		totalSteps = colonns.Length;
-		foreach (MGColonna thisBut in colonns)
+		foreach (MGColonna colonna in colonns)
 		{
-			thisBut.mgZone = this;
-			thisBut.ifUsable = false;
+			colonna.mgZone = this;
+			colonna.ifUsable = false;
 		}
 
 		for (int i=0; i<totalSteps; i++)
