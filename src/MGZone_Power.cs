@@ -41,8 +41,8 @@ public class MGZone_Power : DreamRoomManager
         }
         base.StartZone();
         ShowButton(false);
-        foreach (PowerObj attackBall in powerObjects)
-            attackBall.StartGame();
+        foreach (PowerObj powerObject in powerObjects)
+            powerObject.StartGame();
      
         // Cleared here so a failure from an earlier run does not send GoToParentZone down the
         // failure branch.
