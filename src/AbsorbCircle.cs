@@ -55,7 +55,7 @@ public class AbsorbCircle : AbsorbObject, CanTakeDamage {
 		
 		// The ready effect is spawned only on the change from uncharged to charged.
 		if( !ifCharged & someIfOn ){
-			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
+			energyReady = Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
 			anima.SetBool( "ifCharged", someIfOn );
 		}

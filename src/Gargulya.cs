@@ -46,7 +46,7 @@ public class Gargulya : AbsorbObject {
 		}
 		
 		if( !ifCharged & someIfOn ){
-			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
+			energyReady = Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
 			anima.SetBool( "ifCharged", someIfOn );
 		}

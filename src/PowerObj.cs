@@ -92,7 +92,7 @@ public class PowerObj : HitObject, CanTakeDamage
         // Zero damage shows a number only when someBool forces it, as for wrong-colour hits.
         if (damage == 0 && !someBool)
             return;
-        GameObject Number = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), new Quaternion(0, 0, 0, 0)) as GameObject;
+        GameObject Number = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), new Quaternion(0, 0, 0, 0));
         Number.SendMessage("SetNumber", damage);
     }
     //какой-либо урон
