@@ -92,8 +92,8 @@ public class PowerObj : HitObject, CanTakeDamage
         // Zero damage shows a number only when someBool forces it, as for wrong-colour hits.
         if (damage == 0 && !someBool)
             return;
-        GameObject Number = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), new Quaternion(0, 0, 0, 0));
-        Number.SendMessage("SetNumber", damage);
+        GameObject number = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), new Quaternion(0, 0, 0, 0));
+        number.SendMessage("SetNumber", damage);
     }
     //какой-либо урон
     public override bool TakeDamageBg(int damage, float attackNum, bool ifShowNumber = false)
