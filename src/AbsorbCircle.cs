@@ -105,8 +105,8 @@ public class AbsorbCircle : AbsorbObject, CanTakeDamage {
 	}
 	
 	private void DisableAllOrbs(){
-		foreach( GameObject temp in energyOrbs){
-			temp.SetActive( false );
+		foreach( GameObject orb in energyOrbs){
+			orb.SetActive( false );
 		}
 	}
 	

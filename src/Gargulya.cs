@@ -88,8 +88,8 @@ public class Gargulya : AbsorbObject {
 	}
 	
 	private void DisableAllOrbs(){
-		foreach( GameObject temp in energyOrbs){
-			temp.SetActive( false );
+		foreach( GameObject orb in energyOrbs){
+			orb.SetActive( false );
 		}
 	}
 	
