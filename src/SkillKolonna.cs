@@ -139,21 +139,21 @@ public class SkillKolonna : HitObject, CanTakeDamage
         {
             hitTimer = hitTime;
         }
-        int IndColNum = UnityEngine.Random.Range(0, colonColors.Count);
+        int colorIndex = UnityEngine.Random.Range(0, colonColors.Count);
         // With all three colours enabled the list index equals the colour id, so the same colour
         // is not shown twice in a row.
-        if (nowColor == IndColNum)
+        if (nowColor == colorIndex)
         {
-            IndColNum++;
-            if(IndColNum == colonColors.Count)
+            colorIndex++;
+            if(colorIndex == colonColors.Count)
             {
-                IndColNum = 0;
+                colorIndex = 0;
             }
         }
-        nowColor = (int)colonColors[IndColNum];
-        GameObject tempObj = treeColors[nowColor];
+        nowColor = (int)colonColors[colorIndex];
+        GameObject colorPrefab = treeColors[nowColor];
 
-        GameObject tempColorObject = Instantiate(tempObj, colorPoints[nowStep].position, tempObj.transform.rotation);
+        GameObject tempColorObject = Instantiate(colorPrefab, colorPoints[nowStep].position, colorPrefab.transform.rotation);
         tempColorObject.transform.SetParent(this.transform); ;
         colorObject = tempColorObject;
 
