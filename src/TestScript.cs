@@ -3,27 +3,27 @@ using System;
 
 public class TestScript : MonoBehaviour
 {
-    SpriteRenderer tempRend;
+    SpriteRenderer spriteRenderer;
     public bool ifSortOnce;
     public bool ifSort = true;
     public bool autoPaddingZ;
     public float paddingZ;
-    private float randomCount = 10;
+    private float sortTimer = 10;
     
 
 
     public int sortingOrderNum { get; set; }
 
     void Start () {
-        randomCount = UnityEngine.Random.value * .3f;
-        tempRend = GetComponent<SpriteRenderer>();
+        sortTimer = UnityEngine.Random.value * .3f;
+        spriteRenderer = GetComponent<SpriteRenderer>();
         // Cancels the sprite's own local z, so sorting follows the remaining z.
         if( autoPaddingZ ) paddingZ = -transform.localPosition.z;
         if(ifSortOnce && ifSort){
             // Order is -(z + padding) * 100, truncated: z 1.25 with no padding gives -125, so a
             // larger z draws further back.
             sortingOrderNum = (int)(transform.position.z * 100 +  paddingZ * 100) * -1;  
-            tempRend.sortingOrder = sortingOrderNum;
+            spriteRenderer.sortingOrder = sortingOrderNum;
             // Disabling the component stops LateUpdate.
             this.enabled = false;
         }
@@ -34,7 +34,7 @@ public class TestScript : MonoBehaviour
     }
     public void turnOFF(int someInt = 0){
         ifSort = false;
-        tempRend.sortingOrder = someInt;
+        spriteRenderer.sortingOrder = someInt;
     }
 
     void LateUpdate()
@@ -42,19 +42,19 @@ public class TestScript : MonoBehaviour
         if( !ifSort) return;
 
         if( ifSortOnce) return;
-        randomCount -= Time.deltaTime;
-        if( randomCount > 0 ) return;
+        sortTimer -= Time.deltaTime;
+        if( sortTimer > 0 ) return;
         // After the first pass, the order is recomputed every 0.3 seconds instead of every frame.
-        randomCount = .3f;
+        sortTimer = .3f;
         sortingOrderNum = (int)(transform.position.z * 100 +  paddingZ * 100) * -1;
-        tempRend.sortingOrder = sortingOrderNum;
+        spriteRenderer.sortingOrder = sortingOrderNum;
     }
 
     public void EnableLayerSort(bool someBool){
         ifSort = someBool;
         if(!ifSort){
             GetComponent<SpriteRenderer>().sortingLayerName = "Default";
-            tempRend.sortingOrder = 0;
+            spriteRenderer.sortingOrder = 0;
         }else{
             // A sorting layer named "Player" must exist.
             GetComponent<SpriteRenderer>().sortingLayerName = "Player";
