@@ -16,14 +16,14 @@ public class ChildRotator : MonoBehaviour {
 		
 	}
 
-	public void rotateParticle(float someRot){
+	public void rotateParticle(float degrees){
 
 		ParticleSystem childParticle = childToRotate.GetComponent<ParticleSystem>();
 
 		if (childParticle == null) return;
 
 		// startRotation is in radians, so 90 degrees becomes about 1.5708.
-		childParticle.startRotation =  someRot *  Mathf.PI /180f;
+		childParticle.startRotation =  degrees *  Mathf.PI /180f;
 	}
 
 }
