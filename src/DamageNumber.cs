@@ -18,29 +18,29 @@ public class DamageNumber : MonoBehaviour
     /// imagesThird unused. For example, 472 lights imagesFirst[4], imagesSecond[7] and
     /// imagesThird[2].
     /// </summary>
-    public void SetNumber(int someNum)
+    public void SetNumber(int number)
     {
 
-        if (someNum < 10)
+        if (number < 10)
         {
-            imagesSecond[someNum].SetActive(true);
+            imagesSecond[number].SetActive(true);
         }
-        else if (someNum < 100)
+        else if (number < 100)
         {
             // Integer division already drops the remainder, so 47 / 10 gives 4.
-            int firstInt = Mathf.FloorToInt(someNum / 10);
-            imagesFirst[firstInt].SetActive(true);
-            imagesSecond[someNum - firstInt * 10].SetActive(true);
+            int firstDigit = Mathf.FloorToInt(number / 10);
+            imagesFirst[firstDigit].SetActive(true);
+            imagesSecond[number - firstDigit * 10].SetActive(true);
         }
-        else if (someNum < 1000)
+        else if (number < 1000)
         {
-            int firstInt = Mathf.FloorToInt(someNum / 100);
-            imagesFirst[firstInt].SetActive(true);
-            someNum -= firstInt * 100;
+            int firstDigit = Mathf.FloorToInt(number / 100);
+            imagesFirst[firstDigit].SetActive(true);
+            number -= firstDigit * 100;
 
-            int secondInt = Mathf.FloorToInt(someNum / 10);
-            imagesSecond[secondInt].SetActive(true);
-            imagesThird[someNum - secondInt * 10].SetActive(true);
+            int secondDigit = Mathf.FloorToInt(number / 10);
+            imagesSecond[secondDigit].SetActive(true);
+            imagesThird[number - secondDigit * 10].SetActive(true);
         }
     }
 
