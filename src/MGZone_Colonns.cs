@@ -64,10 +64,10 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 
-	private void ShowButton(bool someBool)
+	private void ShowButton(bool ifShowUp)
 	{
-		butUp.SetActive(someBool);
-		butDown.SetActive(!someBool);
+		butUp.SetActive(ifShowUp);
+		butDown.SetActive(!ifShowUp);
 	}
 
 
@@ -383,10 +383,10 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 
-	private void EnableColons(bool someBool)
+	private void EnableColons(bool ifUsable)
 	{
 		foreach (MGColonna thisColonna in colonns)
-		{	thisColonna.ifUsable = someBool;	}
+		{	thisColonna.ifUsable = ifUsable;	}
 	}
 
 

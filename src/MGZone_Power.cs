@@ -62,10 +62,10 @@ public class MGZone_Power : DreamRoomManager
     /// <summary>
     /// butUp and butDown are always in opposite states: true shows butUp, false shows butDown.
     /// </summary>
-    private void ShowButton(bool someBool)
+    private void ShowButton(bool ifShowUp)
     {
-        butUp.SetActive(someBool);
-        butDown.SetActive(!someBool);
+        butUp.SetActive(ifShowUp);
+        butDown.SetActive(!ifShowUp);
     }
     /// <summary>
     /// Sent by a PowerObj when its timer runs out; it only records the failure, which
