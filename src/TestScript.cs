@@ -32,9 +32,9 @@ public class TestScript : MonoBehaviour
     public void turnON(){
         ifSort = true;
     }
-    public void turnOFF(int someInt = 0){
+    public void turnOFF(int sortingOrder = 0){
         ifSort = false;
-        spriteRenderer.sortingOrder = someInt;
+        spriteRenderer.sortingOrder = sortingOrder;
     }
 
     void LateUpdate()
