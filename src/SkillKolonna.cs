@@ -153,9 +153,8 @@ public class SkillKolonna : HitObject, CanTakeDamage
         nowColor = (int)colonColors[colorIndex];
         GameObject colorPrefab = treeColors[nowColor];
 
-        GameObject tempColorObject = Instantiate(colorPrefab, colorPoints[nowStep].position, colorPrefab.transform.rotation);
-        tempColorObject.transform.SetParent(this.transform); ;
-        colorObject = tempColorObject;
+        colorObject = Instantiate(colorPrefab, colorPoints[nowStep].position, colorPrefab.transform.rotation);
+        colorObject.transform.SetParent(this.transform); ;
 
     }
 
