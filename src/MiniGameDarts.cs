@@ -14,7 +14,7 @@ public class MiniGameDarts : MiniGameBase
 
 
     Vector3 m_MoveRandom = Vector3.zero;
-    float time = 0.5f;
+    float driftTimer = 0.5f;
 
     public float speed = 2f;
 
@@ -23,7 +23,7 @@ public class MiniGameDarts : MiniGameBase
         xMin = SafeZone.GetComponent<RectTransform>().rect.xMin;
         xMax = SafeZone.GetComponent<RectTransform>().rect.xMax;
         //make a little chaos with Begunok
-        time = Random.Range(0.1f, 0.7f);
+        driftTimer = Random.Range(0.1f, 0.7f);
         // Integer Random.Range excludes the top, so each axis is -2..1; normalizing gives a
         // one-unit step per frame, or zero.
         m_MoveRandom = new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0).normalized;
@@ -56,10 +56,10 @@ public class MiniGameDarts : MiniGameBase
         begunok.transform.position += m_MoveRandom;
 
         // The drift direction is re-rolled every 0.1 to 0.7 seconds.
-        time -= Time.deltaTime;
-        if (time < 0)
+        driftTimer -= Time.deltaTime;
+        if (driftTimer < 0)
         {
-            time = Random.Range(0.1f, 0.7f);
+            driftTimer = Random.Range(0.1f, 0.7f);
             m_MoveRandom = new Vector3(Random.Range(-2, 2), Random.Range(-2, 2), 0).normalized;
         }
 
