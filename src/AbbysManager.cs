@@ -45,19 +45,19 @@ public class AbbysManager : MonoBehaviour
         // Spawn points are sorted into three lists by roomType, and other types are ignored. Each
         // list must hold at least one entry before its picker runs.
         AbbysRoomSpawnPoints[] spawnPoints = GetComponentsInChildren<AbbysRoomSpawnPoints>();
-        foreach (AbbysRoomSpawnPoints succ in spawnPoints) {
-            if (succ.roomType == NextAbbysEnum.battle) {
-                abbysRoomSpawnPoints.Add(succ);
+        foreach (AbbysRoomSpawnPoints spawnPoint in spawnPoints) {
+            if (spawnPoint.roomType == NextAbbysEnum.battle) {
+                abbysRoomSpawnPoints.Add(spawnPoint);
             }
             else
-            if (succ.roomType == NextAbbysEnum.puzzle)
+            if (spawnPoint.roomType == NextAbbysEnum.puzzle)
             {
-                abbysPuzzleSpawnPoints.Add(succ);
+                abbysPuzzleSpawnPoints.Add(spawnPoint);
             }
             else
-            if (succ.roomType == NextAbbysEnum.keyStone)
+            if (spawnPoint.roomType == NextAbbysEnum.keyStone)
             {
-                abbysKeyStoneSpawnPoints.Add(succ);
+                abbysKeyStoneSpawnPoints.Add(spawnPoint);
             }
         }
         GameManager.Instance.ifAbbys = true;
@@ -86,10 +86,10 @@ public class AbbysManager : MonoBehaviour
         }
     }
 
-    private void SetNewDifficult(int someInt)
+    private void SetNewDifficult(int level)
     {
         // Resets the room count, so each level starts at its first shuffled wave.
-        hardLvl = someInt;
+        hardLvl = level;
         nowRomCount = 0;
         if (hardLvl == 0)
             nowWaves = enemyWawes_lev_0;
@@ -123,7 +123,7 @@ public class AbbysManager : MonoBehaviour
             Destroy(nowRoomManager.gameObject);
         }
         // The key-stone room always uses the first wave of the current shuffled array.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[0], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[0], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         DoorAbbys door = nowRoom.GetDoor();
 
@@ -183,7 +183,7 @@ public class AbbysManager : MonoBehaviour
         }
         // Puzzles take a random wave and do not advance nowRomCount, so only regular rooms raise
         // difficulty.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         DoorAbbys door = nowRoom.GetDoor();
 
@@ -213,7 +213,7 @@ public class AbbysManager : MonoBehaviour
         {
             Destroy(nowRoomManager.gameObject);
         }
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[Random.Range(0, nowWaves.Length)], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         nowRoom.mGZoneBase.RebootGame();
     }
@@ -235,7 +235,7 @@ public class AbbysManager : MonoBehaviour
         }
         // ClearOld has already moved to the next level when the count reached the end. The level's
         // array must not be empty.
-        nowRoomManager = ((GameObject)(Instantiate(nowWaves[nowRomCount], Vector3.zero, new Quaternion(0, 0, 0, 0), transform)) as GameObject).GetComponent<AbbysRoomManager>();
+        nowRoomManager = Instantiate(nowWaves[nowRomCount], Vector3.zero, new Quaternion(0, 0, 0, 0), transform).GetComponent<AbbysRoomManager>();
         nowRoomManager.SetAbbysRoom(nowRoom);
         nowRomCount++;
         AddMoreExits();

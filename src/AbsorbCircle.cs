@@ -55,7 +55,7 @@ public class AbsorbCircle : AbsorbObject, CanTakeDamage {
 		
 		// The ready effect is spawned only on the change from uncharged to charged.
 		if( !ifCharged & someIfOn ){
-			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
+			energyReady = Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
 			anima.SetBool( "ifCharged", someIfOn );
 		}
@@ -105,8 +105,8 @@ public class AbsorbCircle : AbsorbObject, CanTakeDamage {
 	}
 	
 	private void DisableAllOrbs(){
-		foreach( GameObject temp in energyOrbs){
-			temp.SetActive( false );
+		foreach( GameObject orb in energyOrbs){
+			orb.SetActive( false );
 		}
 	}
 	

@@ -46,7 +46,7 @@ public class Gargulya : AbsorbObject {
 		}
 		
 		if( !ifCharged & someIfOn ){
-			energyReady = (GameObject)Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
+			energyReady = Instantiate( energyReadyObj, anima.transform.position + Vector3.forward, energyReadyObj.transform.localRotation );
 			DisableAllOrbs();
 			anima.SetBool( "ifCharged", someIfOn );
 		}
@@ -88,8 +88,8 @@ public class Gargulya : AbsorbObject {
 	}
 	
 	private void DisableAllOrbs(){
-		foreach( GameObject temp in energyOrbs){
-			temp.SetActive( false );
+		foreach( GameObject orb in energyOrbs){
+			orb.SetActive( false );
 		}
 	}
 	

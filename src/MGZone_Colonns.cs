@@ -48,10 +48,10 @@ public class MGZone_Colonns : MGZoneBase
 
 		//количество доступных правил. 
 		totalSteps = colonns.Length;
-		foreach (MGColonna thisBut in colonns)
+		foreach (MGColonna colonna in colonns)
 		{
-			thisBut.mgZone = this;
-			thisBut.ifUsable = false;
+			colonna.mgZone = this;
+			colonna.ifUsable = false;
 		}
 
 		for (int i=0; i<totalSteps; i++)
@@ -64,10 +64,10 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 
-	private void ShowButton(bool someBool)
+	private void ShowButton(bool ifShowUp)
 	{
-		butUp.SetActive(someBool);
-		butDown.SetActive(!someBool);
+		butUp.SetActive(ifShowUp);
+		butDown.SetActive(!ifShowUp);
 	}
 
 
@@ -295,7 +295,7 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 	//запрос от кнопки, если коррвктная, то
-	public override bool HitFromObject(int someNum, bool someBool, bool someBool2=true)
+	public override bool HitFromObject(int objectNum, bool ifRightColor, bool ifLastColor=true)
 	{
 		if (ifGameFinished)
 		{
@@ -308,10 +308,10 @@ public class MGZone_Colonns : MGZoneBase
 			return (false);
 		}
 
-		if ((rules[nowStep] == someNum) && (someBool))
+		if ((rules[nowStep] == objectNum) && (ifRightColor))
 		{
-			// With someBool2 false, a correct hit returns true without advancing.
-			if (someBool2)
+			// With ifLastColor false, a correct hit returns true without advancing.
+			if (ifLastColor)
 			{	
 				nowStep += 1;
 				//если закончили раунд. press
@@ -383,10 +383,10 @@ public class MGZone_Colonns : MGZoneBase
 	}
 
 
-	private void EnableColons(bool someBool)
+	private void EnableColons(bool ifUsable)
 	{
 		foreach (MGColonna thisColonna in colonns)
-		{	thisColonna.ifUsable = someBool;	}
+		{	thisColonna.ifUsable = ifUsable;	}
 	}
 
 

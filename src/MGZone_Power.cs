@@ -41,8 +41,8 @@ public class MGZone_Power : DreamRoomManager
         }
         base.StartZone();
         ShowButton(false);
-        foreach (PowerObj attackBall in powerObjects)
-            attackBall.StartGame();
+        foreach (PowerObj powerObject in powerObjects)
+            powerObject.StartGame();
      
         // Cleared here so a failure from an earlier run does not send GoToParentZone down the
         // failure branch.
@@ -62,10 +62,10 @@ public class MGZone_Power : DreamRoomManager
     /// <summary>
     /// butUp and butDown are always in opposite states: true shows butUp, false shows butDown.
     /// </summary>
-    private void ShowButton(bool someBool)
+    private void ShowButton(bool ifShowUp)
     {
-        butUp.SetActive(someBool);
-        butDown.SetActive(!someBool);
+        butUp.SetActive(ifShowUp);
+        butDown.SetActive(!ifShowUp);
     }
     /// <summary>
     /// Sent by a PowerObj when its timer runs out; it only records the failure, which
@@ -163,7 +163,7 @@ public class MGZone_Power : DreamRoomManager
         isCanUse = false;
     }
     
-    public void HitFromObject(int someNum, bool someBool)
+    public void HitFromObject(int objectNum, bool ifRightColor)
     {
         if (ifGameFinished)
             return; //если уже нашли красные, то нефиг
