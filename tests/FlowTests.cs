@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J4-J7 and J9-J11: pause, death and restart, checkpoints, the end of the demo, stats between scenes, save and load, portals.</summary>
+/// <summary>Pause, death and restart, checkpoints, the end of the demo, stats between scenes, save and load, portals.</summary>
 public class FlowTests : LevelTest
 {
     static GUIManager Gui => GUIManager.Instance;
@@ -15,7 +15,7 @@ public class FlowTests : LevelTest
     static void Click(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name).onClick.Invoke();
 
     [Fact]
-    public void J4_Escape_pauses_and_the_pause_buttons_resume_restart_and_exit()
+    public void Escape_pauses_and_the_pause_buttons_resume_restart_and_exit()
     {
         Press("escape");
         Assert.NotNull(Gui.pauseScr);
@@ -49,7 +49,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J5_Killed_by_an_enemy_the_player_restarts_at_the_checkpoint_with_its_stats()
+    public void Killed_by_an_enemy_the_player_restarts_at_the_checkpoint_with_its_stats()
     {
         // The level started on a checkpoint, then the start room's wave began.
         var enemy = Object.FindObjectOfType<EnemyController>();
@@ -111,7 +111,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J6_Walking_into_a_checkpoint_heals_saves_and_lights_it()
+    public void Walking_into_a_checkpoint_heals_saves_and_lights_it()
     {
         CheckPoint first = CheckPSystem.Instance.GetLastPoint();
         CheckPoint second = Scenes.CheckPoint(new Vector3(-3, 0, 0));
@@ -147,7 +147,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J7_The_final_screen_resets_all_progress_and_loads_MainMenu_after_2_5_s()
+    public void The_final_screen_resets_all_progress_and_loads_MainMenu_after_2_5_s()
     {
         Scenes.Obj<GameEventsController>("GameEvents");
         GameManager game = Game;
@@ -174,7 +174,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J9_The_next_Level1_starts_with_the_stats_saved_in_the_one_BetweenSceneData()
+    public void The_next_Level1_starts_with_the_stats_saved_in_the_one_BetweenSceneData()
     {
         GameManager old = Game;
         Game.dreamMoney = 42;
@@ -201,7 +201,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J10_LoadGame_puts_back_the_saved_variables_and_level()
+    public void LoadGame_puts_back_the_saved_variables_and_level()
     {
         UnityHost.RegisterScene("Level2", Scenes.Level1Scene);
         Game.AddInventoryItem(ItemCodeName.Ricin);
@@ -227,7 +227,7 @@ public class FlowTests : LevelTest
     }
 
     [Fact]
-    public void J11_Walking_into_a_PortalToLevel_loads_its_level_through_the_Preloader()
+    public void Walking_into_a_PortalToLevel_loads_its_level_through_the_Preloader()
     {
         UnityHost.RegisterScene("Abyss", () => Scenes.Obj("AbyssFloor"));
         var portal = Scenes.Obj<PortalToLevel>("Portal", null, new Vector3(-3, 0, 0));
@@ -280,7 +280,7 @@ public class FlowTests : LevelTest
     }
 }
 
-/// <summary>J8: Level1 built as a demo (GameManager.ifDemoVersion set in the scene).</summary>
+/// <summary>Level1 built as a demo (GameManager.ifDemoVersion set in the scene).</summary>
 public class DemoTests : EngineTest
 {
     public DemoTests()
@@ -298,7 +298,7 @@ public class DemoTests : EngineTest
     static string Scene => SceneManager.GetActiveScene().name;
 
     [Fact]
-    public void J8_Demo_halves_damage_fixes_combos_ignores_developer_keys_and_idles_out_to_MainMenu()
+    public void Demo_halves_damage_fixes_combos_ignores_developer_keys_and_idles_out_to_MainMenu()
     {
         Assert.True(Game.XXA && Game.XXB && Game.BBA && Game.YXX && Game.XXY);
         Assert.False(Game.YBB);

@@ -2,13 +2,13 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
 
-/// <summary>J18 weapon XP and levels, J19 the HUD.</summary>
+/// <summary>Weapon XP and levels, the HUD.</summary>
 public class HudTests : PlayerTest
 {
     static HealthBar Bar => Object.FindObjectOfType<HealthBar>();
 
     [Fact]
-    public void J18_Hits_fill_the_XP_line_and_a_level_up_shows_its_effect_and_unlocks_XXA()
+    public void Hits_fill_the_XP_line_and_a_level_up_shows_its_effect_and_unlocks_XXA()
     {
         Target(1.5f);
         Game.expa_Attack1 = 59;
@@ -45,7 +45,7 @@ public class HudTests : PlayerTest
     }
 
     [Fact]
-    public void J19_The_HUD_shows_health_blood_corners_mana_money_and_the_red_line_with_a_second_weapon()
+    public void The_HUD_shows_health_blood_corners_mana_money_and_the_red_line_with_a_second_weapon()
     {
         Target(-8f);
         Player._HealthPlayer.CurrentHealth = 50;

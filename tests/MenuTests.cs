@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1-J3: the start, the menu volume and quitting, through the example's scenes.</summary>
+/// <summary>The start, the menu volume and quitting, through the example's scenes.</summary>
 public class MenuTests : EngineTest
 {
     public MenuTests()
@@ -15,7 +15,7 @@ public class MenuTests : EngineTest
     static Button MenuButton(string name) => Object.FindObjectsOfType<Button>().First(b => b.name == name);
 
     [Fact]
-    public void J1_MainMenu_any_key_loads_Level1_with_fresh_stats()
+    public void MainMenu_any_key_loads_Level1_with_fresh_stats()
     {
         // A run that ended in Level1 left its data behind, as ExitToMenu does.
         UnityHost.LoadScene("Level1");
@@ -40,7 +40,7 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
-    public void J2_volume_panel_steps_volumes_within_0_and_1()
+    public void volume_panel_steps_volumes_within_0_and_1()
     {
         UnityHost.LoadScene("MainMenu");
         UnityHost.Frame();
@@ -73,7 +73,7 @@ public class MenuTests : EngineTest
     }
 
     [Fact]
-    public void J3_quit_from_the_menu_and_the_final_screen()
+    public void quit_from_the_menu_and_the_final_screen()
     {
         UnityHost.LoadScene("MainMenu");
         UnityHost.Frame();
