@@ -93,7 +93,7 @@ public class CharacterMelee : MonoBehaviour
 
 	public void addMagic()
 	{
-		GameObject gameObject = Object.Instantiate(Magic[magicNowNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+		GameObject magicObject = Object.Instantiate(Magic[magicNowNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 		if (magicNowNum == 1)
 		{
 			SoundManager.Instance.PlaySoundByName("snd_XXA_stay", base.transform.position);
@@ -102,10 +102,10 @@ public class CharacterMelee : MonoBehaviour
 		{
 			SoundManager.Instance.PlaySoundByName("snd_BBA_stay", base.transform.position);
 		}
-		BaseMagic component = gameObject.GetComponent<BaseMagic>();
-		if (component != null)
+		BaseMagic baseMagic = magicObject.GetComponent<BaseMagic>();
+		if (baseMagic != null)
 		{
-			component.setVelosity(GameManager.Instance.TargetVector);
+			baseMagic.setVelosity(GameManager.Instance.TargetVector);
 		}
 	}
 
@@ -122,13 +122,12 @@ public class CharacterMelee : MonoBehaviour
 			SoundManager.Instance.PlaySoundByName("snd_XXB", base.transform.position);
 			// Three claws fan out from the player at 0, -30 and +30 degrees around the aim
 			// direction.
-			GameObject gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			BaseMagic component = gameObject.GetComponent<BaseMagic>();
-			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 0f);
-			gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, -30f);
-			gameObject = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			gameObject.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 30f);
+			GameObject claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 0f);
+			claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, -30f);
+			claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 30f);
 		}
 		else if (combosRuleNow == "BBA")
 		{
@@ -140,11 +139,11 @@ public class CharacterMelee : MonoBehaviour
 				return;
 			}
 			SoundManager.Instance.PlaySoundByName("snd_BBA", base.transform.position);
-			GameObject gameObject2 = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			BaseMagic component2 = gameObject2.GetComponent<BaseMagic>();
-			component2.setVelosity(GameManager.Instance.TargetVector);
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
+			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
 			// Moves the effect 2.5 units ahead along the aim, whatever the length of TargetVector.
-			gameObject2.transform.position += GameManager.Instance.TargetVector.normalized * 2.5f;
+			finisher.transform.position += GameManager.Instance.TargetVector.normalized * 2.5f;
 		}
 		else if (combosRuleNow == "XXA")
 		{
@@ -154,10 +153,10 @@ public class CharacterMelee : MonoBehaviour
 				return;
 			}
 			SoundManager.Instance.PlaySoundByName("snd_XXA", base.transform.position);
-			GameObject gameObject3 = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			BaseMagic component3 = gameObject3.GetComponent<BaseMagic>();
-			component3.setVelosity(GameManager.Instance.TargetVector);
-			gameObject3.transform.position += GameManager.Instance.TargetVector.normalized * 2.5f;
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
+			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
+			finisher.transform.position += GameManager.Instance.TargetVector.normalized * 2.5f;
 		}
 		else if (combosRuleNow == "YYA")
 		{
@@ -175,9 +174,9 @@ public class CharacterMelee : MonoBehaviour
 			{
 				SoundManager.Instance.PlaySoundByName("snd_ggFrostAttack", base.transform.position);
 			}
-			GameObject gameObject4 = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-			BaseMagic component4 = gameObject4.GetComponent<BaseMagic>();
-			component4.setVelosity(GameManager.Instance.TargetVector);
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
+			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
 		}
 	}
 
@@ -239,8 +238,8 @@ public class CharacterMelee : MonoBehaviour
 
 	private void addKick()
 	{
-		GameObject gameObject = Object.Instantiate(kick, new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
-		gameObject.GetComponent<Kick>().setVelosity(GameManager.Instance.TargetVector);
+		GameObject kickObject = Object.Instantiate(kick, new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+		kickObject.GetComponent<Kick>().setVelosity(GameManager.Instance.TargetVector);
 	}
 
 	private void EndOfKickAnima()
@@ -255,14 +254,14 @@ public class CharacterMelee : MonoBehaviour
 		_controller.BehaviorState.MeleeAttacking = true;
 		_controller.BehaviorState.IsQteAttack = true;
 		_controller.m_Animator.SetTrigger("DoQte");
-		LorlabexWeapon component = QteAttack.GetComponent<LorlabexWeapon>();
-		component.RotateBullet(GameManager.Instance.TargetVector);
-		Vector3 vector = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
-		vector.y = 0f;
-		GameObject gameObject = Object.Instantiate(component.SlashEffect, vector, new Quaternion(0f, 0f, 0f, 0f));
-		ChildRotator component2 = gameObject.GetComponent<ChildRotator>();
-		component2.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-		component2.childToRotate.transform.Rotate(90f, component.TargetAngle, 0f);
+		LorlabexWeapon qteWeapon = QteAttack.GetComponent<LorlabexWeapon>();
+		qteWeapon.RotateBullet(GameManager.Instance.TargetVector);
+		Vector3 slashPosition = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
+		slashPosition.y = 0f;
+		GameObject slash = Object.Instantiate(qteWeapon.SlashEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
+		ChildRotator slashRotator = slash.GetComponent<ChildRotator>();
+		slashRotator.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+		slashRotator.childToRotate.transform.Rotate(90f, qteWeapon.TargetAngle, 0f);
 	}
 
 	/// <summary>
@@ -356,8 +355,7 @@ public class CharacterMelee : MonoBehaviour
 			{
 				// For Y, the random skin picked in StartAttack is used so that the impulse matches
 				// the shown weapon.
-				GameObject gameObject = NowColliders[numOfGreenWeaponSkin];
-				_controller.addImpulse(gameObject.GetComponent<LorlabexWeapon>().RushFrontForce);
+				_controller.addImpulse(NowColliders[numOfGreenWeaponSkin].GetComponent<LorlabexWeapon>().RushFrontForce);
 			}
 			else
 			{
@@ -377,8 +375,7 @@ public class CharacterMelee : MonoBehaviour
 		if (_controller.BehaviorState.IsQteAttack)
 		{
 			QteAttack.SetActive(true);
-			LorlabexWeapon component = QteAttack.GetComponent<LorlabexWeapon>();
-			component.RotateBullet(GameManager.Instance.TargetVector);
+			QteAttack.GetComponent<LorlabexWeapon>().RotateBullet(GameManager.Instance.TargetVector);
 		}
 		else
 		{
@@ -434,13 +431,11 @@ public class CharacterMelee : MonoBehaviour
 			}
 			if (nowButNum == 1)
 			{
-				GameObject gameObject = NowColliders[numOfGreenWeaponSkin];
-				gameObject.SetActive(true);
+				NowColliders[numOfGreenWeaponSkin].SetActive(true);
 			}
 			else
 			{
-				GameObject gameObject2 = NowColliders[ComboStyleNum()];
-				gameObject2.SetActive(true);
+				NowColliders[ComboStyleNum()].SetActive(true);
 			}
 		}
 	}
@@ -509,7 +504,7 @@ public class CharacterMelee : MonoBehaviour
 	private void StartAttack(int someButNum)
 	{
 		ifComboHit = false;
-		bool flag = false;
+		bool keepsSlashEffects = false;
 		nowButNum = someButNum;
 		if (nowButNum == 0)
 		{
@@ -590,22 +585,22 @@ public class CharacterMelee : MonoBehaviour
 			case "YBB":
 				if (GameManager.Instance.YBB)
 				{
-					// flag marks finishers that still draw the normal slash effects below.
-					flag = true;
+					// keepsSlashEffects marks finishers that still draw the normal slash effects below.
+					keepsSlashEffects = true;
 					ifComboHit = true;
 				}
 				break;
 			case "XXX":
 				if (GameManager.Instance.XXX)
 				{
-					flag = true;
+					keepsSlashEffects = true;
 					ifComboHit = true;
 				}
 				break;
 			case "BBB":
 				if (GameManager.Instance.BBB)
 				{
-					flag = true;
+					keepsSlashEffects = true;
 					ifComboHit = true;
 				}
 				break;
@@ -639,52 +634,51 @@ public class CharacterMelee : MonoBehaviour
 		{
 			NowColliders = attacks_B_lv1;
 		}
-		// Finishers without flag skip the slash effects. Their visuals come from addComboHit.
-		if (ifComboHit && !flag)
+		// Finishers without keepsSlashEffects skip the slash effects. Their visuals come from addComboHit.
+		if (ifComboHit && !keepsSlashEffects)
 		{
 			return;
 		}
-		LorlabexWeapon component;
+		LorlabexWeapon weapon;
 		if (nowButNum == 1)
 		{
 			// numOfGreenWeaponSkin is stored so that AddStep and HitStartEvent use the same Y
 			// collider.
 			numOfGreenWeaponSkin = Random.Range(0, 2);
-			GameObject gameObject = NowColliders[numOfGreenWeaponSkin];
-			component = gameObject.GetComponent<LorlabexWeapon>();
+			weapon = NowColliders[numOfGreenWeaponSkin].GetComponent<LorlabexWeapon>();
 		}
 		else
 		{
-			component = NowColliders[ComboStyleNum()].GetComponent<LorlabexWeapon>();
+			weapon = NowColliders[ComboStyleNum()].GetComponent<LorlabexWeapon>();
 		}
-		component.RotateBullet(GameManager.Instance.TargetVector);
-		Vector3 vector = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
-		vector.y = 0f;
+		weapon.RotateBullet(GameManager.Instance.TargetVector);
+		Vector3 slashPosition = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
+		slashPosition.y = 0f;
 		if (nowButNum == 1)
 		{
 			// This cancels the aim offset. For example, parent + T - (T - forward*0.6) = parent +
 			// forward*0.6, so Y slashes always appear 0.6 units forward.
-			vector -= GameManager.Instance.TargetVector - Vector3.forward * 0.6f;
+			slashPosition -= GameManager.Instance.TargetVector - Vector3.forward * 0.6f;
 		}
 		if (nowButNum == 2)
 		{
-			Object.Instantiate(position: base.transform.parent.transform.position + Vector3.forward * 0.5f, original: component.PreSlashEffect, rotation: new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
+			Object.Instantiate(position: base.transform.parent.transform.position + Vector3.forward * 0.5f, original: weapon.PreSlashEffect, rotation: new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
 		}
-		GameObject gameObject2 = Object.Instantiate(component.SlashEffect, vector, new Quaternion(0f, 0f, 0f, 0f));
-		ChildRotator component2 = gameObject2.GetComponent<ChildRotator>();
-		component2.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-		component2.childToRotate.transform.Rotate(90f, component.TargetAngle, 0f);
+		GameObject slash = Object.Instantiate(weapon.SlashEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
+		ChildRotator rotator = slash.GetComponent<ChildRotator>();
+		rotator.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+		rotator.childToRotate.transform.Rotate(90f, weapon.TargetAngle, 0f);
 		// Flips the Y slash vertically when the aim angle is between -90 and 90.
-		if (nowButNum == 1 && component.TargetAngle < 90f && component.TargetAngle > -90f)
+		if (nowButNum == 1 && weapon.TargetAngle < 90f && weapon.TargetAngle > -90f)
 		{
-			component2.childToRotate.transform.localScale = new Vector3(1f, -1f, 1f);
+			rotator.childToRotate.transform.localScale = new Vector3(1f, -1f, 1f);
 		}
-		if (component.SparcleEffect != null)
+		if (weapon.SparcleEffect != null)
 		{
-			GameObject gameObject3 = Object.Instantiate(component.SparcleEffect, vector, new Quaternion(0f, 0f, 0f, 0f));
-			component2 = gameObject3.GetComponent<ChildRotator>();
-			component2.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-			component2.childToRotate.transform.Rotate(90f, component.TargetAngle, 0f);
+			GameObject sparkle = Object.Instantiate(weapon.SparcleEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
+			rotator = sparkle.GetComponent<ChildRotator>();
+			rotator.childToRotate.transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
+			rotator.childToRotate.transform.Rotate(90f, weapon.TargetAngle, 0f);
 		}
 	}
 
@@ -700,28 +694,25 @@ public class CharacterMelee : MonoBehaviour
 	private void disableAllZones()
 	{
 		// Null entries in the attack arrays are skipped, but QteAttack must be assigned.
-		GameObject[] array = attacks_X_lv1;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject attack in attacks_X_lv1)
 		{
-			if (gameObject != null)
+			if (attack != null)
 			{
-				gameObject.SetActive(false);
+				attack.SetActive(false);
 			}
 		}
-		array = attacks_Y_lv1;
-		foreach (GameObject gameObject2 in array)
+		foreach (GameObject attack in attacks_Y_lv1)
 		{
-			if (gameObject2 != null)
+			if (attack != null)
 			{
-				gameObject2.SetActive(false);
+				attack.SetActive(false);
 			}
 		}
-		array = attacks_B_lv1;
-		foreach (GameObject gameObject3 in array)
+		foreach (GameObject attack in attacks_B_lv1)
 		{
-			if (gameObject3 != null)
+			if (attack != null)
 			{
-				gameObject3.SetActive(false);
+				attack.SetActive(false);
 			}
 		}
 		QteAttack.SetActive(false);
