@@ -36,13 +36,13 @@ public class FireBall : BaseMagic
             return;
         }
 
-        var vector = CheckWallInStep_normal(velosity * speed * Time.deltaTime);
-        if (vector != Vector3.zero)
+        var wallNormal = CheckWallInStep_normal(velosity * speed * Time.deltaTime);
+        if (wallNormal != Vector3.zero)
         {
             // Adding the wall normal twice reflects the heading: velosity (1,0,0) against normal
             // (-1,0,0) gives (-1,0,0). Then a random whole-degree turn in [-20, 20) is added.
-            var normalized = (velosity + vector + vector).normalized;
-            velosity = (Quaternion.Euler(0f, UnityEngine.Random.Range(-20, 20), 0f) * normalized).normalized;
+            var reflected = (velosity + wallNormal + wallNormal).normalized;
+            velosity = (Quaternion.Euler(0f, UnityEngine.Random.Range(-20, 20), 0f) * reflected).normalized;
         }
 
         transform.position += velosity * speed * Time.deltaTime;
@@ -60,17 +60,17 @@ public class FireBall : BaseMagic
     public override void OnTriggerEnter(Collider collider)
     {
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
-        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
-        if (component != null && component.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
+        var enemy = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        if (enemy != null && enemy.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
         {
         }
 
         // There is no return after the enemy branch, so a collider with both components takes
         // damage twice.
-        var component2 = (HitObject)collider.gameObject.GetComponent(typeof(HitObject));
-        if (component2 != null && component2.ifUsable)
+        var hitObject = (HitObject)collider.gameObject.GetComponent(typeof(HitObject));
+        if (hitObject != null && hitObject.ifUsable)
         {
-            if (component2.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
+            if (hitObject.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
             {
             }
         }

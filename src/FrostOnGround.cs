@@ -32,10 +32,10 @@ public class FrostOnGround : Frost
     {
         // Yaw from the angle to +X. It is negated when z > 0 because Unity's Y rotation is
         // clockwise from above: velosity (0,0,1) gives -90°, which turns local +X to world +Z.
-        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
-        if (velosity.z > 0f) num = -num;
+        var yaw = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        if (velosity.z > 0f) yaw = -yaw;
         transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-        transform.Rotate(0f, num, 0f);
+        transform.Rotate(0f, yaw, 0f);
     }
 
     public override void Update()
@@ -74,23 +74,23 @@ public class FrostOnGround : Frost
     public override void OnTriggerEnter(Collider collider)
     {
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
-        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
-        if (component != null)
+        var enemy = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        if (enemy != null)
         {
             // The buff is applied only when the damage call reports success. The return keeps an
             // enemy from also being treated as a HitObject.
-            if (component.TakeDamageBg(Damage, RandomNum, false))
+            if (enemy.TakeDamageBg(Damage, RandomNum, false))
                 if (buff != null)
-                    component.AddBuff(buff);
+                    enemy.AddBuff(buff);
             return;
         }
 
-        var component2 = (HitObject)collider.gameObject.GetComponent(typeof(HitObject));
-        if (component2 != null && component2.ifUsable)
+        var hitObject = (HitObject)collider.gameObject.GetComponent(typeof(HitObject));
+        if (hitObject != null && hitObject.ifUsable)
         {
-            if (component2.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
+            if (hitObject.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
             {
-                var gameObject = Instantiate(HitEffect,
+                Instantiate(HitEffect,
                     collider.gameObject.transform.position + Vector3.up * 1f,
                     new Quaternion(0f, 1f, 0f, UnityEngine.Random.Range(0f, 3.14f)));
             }

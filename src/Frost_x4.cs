@@ -31,10 +31,10 @@ public class Frost_x4 : Frost
     public override void RotateBullet()
     {
         // Same yaw rule as FrostOnGround: the angle from +X is negated for positive z.
-        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
-        if (velosity.z > 0f) num = -num;
+        var yaw = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        if (velosity.z > 0f) yaw = -yaw;
         transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-        transform.Rotate(0f, num, 0f);
+        transform.Rotate(0f, yaw, 0f);
     }
 
     private IEnumerator WaitForRemoveObj()
@@ -55,10 +55,10 @@ public class Frost_x4 : Frost
     public override void OnTriggerEnter(Collider collider)
     {
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
-        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        var enemy = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
         // The buff is added only when TakeDamage returns true.
-        if (component != null && component.TakeDamage(Damage, RandomNum, ShockTime, -1, true))
+        if (enemy != null && enemy.TakeDamage(Damage, RandomNum, ShockTime, -1, true))
             if (buff != null)
-                component.AddBuff(buff);
+                enemy.AddBuff(buff);
     }
 }
