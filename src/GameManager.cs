@@ -319,11 +319,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public GameObject GetItemFromCodename(int someName)
     {
-        foreach (GameObject obj in ItemsDictionary)
+        foreach (GameObject item in ItemsDictionary)
         {
-            if ((int)obj.GetComponent<Item>().codeName == someName)
+            if ((int)item.GetComponent<Item>().codeName == someName)
             {
-                return obj;
+                return item;
             }
         }
         return null;
