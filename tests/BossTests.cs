@@ -71,7 +71,7 @@ public abstract class BossLevelTest : LevelTest
     }
 }
 
-/// <summary>J46 and J50: the hands-and-head boss, its QTE screens and the QTE button.</summary>
+/// <summary>The hands-and-head boss, its QTE screens and the QTE button.</summary>
 public class BossTests : BossLevelTest
 {
     BossController boss;
@@ -83,7 +83,7 @@ public class BossTests : BossLevelTest
     }
 
     [Fact]
-    public void J46_BossFinalZone_starts_the_boss_three_won_QTEs_kill_it_and_open_the_exit()
+    public void BossFinalZone_starts_the_boss_three_won_QTEs_kill_it_and_open_the_exit()
     {
         // The player walks in: boss music, the first sweep, and the spawn zone is the room.
         Enter();
@@ -218,7 +218,7 @@ public class BossTests : BossLevelTest
     }
 
     [Fact]
-    public void J50_Submit_through_InputController_fills_the_door_QTE_bar_and_the_win_reaches_the_boss()
+    public void Submit_through_InputController_fills_the_door_QTE_bar_and_the_win_reaches_the_boss()
     {
         // A hand killed through its QTE opens the door room (QTE_1) with its one-button screen.
         Enter();

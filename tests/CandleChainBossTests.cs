@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-/// <summary>J47, the baby boss and its candles, and J48, GoldTron and its chains.</summary>
+/// <summary>The baby boss and its candles, and GoldTron and its chains.</summary>
 public class CandleChainBossTests : BossLevelTest
 {
     BossBabyController baby;
@@ -12,7 +12,7 @@ public class CandleChainBossTests : BossLevelTest
     ChainHealth[] chains;
 
     [Fact]
-    public void J47_putting_out_candles_makes_the_baby_boss_fall_cry_and_scream_them_alight_and_at_0_HP_it_dies()
+    public void Putting_out_candles_makes_the_baby_boss_fall_cry_and_scream_them_alight_and_at_0_HP_it_dies()
     {
         UnityHost.Build(BabyBoss);
         baby.CurrentHealth = 60;
@@ -97,7 +97,7 @@ public class CandleChainBossTests : BossLevelTest
     }
 
     [Fact]
-    public void J48_breaking_all_chains_drops_GoldTron_and_after_getting_up_it_falls_again()
+    public void Breaking_all_chains_drops_GoldTron_and_after_getting_up_it_falls_again()
     {
         UnityHost.Build(GoldTron);
         Player.transform.position = new Vector3(0, 0, 34);

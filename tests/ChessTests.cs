@@ -4,13 +4,13 @@ using UnityEngine;
 using UnityEngine.AI;
 using Xunit;
 
-/// <summary>J49: the chess room (ShahmatRules with a king and a queen) and the Tura boss's two rooks.</summary>
+/// <summary>The chess room (ShahmatRules with a king and a queen) and the Tura boss's two rooks.</summary>
 public class ChessTests : BossLevelTest
 {
     DreamRoomManager room;
 
     [Fact]
-    public void J49_king_and_queen_take_turns_in_the_chess_room_and_killing_both_clears_it()
+    public void King_and_queen_take_turns_in_the_chess_room_and_killing_both_clears_it()
     {
         ControllerKing king = null;
         ControllerQueen queen = null;
