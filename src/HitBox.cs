@@ -78,20 +78,20 @@ public class HitBox : MonoBehaviour
         {
             // This block runs even after the player branch, so an object with both components is
             // hit by both.
-            HealthEnemy back = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
-            if (back != null)
+            HealthEnemy enemyHealth = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+            if (enemyHealth != null)
             {
-                EnemyControllerBase bcontroller = collider.gameObject.GetComponent<EnemyControllerBase>();
+                EnemyControllerBase enemyController = collider.gameObject.GetComponent<EnemyControllerBase>();
 
-                bool takedmg = back.TakeDamage(DamageToEnemy, RandomNum, ShockTime, -1, false);
+                bool takedmg = enemyHealth.TakeDamage(DamageToEnemy, RandomNum, ShockTime, -1, false);
 
                 if (takedmg)
                 {
-                    velosity = (back.transform.position - transform.position).normalized;
+                    velosity = (enemyHealth.transform.position - transform.position).normalized;
                     velosity = (velosity + new Vector3(0, 0, .6f * Mathf.Sign(velosity.z))).normalized;
                     velosity.x = Mathf.Abs(velosity.x) * toRight;
                     velosity.y = 0;
-                    bcontroller.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0f);
+                    enemyController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0f);
                 }
             }
         }
