@@ -70,16 +70,16 @@ public class TuraWeapon : MonoBehaviour {
 		HealthPlayer playerDamage = collider.gameObject.GetComponent(typeof(HealthPlayer)) as HealthPlayer;
 		if(playerDamage != null)
         {
-            PlayerCotroller plCnT = collider.gameObject.GetComponent<PlayerCotroller>();
+            PlayerCotroller playerController = collider.gameObject.GetComponent<PlayerCotroller>();
 
 			if(playerDamage.TakeDamage(Damage, RandomNum, ShockTime, -1, false))
             {
                 // The direction is normalized before y is zeroed, so the push is shorter when
                 // heights differ. The player's push is 50 times the enemy's.
-                velosity = (plCnT.transform.position - transform.position).normalized;
+                velosity = (playerController.transform.position - transform.position).normalized;
                 velosity.y = 0f;
 
-                plCnT.addImpulseFromEnemy(velosity * KnockBackForce * 50, RandomNum);
+                playerController.addImpulseFromEnemy(velosity * KnockBackForce * 50, RandomNum);
             }
             
         }
@@ -114,23 +114,23 @@ public class TuraWeapon : MonoBehaviour {
 			wallDamage.TakeDamage(DamageToWall, RandomNum, ShockTime, -1);
 		}
 
-        MovingObject wallDamageMove = collider.gameObject.GetComponent(typeof(MovingObject)) as MovingObject;
-        if (wallDamageMove != null)
+        MovingObject movingObject = collider.gameObject.GetComponent(typeof(MovingObject)) as MovingObject;
+        if (movingObject != null)
         {
 
-            velosity = (wallDamageMove.transform.position - transform.position).normalized;
+            velosity = (movingObject.transform.position - transform.position).normalized;
             velosity.y = 0f;
 
-            wallDamageMove.addImpulse(velosity * KnockBackForce, RandomNum);
+            movingObject.addImpulse(velosity * KnockBackForce, RandomNum);
         }
         else
         {
             // HitObject is only checked when there is no MovingObject, and it is passed color 0
             // rather than -1.
-            HitObject someKeg = collider.gameObject.GetComponent(typeof(HitObject)) as HitObject;
-            if (someKeg != null && someKeg.ifUsable)
+            HitObject hitObject = collider.gameObject.GetComponent(typeof(HitObject)) as HitObject;
+            if (hitObject != null && hitObject.ifUsable)
             {
-                if (someKeg.TakeDamage(Damage, RandomNum, ShockTime, 0, false))
+                if (hitObject.TakeDamage(Damage, RandomNum, ShockTime, 0, false))
                 {
                 }
 
