@@ -33,7 +33,7 @@ public class TuraWeapon : MonoBehaviour {
     public float ShakeTime = 0.2f;
 
 
-    private float rundomNumTimer = 0.3f;
+    private float randomNumTimer = 0.3f;
 
 
 
@@ -48,10 +48,10 @@ public class TuraWeapon : MonoBehaviour {
     /// </summary>
     void Update()
     {
-        rundomNumTimer -= Time.deltaTime;
-        if(rundomNumTimer < 0)
+        randomNumTimer -= Time.deltaTime;
+        if(randomNumTimer < 0)
         {
-            rundomNumTimer = 0.3f;
+            randomNumTimer = 0.3f;
             RandomNum = Random.value;
         }
     }
