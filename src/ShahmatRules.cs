@@ -41,15 +41,15 @@ public class ShahmatRules : MonoBehaviour {
 		if (enemyesNums.Count==1) {
 			return ((int)enemyesNums[0]);
 		}
-		int num = Random.Range(0, enemyesNums.Count);
-		int enemyNum = (int)enemyesNums[num];
+		int slot = Random.Range(0, enemyesNums.Count);
+		int enemyNum = (int)enemyesNums[slot];
 		if (nowEnemy == enemyNum)
 		{
-			num++;
-			if (num==enemyesNums.Count) {
-				num = 0;
+			slot++;
+			if (slot==enemyesNums.Count) {
+				slot = 0;
 			}
-			enemyNum = (int)enemyesNums[num];
+			enemyNum = (int)enemyesNums[slot];
 		}
 		return enemyNum;
 	}
