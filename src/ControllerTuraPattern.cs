@@ -151,7 +151,7 @@ public class ControllerTuraPattern : ShahmatController
     }
 
     //урон от шипов и ловушек идет в общее хп босса
-    public override void DoPeakHit(int someInt)
+    public override void DoPeakHit(int damage)
     {
         if (isDead)
         {
@@ -159,7 +159,7 @@ public class ControllerTuraPattern : ShahmatController
         }
 
         // true: the boss is dead, or this rook was the one removed at half HP.
-        if (((ShahmatRulesBossTura)shahmatRules).GetDamage(someInt, enemyNumInRules))
+        if (((ShahmatRulesBossTura)shahmatRules).GetDamage(damage, enemyNumInRules))
         {
             DoDeath();
             return;

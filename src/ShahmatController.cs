@@ -12,10 +12,10 @@ public class ShahmatController : EnemyControllerBase
 
 	public virtual void StartMadness(){}
 
-	public virtual void DoPeakHit(int someInt){}
+	public virtual void DoPeakHit(int damage){}
 
-	public virtual void SetRulesController(ShahmatRules someRule)
+	public virtual void SetRulesController(ShahmatRules rules)
 	{
-		shahmatRules = someRule;
+		shahmatRules = rules;
 	}
 }

@@ -68,9 +68,9 @@ public class ShahmatRules : MonoBehaviour {
 		StartZone();
 	}
 
-	public virtual void RemoveEnemy (int someInt){
+	public virtual void RemoveEnemy (int enemyNum){
 		// This removes by value, the piece's enemyNumInRules, not by position.
-		enemyesNums.Remove(someInt);
+		enemyesNums.Remove(enemyNum);
 		EndMove();
 	}
 		

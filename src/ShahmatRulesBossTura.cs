@@ -105,14 +105,14 @@ public class ShahmatRulesBossTura : ShahmatRules
 		StartZone();
 	}
 
-	public override void RemoveEnemy(int someInt)
+	public override void RemoveEnemy(int enemyNum)
 	{
 		if (!ifOneLeft) {
 			ifOneLeft = true;
 			ifPauseBeforeMadness = true;
 
 			// Expects two pieces; after RemoveAt the survivor is always index 0.
-			shahmatEnemy.RemoveAt(someInt);
+			shahmatEnemy.RemoveAt(enemyNum);
 			shahmatEnemy[0].PauseBeforeMadness();
 		}
 	}
@@ -127,9 +127,9 @@ public class ShahmatRulesBossTura : ShahmatRules
 		pauseTime = 2f;
 	}
 
-	public bool GetDamage(int someInt, int someBossNum)
+	public bool GetDamage(int damage, int someBossNum)
 	{
-		bossHP -= someInt;
+		bossHP -= damage;
 
 		//шоубоссХП
 		GUIManager.Instance.UpdateBossHpBar(bossHP, bossHPMax);
