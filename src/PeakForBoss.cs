@@ -71,10 +71,10 @@ public class PeakForBoss : MonoBehaviour
             return;
         }
 
-        ShahmatController s = (ShahmatController) collider.gameObject.GetComponent(typeof (ShahmatController));
-        if (s != null)
+        ShahmatController piece = (ShahmatController) collider.gameObject.GetComponent(typeof (ShahmatController));
+        if (piece != null)
         {
-            s.DoPeakHit(Damage);
+            piece.DoPeakHit(Damage);
         }
     }
 

@@ -33,10 +33,10 @@ public class ShahmatRulesBossTura : ShahmatRules
 	{
 		for (int i = 0; i < shahmatEnemy.Count; i++) 
 		{
-			ShahmatController EC = shahmatEnemy[i];
+			ShahmatController piece = shahmatEnemy[i];
 
-			EC.SetRulesController(this);
-			EC.enemyNumInRules = i;
+			piece.SetRulesController(this);
+			piece.enemyNumInRules = i;
 		}
 	}
 
