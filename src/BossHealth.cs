@@ -39,7 +39,7 @@ public class BossHealth : HitObject, CanTakeDamage
     {
         if (damage == 0)
             return;
-        GameObject num = (GameObject)Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), Quaternion.identity);
+        GameObject num = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), Quaternion.identity);
         num.SendMessage("SetNumber", damage);
     }
 }

@@ -310,12 +310,12 @@ public class Hand : MonoBehaviour
 
     private void AddParticleHitHorDust()
     {
-        hitHorVfx_obj = Instantiate(hitHorVfx, p_horHit.position, hitHorVfx.transform.rotation) as GameObject;
+        hitHorVfx_obj = Instantiate(hitHorVfx, p_horHit.position, hitHorVfx.transform.rotation);
     }
 
     private void AddParticleMoveDust()
     {
-        hitHorMoveVfx_obj = Instantiate(hitHorMoveVfx, p_hor.position, hitHorMoveVfx.transform.rotation) as GameObject;
+        hitHorMoveVfx_obj = Instantiate(hitHorMoveVfx, p_hor.position, hitHorMoveVfx.transform.rotation);
         hitHorMoveVfx_obj.transform.SetParent(transform);
     }
 

@@ -90,7 +90,7 @@ public class ShahmatRulesBossTura : ShahmatRules
 				nowTurn++;
 				// Turns wrap at the first piece's waypoint count; that piece must be a
 				// ControllerTuraPattern or the cast throws.
-				if (nowTurn == ((ControllerTuraPattern)(object)shahmatEnemy[0]).waypoints.Length) {
+				if (nowTurn == ((ControllerTuraPattern)shahmatEnemy[0]).waypoints.Length) {
 					nowTurn = 0;
 				}
 				StartCoroutine(StartNextEnemy());
