@@ -39,7 +39,7 @@ public class BossHealth : HitObject, CanTakeDamage
     {
         if (damage == 0)
             return;
-        GameObject num = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), Quaternion.identity);
-        num.SendMessage("SetNumber", damage);
+        GameObject numberObj = Instantiate(DamageNumber, transform.position + new Vector3(0, 0, 0.5f), Quaternion.identity);
+        numberObj.SendMessage("SetNumber", damage);
     }
 }
