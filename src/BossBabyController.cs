@@ -219,9 +219,9 @@ public class BossBabyController : BossControllerBase {
         agent.SetDestination(Waypoints[UnityEngine.Random.Range(0, Waypoints.Length)].position);
     }
 
-    void DoStay(bool someBool = false)
+    void DoStay(bool stop = false)
     {
-        if (someBool)
+        if (stop)
         {
             agent.ResetPath();
             nowTimer = 0f;

@@ -47,12 +47,12 @@ public class Candle : HitObject, CanTakeDamage
     }
 
 
-    public void TurnOn(bool someBool)
+    public void TurnOn(bool lit)
     {
-        if (ifOn == someBool)
+        if (ifOn == lit)
             return;
 
-        ifOn = someBool;
+        ifOn = lit;
 
         anima.SetBool("ifOn", ifOn);
         animaLight.gameObject.SetActive(ifOn);

@@ -281,28 +281,28 @@ public class GoldTronController : BossControllerBase {
     }
 
     //order_________________________________
-    void StartGorelka_L(bool someBool = true)
+    void StartGorelka_L(bool active = true)
     {
-        Gorelki_L.SetActive(someBool);
-        isGorelka_Lactive = someBool;
+        Gorelki_L.SetActive(active);
+        isGorelka_Lactive = active;
         // The timer is reset on both start and stop. The Update countdown runs only while the flag
         // is true.
         gorelka_L_Timer = gorelka_L_Time;
     }
 
-    void StartGorelka_R(bool someBool = true)
+    void StartGorelka_R(bool active = true)
     {
-        Gorelki_R.SetActive(someBool);
-        isGorelka_Ractive = someBool;
+        Gorelki_R.SetActive(active);
+        isGorelka_Ractive = active;
         gorelka_R_Timer = gorelka_R_Time;
     }
 
-    void StartLaser(bool someBool)
+    void StartLaser(bool active)
     {
-        isLaserActive = someBool;
-        linearLaser.gameObject.SetActive(someBool);
+        isLaserActive = active;
+        linearLaser.gameObject.SetActive(active);
         // Reboot puts the laser back at its start point on every activation.
-        if (someBool)
+        if (active)
             linearLaser.Reboot();
         laser_Timer = laser_Time;
     }

@@ -71,13 +71,13 @@ public class QteRoomController : MonoBehaviour
         StartCoroutine(WaitGlitchAfterEndAnima(2, true));
     }
 
-    IEnumerator WaitGlitchAfterEndAnima(int someFaza, bool ifTrue)
+    IEnumerator WaitGlitchAfterEndAnima(int someFaza, bool ifNew)
     {
         GameManager.Instance.Camera.DoOnlyGlitch();
         // The glitch plays first, and the boss phase starts 0.2 s later.
         yield return new WaitForSeconds(0.2f);
 
-        bossController.StartNextFaza(someFaza, ifTrue);
+        bossController.StartNextFaza(someFaza, ifNew);
     }
 
 
