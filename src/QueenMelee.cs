@@ -60,8 +60,8 @@ public class QueenMelee : EnemyMeleeBase
 		// Setting the timer to -1 keeps the warning effect in Update from firing again during the
 		// laser.
 		changeAttackSideTimer = -1;
-		var LaserWeapon = Magic.GetComponent<LaserWeapon>();
-		LaserWeapon.RotateBullet(_AIcontroller._direction);
+		var laser = Magic.GetComponent<LaserWeapon>();
+		laser.RotateBullet(_AIcontroller._direction);
 		Magic.SetActive(true);
 		ifLaser = true;
 		SoundManager.Instance.PlaySoundByName("snd_LaserHeadAttack", transform.position );
@@ -145,10 +145,10 @@ public class QueenMelee : EnemyMeleeBase
 				// Vector3.Angle is unsigned, so the sign comes from z. For example, direction
 				// (0,0,1) gives 90, negated to -90, for a Y rotation of 0. Direction (0,0,-1)
 				// gives 90, for a Y rotation of 180.
-				float _dir = Vector3.Angle(new Vector3(1, 0, 0),_AIcontroller._direction);
+				float angle = Vector3.Angle(new Vector3(1, 0, 0),_AIcontroller._direction);
 				if (_AIcontroller._direction.z > 0)
-					_dir = -_dir;
-				magicPrepare.transform.Rotate(90, _dir+90, 0);
+					angle = -angle;
+				magicPrepare.transform.Rotate(90, angle+90, 0);
 				SoundManager.Instance.PlaySoundByName("snd_LaserHeadPreAttack", transform.position );
 			}
 		}
