@@ -66,7 +66,7 @@ public class Hand : MonoBehaviour
         hitBox.toRight=toRight;
         startPos = transform.localPosition;
         ifNowIdle = true;
-        SetNewButPositions();
+        SetNewDriftPosition();
     }
 
     public void DoOneHit()
@@ -172,7 +172,7 @@ public class Hand : MonoBehaviour
         if (ifNowIdle)
         {
             if ((transform.localPosition - newPos).magnitude < 0.2f)
-                SetNewButPositions();
+                SetNewDriftPosition();
             transform.localPosition = Vector3.SmoothDamp(transform.localPosition, newPos, ref velocity, smoothTime, maxSpeed);
         }
 
@@ -333,7 +333,7 @@ public class Hand : MonoBehaviour
         Destroy(someObj);
     }
 
-    private void SetNewButPositions()
+    private void SetNewDriftPosition()
     {
         smoothTime = Random.Range(0.1f, 0.3f);
         maxSpeed = Random.Range(1f, 2f);

@@ -50,7 +50,7 @@ public class Head : MonoBehaviour
         hpCollider.enabled = false;
         hitBox.gameObject.SetActive(false);
         startPos = transform.localPosition;
-        SetNewButPositions();
+        SetNewDriftPosition();
         // stepVec is still zero, so this only counts down 200 frames in place before clearing.
         ifToIdle = true;
         ifNowIdle = true;
@@ -177,7 +177,7 @@ public class Head : MonoBehaviour
         if (ifNowIdle)
         {
             if ((transform.localPosition - newPos).magnitude < 0.2f)
-                SetNewButPositions();
+                SetNewDriftPosition();
             transform.localPosition = Vector3.SmoothDamp(transform.localPosition, newPos, ref velocity, smoothTime, maxSpeed);
         }
 
@@ -242,7 +242,7 @@ public class Head : MonoBehaviour
         }
 	}
 
-    private void SetNewButPositions()
+    private void SetNewDriftPosition()
     {
         smoothTime = Random.Range(0.2f, 0.5f);
         maxSpeed = Random.Range(2f, 3f);
