@@ -90,7 +90,6 @@ public class ZoneWithSpawn : RoomManager
 	public void SpawnEnemy(int someType)
 	{
 		GameObject thisEnemy = Instantiate(enemyesTypes[someType], RandomPos(), new Quaternion());
-		EnemyControllerBase thisEnemyController = thisEnemy.GetComponent<EnemyControllerBase>();
 
 		thisEnemy.transform.SetParent(transform);
 
