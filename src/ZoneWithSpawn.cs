@@ -87,9 +87,9 @@ public class ZoneWithSpawn : RoomManager
 	}
 
 
-	public void SpawnEnemy(int someType)
+	public void SpawnEnemy(int typeIndex)
 	{
-		GameObject thisEnemy = Instantiate(enemyesTypes[someType], RandomPos(), new Quaternion());
+		GameObject thisEnemy = Instantiate(enemyesTypes[typeIndex], RandomPos(), new Quaternion());
 
 		thisEnemy.transform.SetParent(transform);
 
