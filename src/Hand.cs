@@ -327,10 +327,10 @@ public class Hand : MonoBehaviour
         StartCoroutine(WaitForRemoveParticle(hitHorMoveVfx_obj));
     }
 
-    IEnumerator WaitForRemoveParticle(GameObject someObj)
+    IEnumerator WaitForRemoveParticle(GameObject dust)
     {
         yield return new WaitForSeconds(1.7f);
-        Destroy(someObj);
+        Destroy(dust);
     }
 
     private void SetNewDriftPosition()
