@@ -66,7 +66,7 @@ public class Hand : MonoBehaviour
         hitBox.toRight=toRight;
         startPos = transform.localPosition;
         ifNowIdle = true;
-        SetNewButPositions();
+        SetNewDriftPosition();
     }
 
     public void DoOneHit()
@@ -172,7 +172,7 @@ public class Hand : MonoBehaviour
         if (ifNowIdle)
         {
             if ((transform.localPosition - newPos).magnitude < 0.2f)
-                SetNewButPositions();
+                SetNewDriftPosition();
             transform.localPosition = Vector3.SmoothDamp(transform.localPosition, newPos, ref velocity, smoothTime, maxSpeed);
         }
 
@@ -310,12 +310,12 @@ public class Hand : MonoBehaviour
 
     private void AddParticleHitHorDust()
     {
-        hitHorVfx_obj = Instantiate(hitHorVfx, p_horHit.position, hitHorVfx.transform.rotation) as GameObject;
+        hitHorVfx_obj = Instantiate(hitHorVfx, p_horHit.position, hitHorVfx.transform.rotation);
     }
 
     private void AddParticleMoveDust()
     {
-        hitHorMoveVfx_obj = Instantiate(hitHorMoveVfx, p_hor.position, hitHorMoveVfx.transform.rotation) as GameObject;
+        hitHorMoveVfx_obj = Instantiate(hitHorMoveVfx, p_hor.position, hitHorMoveVfx.transform.rotation);
         hitHorMoveVfx_obj.transform.SetParent(transform);
     }
 
@@ -327,13 +327,13 @@ public class Hand : MonoBehaviour
         StartCoroutine(WaitForRemoveParticle(hitHorMoveVfx_obj));
     }
 
-    IEnumerator WaitForRemoveParticle(GameObject someObj)
+    IEnumerator WaitForRemoveParticle(GameObject dust)
     {
         yield return new WaitForSeconds(1.7f);
-        Destroy(someObj);
+        Destroy(dust);
     }
 
-    private void SetNewButPositions()
+    private void SetNewDriftPosition()
     {
         smoothTime = Random.Range(0.1f, 0.3f);
         maxSpeed = Random.Range(1f, 2f);

@@ -41,15 +41,15 @@ public class ShahmatRules : MonoBehaviour {
 		if (enemyesNums.Count==1) {
 			return ((int)enemyesNums[0]);
 		}
-		int num = Random.Range(0, enemyesNums.Count);
-		int enemyNum = (int)enemyesNums[num];
+		int slot = Random.Range(0, enemyesNums.Count);
+		int enemyNum = (int)enemyesNums[slot];
 		if (nowEnemy == enemyNum)
 		{
-			num++;
-			if (num==enemyesNums.Count) {
-				num = 0;
+			slot++;
+			if (slot==enemyesNums.Count) {
+				slot = 0;
 			}
-			enemyNum = (int)enemyesNums[num];
+			enemyNum = (int)enemyesNums[slot];
 		}
 		return enemyNum;
 	}
@@ -68,9 +68,9 @@ public class ShahmatRules : MonoBehaviour {
 		StartZone();
 	}
 
-	public virtual void RemoveEnemy (int someInt){
+	public virtual void RemoveEnemy (int enemyNum){
 		// This removes by value, the piece's enemyNumInRules, not by position.
-		enemyesNums.Remove(someInt);
+		enemyesNums.Remove(enemyNum);
 		EndMove();
 	}
 		

@@ -33,10 +33,10 @@ public class ShahmatRulesBossTura : ShahmatRules
 	{
 		for (int i = 0; i < shahmatEnemy.Count; i++) 
 		{
-			ShahmatController EC = shahmatEnemy[i];
+			ShahmatController piece = shahmatEnemy[i];
 
-			EC.SetRulesController(this);
-			EC.enemyNumInRules = i;
+			piece.SetRulesController(this);
+			piece.enemyNumInRules = i;
 		}
 	}
 
@@ -90,7 +90,7 @@ public class ShahmatRulesBossTura : ShahmatRules
 				nowTurn++;
 				// Turns wrap at the first piece's waypoint count; that piece must be a
 				// ControllerTuraPattern or the cast throws.
-				if (nowTurn == ((ControllerTuraPattern)(object)shahmatEnemy[0]).waypoints.Length) {
+				if (nowTurn == ((ControllerTuraPattern)shahmatEnemy[0]).waypoints.Length) {
 					nowTurn = 0;
 				}
 				StartCoroutine(StartNextEnemy());
@@ -105,14 +105,14 @@ public class ShahmatRulesBossTura : ShahmatRules
 		StartZone();
 	}
 
-	public override void RemoveEnemy(int someInt)
+	public override void RemoveEnemy(int enemyNum)
 	{
 		if (!ifOneLeft) {
 			ifOneLeft = true;
 			ifPauseBeforeMadness = true;
 
 			// Expects two pieces; after RemoveAt the survivor is always index 0.
-			shahmatEnemy.RemoveAt(someInt);
+			shahmatEnemy.RemoveAt(enemyNum);
 			shahmatEnemy[0].PauseBeforeMadness();
 		}
 	}
@@ -127,9 +127,9 @@ public class ShahmatRulesBossTura : ShahmatRules
 		pauseTime = 2f;
 	}
 
-	public bool GetDamage(int someInt, int someBossNum)
+	public bool GetDamage(int damage, int someBossNum)
 	{
-		bossHP -= someInt;
+		bossHP -= damage;
 
 		//шоубоссХП
 		GUIManager.Instance.UpdateBossHpBar(bossHP, bossHPMax);
