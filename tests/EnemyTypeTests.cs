@@ -7,7 +7,7 @@ using UnityEngine.AI;
 using Xunit;
 
 /// <summary>
-/// J35-J43, the enemy types: each is spawned by a battle room's wave (the player stands in the
+/// The enemy types: each is spawned by a battle room's wave (the player stands in the
 /// room's entry trigger), fights the player and dies of the player's swings (X is 20 in colour 2,
 /// B 30 in colour 0), and the room's fight ends; the clips' events come from the watchers in
 /// example/Clips.cs.
@@ -21,10 +21,10 @@ public class EnemyTypeTests : EngineTest
     /// <summary>The fight is over: the room handed play back to the parent room.</summary>
     bool Over => GameManager.Instance.roomManager == level;
 
-    // ------------------------------------------------------------------ J35 bull
+    // ------------------------------------------------------------------ bull
 
     [Fact]
-    public void J35_Bull_charges_through_the_player_into_the_wall_and_dies_of_hits_while_stunned()
+    public void Bull_charges_through_the_player_into_the_wall_and_dies_of_hits_while_stunned()
     {
         BullEnemyController bull = null;
         Arena(new Vector3(-11, 0, 0), r => Scenes.Wave(r, bull = Bull(r.transform, new Vector3(8, 0, 0))));
@@ -93,10 +93,10 @@ public class EnemyTypeTests : EngineTest
         Assert.Equal(40, bull.GetComponent<HealthEnemy>().CurrentHealth);
     }
 
-    // ------------------------------------------------------------------ J36 boomber
+    // ------------------------------------------------------------------ boomber
 
     [Fact]
-    public void J36_Boomber_throws_three_bombs_whose_blast_hurts_the_player_and_dies_of_hits()
+    public void Boomber_throws_three_bombs_whose_blast_hurts_the_player_and_dies_of_hits()
     {
         BoomberController boomber = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, boomber = Boomber(r.transform, new Vector3(8, 0, 0))));
@@ -117,10 +117,10 @@ public class EnemyTypeTests : EngineTest
         Assert.True(Over);
     }
 
-    // ------------------------------------------------------------------ J37 laser caster
+    // ------------------------------------------------------------------ laser caster
 
     [Fact]
-    public void J37_Laser_caster_burns_the_player_with_its_beam_and_dies_of_hits()
+    public void Laser_caster_burns_the_player_with_its_beam_and_dies_of_hits()
     {
         LaserCasterController caster = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, caster = Laser(r.transform, new Vector3(8, 0, 0))));
@@ -182,10 +182,10 @@ public class EnemyTypeTests : EngineTest
         Assert.InRange(frames, 240, 250);
     }
 
-    // ------------------------------------------------------------------ J38 random-fly bomber
+    // ------------------------------------------------------------------ random-fly bomber
 
     [Fact]
-    public void J38_Random_fly_bomber_drops_a_bomb_that_hurts_the_player_and_dies_of_hits()
+    public void Random_fly_bomber_drops_a_bomb_that_hurts_the_player_and_dies_of_hits()
     {
         RandomFlyEnemy flyer = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, flyer = Flyer(r.transform, new Vector3(-5, 0, 0))));
@@ -200,10 +200,10 @@ public class EnemyTypeTests : EngineTest
         Assert.True(Over);
     }
 
-    // ------------------------------------------------------------------ J39 jumping bomb
+    // ------------------------------------------------------------------ jumping bomb
 
     [Fact]
-    public void J39_Jumping_bomb_wakes_on_its_territory_jumps_at_the_player_and_bursts_when_killed()
+    public void Jumping_bomb_wakes_on_its_territory_jumps_at_the_player_and_bursts_when_killed()
     {
         // A territory enemy lives in the parent room, uncounted; the player starts outside the battle room.
         FollovingBombJump bomb = null;
@@ -245,10 +245,10 @@ public class EnemyTypeTests : EngineTest
         Assert.True((bomb.transform.position - new Vector3(8, 0, 12)).magnitude < 0.5f);
     }
 
-    // ------------------------------------------------------------------ J40 gun turret
+    // ------------------------------------------------------------------ gun turret
 
     [Fact]
-    public void J40_Gun_turret_shoots_the_player_and_the_fight_ends_without_it()
+    public void Gun_turret_shoots_the_player_and_the_fight_ends_without_it()
     {
         GunEnemy gun = null;
         EnemyController enemy = null;
@@ -295,10 +295,10 @@ public class EnemyTypeTests : EngineTest
         Assert.False(gun.isDead);
     }
 
-    // ------------------------------------------------------------------ J41 shield crab
+    // ------------------------------------------------------------------ shield crab
 
     [Fact]
-    public void J41_Shield_crab_waits_for_its_wave_bites_the_player_and_dies_once_its_shield_breaks()
+    public void Shield_crab_waits_for_its_wave_bites_the_player_and_dies_once_its_shield_breaks()
     {
         ShieldCrabController crab = null;
         Arena(new Vector3(0, 0, 12), r => Scenes.Wave(r, crab = Crab(r.transform, new Vector3(-4.8f, 0, 0))));
@@ -381,10 +381,10 @@ public class EnemyTypeTests : EngineTest
         }
     }
 
-    // ------------------------------------------------------------------ J42 seals
+    // ------------------------------------------------------------------ seals
 
     [Fact]
-    public void J42_Seal_bites_the_player_stands_after_its_attack_then_comes_again_and_dies_of_hits()
+    public void Seal_bites_the_player_stands_after_its_attack_then_comes_again_and_dies_of_hits()
     {
         SealEnemyController seal = null;
         Arena(new Vector3(-6, 0, 0), r => Scenes.Wave(r, seal = Seal<SealEnemyController>(r.transform, new Vector3(-2, 0, 0))));
@@ -428,10 +428,10 @@ public class EnemyTypeTests : EngineTest
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<ChildRotator>(), t => t.name == "SealTrail(Clone)");
     }
 
-    // ------------------------------------------------------------------ J43 PopCorn and WaypointMove
+    // ------------------------------------------------------------------ PopCorn and WaypointMove
 
     [Fact]
-    public void J43_PopCorn_wanders_near_home_hurts_the_player_on_it_and_dies_of_hits_while_a_walker_does_its_rounds()
+    public void PopCorn_wanders_near_home_hurts_the_player_on_it_and_dies_of_hits_while_a_walker_does_its_rounds()
     {
         PopCorn pop = null;
         WaypointMove walker = null;
@@ -542,7 +542,7 @@ public class EnemyTypeTests : EngineTest
         return enemy;
     }
 
-    /// <summary>J35: the bull charges on a box body; its run collider hurts on the way.</summary>
+    /// <summary>The bull charges on a box body; its run collider hurts on the way.</summary>
     static BullEnemyController Bull(Transform parent, Vector3 at)
     {
         var bull = Enemy<BullEnemyController, AIStateBull, BullHealthEnemy, BullEnemyMelee, EnemyClips>("Bull", parent, at, 40,
@@ -554,7 +554,7 @@ public class EnemyTypeTests : EngineTest
         return bull;
     }
 
-    /// <summary>J36: the boomber throws harpoon bombs that burst into a blast.</summary>
+    /// <summary>The boomber throws harpoon bombs that burst into a blast.</summary>
     static BoomberController Boomber(Transform parent, Vector3 at)
     {
         var boomber = Enemy<BoomberController, AIState, HealthEnemy, BoomberMelee, BoomberClips>("Boomber", parent, at, 40,
@@ -571,7 +571,7 @@ public class EnemyTypeTests : EngineTest
         return boomber;
     }
 
-    /// <summary>J37: the laser caster; its beam (ten units along x until aimed) sits on the unmirrored body.</summary>
+    /// <summary>The laser caster; its beam (ten units along x until aimed) sits on the unmirrored body.</summary>
     static LaserCasterController Laser(Transform parent, Vector3 at)
     {
         var caster = Enemy<LaserCasterController, AIState, HealthEnemy, LaserCasterMelee, LaserCasterClips>("LaserCaster", parent, at, 40,
@@ -592,7 +592,7 @@ public class EnemyTypeTests : EngineTest
         return caster;
     }
 
-    /// <summary>J38: the random-fly bomber drops a timed blast below itself.</summary>
+    /// <summary>The random-fly bomber drops a timed blast below itself.</summary>
     static RandomFlyEnemy Flyer(Transform parent, Vector3 at)
     {
         var flyer = Enemy<RandomFlyEnemy, AIStateRandomFly, HealthEnemy, RandomFlyMelee, EnemyClips>("Flyer", parent, at, 40,
@@ -602,7 +602,7 @@ public class EnemyTypeTests : EngineTest
         return flyer;
     }
 
-    /// <summary>J39: the jumping bomb with its territory; it bursts when it dies.</summary>
+    /// <summary>The jumping bomb with its territory; it bursts when it dies.</summary>
     static FollovingBombJump JumpBomb(Transform parent, Vector3 at)
     {
         var bomb = Enemy<FollovingBombJump, AIStateFollovingBombJump, HealthEnemy, FollovingBombMeleeJump, JumpBombClips>("JumpBomb", parent, at, 20,
@@ -616,7 +616,7 @@ public class EnemyTypeTests : EngineTest
         return bomb;
     }
 
-    /// <summary>J40: the gun turret shoots bullets at the player; it stands still and is not counted.</summary>
+    /// <summary>The gun turret shoots bullets at the player; it stands still and is not counted.</summary>
     static GunEnemy Turret(Transform parent, Vector3 at)
     {
         var gun = Enemy<GunEnemy, AIState, HealthEnemy, EnemyMelee, EnemyClips>("Turret", parent, at, 40, new EnemyParameters());
@@ -633,7 +633,7 @@ public class EnemyTypeTests : EngineTest
         return gun;
     }
 
-    /// <summary>J41: the shield crab; its shield breaks under colour-0 hits.</summary>
+    /// <summary>The shield crab; its shield breaks under colour-0 hits.</summary>
     static ShieldCrabController Crab(Transform parent, Vector3 at)
     {
         var crab = Enemy<ShieldCrabController, AIState, HealthEnemy, EnemyMelee, EnemyClips>("Crab", parent, at, 40,
@@ -646,7 +646,7 @@ public class EnemyTypeTests : EngineTest
         return crab;
     }
 
-    /// <summary>J42: a seal, a melee enemy that holds still between attacks.</summary>
+    /// <summary>A seal, a melee enemy that holds still between attacks.</summary>
     static C Seal<C>(Transform parent, Vector3 at) where C : EnemyController
     {
         var seal = Enemy<C, AIState, HealthEnemy, EnemyMelee, EnemyClips>(typeof(C).Name, parent, at, 40,
@@ -660,7 +660,7 @@ public class EnemyTypeTests : EngineTest
         return seal;
     }
 
-    /// <summary>J43: a popcorn hazard, hit like a prop (HitObject) on the enemies' layer.</summary>
+    /// <summary>A popcorn hazard, hit like a prop (HitObject) on the enemies' layer.</summary>
     static PopCorn PopCorn(Transform parent, Vector3 at)
     {
         var pop = Scenes.Obj<PopCorn>("PopCorn", parent, at, Scenes.EnemyLayer);
@@ -672,7 +672,7 @@ public class EnemyTypeTests : EngineTest
         return pop;
     }
 
-    /// <summary>J43: a creature walking between waypoints.</summary>
+    /// <summary>A creature walking between waypoints.</summary>
     static WaypointMove Walker(Transform parent, Vector3 at, params Vector3[] points)
     {
         var walker = Scenes.Obj<WaypointMove>("Walker", parent, at);

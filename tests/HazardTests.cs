@@ -33,7 +33,7 @@ public class HazardTests : LevelTest
     static Sprite[] Art() => new[] { Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default), Sprite.Create(null, default, default) };
 
     [Fact]
-    public void J44_Lava_burns_the_player_walking_in_until_it_dies_out()
+    public void Lava_burns_the_player_walking_in_until_it_dies_out()
     {
         Calm();
         LavaZone lava = Trap<LavaZone>(new Vector3(0, 0, -2.5f), new Vector3(4, 2, 3), l =>

@@ -19,7 +19,7 @@ public class MovableTests : LevelTest
     }
 
     [Fact]
-    public void J45_Harpoon_swing_aims_the_ship_which_flies_through_the_enemy_to_the_wall()
+    public void Harpoon_swing_aims_the_ship_which_flies_through_the_enemy_to_the_wall()
     {
         EnemyController enemy = Arena.StartEnemy;
         UnityHost.Frames(25);
