@@ -121,7 +121,7 @@ public class GroundPeak : MonoBehaviour
                 PController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0);
 
                 // The effect is spawned one unit above the enemy's pivot.
-                GameObject Go = (GameObject)Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+                GameObject Go = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
             }
         }
 

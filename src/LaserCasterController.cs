@@ -129,7 +129,7 @@ public class LaserCasterController : EnemyControllerBase
 		// The leftover part is pushed directly away from the player.
 		if (Parameters.PartAfterDeath != null)
 		{
-			GameObject nowPart = Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation) as GameObject;
+			GameObject nowPart = Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
 			nowPart.transform.parent = transform.parent;
 
 			nowPart.GetComponent<EnemyPart>().addForce((transform.position - GameManager.Instance.Player.transform.position).normalized);
@@ -280,7 +280,7 @@ public class LaserCasterController : EnemyControllerBase
 		if (!State.Dashing && !State.MeleeAttacking)
 		{
 			Stamina += Parameters.StaminaRegenSpeed * d;
-			Stamina = Mathf.Clamp(Stamina, 0.0f, (float)Parameters.MaxStamina);
+			Stamina = Mathf.Clamp(Stamina, 0.0f, Parameters.MaxStamina);
 
 			if (State.AIStatus != "Attack" && State.AIStatus != "GoToAttack")
 			{
@@ -621,7 +621,7 @@ public class LaserCasterController : EnemyControllerBase
 	public override bool checkIfHasStamina(int some)
 	{
 		Stamina -= some;
-		Stamina = Mathf.Clamp(Stamina, 0.0f, (float)Parameters.MaxStamina);
+		Stamina = Mathf.Clamp(Stamina, 0.0f, Parameters.MaxStamina);
 
 		return true;
 	}

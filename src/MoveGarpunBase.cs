@@ -109,10 +109,10 @@ public class MoveGarpunBase : HitObject
     {
         //устанавливаем первый курсор в направлении выставки
         TargetVector = Vector3.right;
-        TargetCursorObj = (GameObject)Instantiate(TargetCursor, Vector3.right, new Quaternion(0, 0, 0, 0));
+        TargetCursorObj = Instantiate(TargetCursor, Vector3.right, new Quaternion(0, 0, 0, 0));
         TargetCursorObj.transform.parent = transform;
         TargetCursorObj.transform.localPosition = Vector3.zero;
-        GameObject CatchObj = (GameObject)Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
+        GameObject CatchObj = Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
     }
     public virtual void MoveTargetCursor(Vector3 someVec)
     {

@@ -153,7 +153,7 @@ public class ShieldCrabController : EnemyControllerBase
 			return;
 		
         if (Parameters.PartAfterDeath != null) {
-            GameObject attack21 = (GameObject)UnityEngine.Object.Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
+            GameObject attack21 = UnityEngine.Object.Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
 
             attack21.transform.parent = transform.parent;
             // The remains are pushed directly away from the player.
