@@ -153,11 +153,11 @@ public class ShieldCrabController : EnemyControllerBase
 			return;
 		
         if (Parameters.PartAfterDeath != null) {
-            GameObject attack21 = UnityEngine.Object.Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
+            GameObject remains = UnityEngine.Object.Instantiate(Parameters.PartAfterDeath, transform.position, transform.rotation);
 
-            attack21.transform.parent = transform.parent;
+            remains.transform.parent = transform.parent;
             // The remains are pushed directly away from the player.
-            attack21.GetComponent<EnemyPart>().addForce((transform.position - GameManager.Instance.Player.transform.position).normalized);
+            remains.GetComponent<EnemyPart>().addForce((transform.position - GameManager.Instance.Player.transform.position).normalized);
         }			
 		RemoveBufs();
 		
@@ -234,12 +234,12 @@ public class ShieldCrabController : EnemyControllerBase
 
 		// Support enemies roll 0 to 2 instead of 0 to 1, so the < 0.3 checks pass 15% of the time
 		// instead of 30%.
-		float _howManyEnemy; 		
+		float roll; 		
 
         if(Parameters.ifSupportEnemy){
-            _howManyEnemy = UnityEngine.Random.value * 2;
+            roll = UnityEngine.Random.value * 2;
         }else{
-            _howManyEnemy = UnityEngine.Random.value;
+            roll = UnityEngine.Random.value;
         }
 
 
@@ -270,9 +270,9 @@ public class ShieldCrabController : EnemyControllerBase
         // Player within distanceTar: 30% chase, otherwise stay. ToTerritory below uses the
         // opposite odds.
         if (State.AIStatus == "OnTerritory") {
-			float m = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
-			if(m < distanceTar){
-				if(_howManyEnemy < 0.3f){
+			float distanceToPlayer = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
+			if(distanceToPlayer < distanceTar){
+				if(roll < 0.3f){
 					SwitchStatus("GoToAttack");
 				}else{
 					SwitchStatus("Stay");
@@ -286,9 +286,9 @@ public class ShieldCrabController : EnemyControllerBase
         }
 
 		if (State.AIStatus == "ToTerritory") {
-			float m = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
-			if(m < distanceTar){
-				if(_howManyEnemy < 0.3f){
+			float distanceToPlayer = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
+			if(distanceToPlayer < distanceTar){
+				if(roll < 0.3f){
 					SwitchStatus("Stay");
 				}else{
 					SwitchStatus("GoToAttack");
@@ -320,8 +320,8 @@ public class ShieldCrabController : EnemyControllerBase
 		if(ifTerritoryEnemy)
 		{
 			
-			float m = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
-			if(m > distanceBase){
+			float distanceToPlayer = (GameManager.Instance.Player.transform.position - transform.position).magnitude;
+			if(distanceToPlayer > distanceBase){
 
 				
 				if(followTimer<0){
@@ -351,7 +351,7 @@ public class ShieldCrabController : EnemyControllerBase
 		        Stamina > 60) {
 		        State.IsWaitingToStart = true;
 		        
-		        if(_howManyEnemy < 0.3f){
+		        if(roll < 0.3f){
 					SwitchStatus("Stay");
 				}else{
 					SwitchStatus("GoToAttack");
@@ -546,9 +546,9 @@ public class ShieldCrabController : EnemyControllerBase
 	/// Aims 6 units away. If RandomPoint fails, the current path is kept.
 	/// </summary>
 	public void GoToRandom(){
-		Vector3 yolo;
-		if(RandomPoint(transform.position,6f,out yolo)){
-				agent.SetDestination(yolo);
+		Vector3 randomTarget;
+		if(RandomPoint(transform.position,6f,out randomTarget)){
+				agent.SetDestination(randomTarget);
 	    }
 	}
 		
@@ -558,18 +558,18 @@ public class ShieldCrabController : EnemyControllerBase
 
 	    // Needs at least one escape point. It takes the first one 3 to 6 units from the player, or
 	    // else the last one.
-	    var some = GameManager.Instance.roomManager.AI_escapePoints[0].position;
-	    float yolo234 = 0f;
+	    var escapePoint = GameManager.Instance.roomManager.AI_escapePoints[0].position;
+	    float distanceToPlayer = 0f;
 
         for(int i =0;i< GameManager.Instance.roomManager.AI_escapePoints.Length;i++){
-            some = GameManager.Instance.roomManager.AI_escapePoints[i].position;
-            yolo234 = Vector3.Distance(GameManager.Instance.Player.transform.position,some);
-			if(yolo234 > 3 && yolo234 < 6)
+            escapePoint = GameManager.Instance.roomManager.AI_escapePoints[i].position;
+            distanceToPlayer = Vector3.Distance(GameManager.Instance.Player.transform.position,escapePoint);
+			if(distanceToPlayer > 3 && distanceToPlayer < 6)
 	        break;
 	    }
         
 	    
-	    if ( RandomPoint(some,3, out var result) ) {
+	    if ( RandomPoint(escapePoint,3, out var result) ) {
 			print("DestOutOfPlayer");
 
 		    agent.SetDestination(result);
@@ -582,10 +582,10 @@ public class ShieldCrabController : EnemyControllerBase
 	public override void DestBackFromPlayer()
 	{
 		// Both vectors point away from the player, with length DistanceForFollow times 0.8 to 1.2.
-		Vector3 trg = (-GameManager.Instance.Player.transform.position + transform.position).normalized * (Parameters.DistanceForFollow * UnityEngine.Random.Range(0.8f, 1.2f));
-		Vector3 trg2 = (-GameManager.Instance.Player.transform.position + transform.position).normalized * (Parameters.DistanceForFollow * UnityEngine.Random.Range(0.8f, 1.2f));
+		Vector3 awayFromPlayer = (-GameManager.Instance.Player.transform.position + transform.position).normalized * (Parameters.DistanceForFollow * UnityEngine.Random.Range(0.8f, 1.2f));
+		Vector3 aroundStep = (-GameManager.Instance.Player.transform.position + transform.position).normalized * (Parameters.DistanceForFollow * UnityEngine.Random.Range(0.8f, 1.2f));
 
-		trg.y = 0;
+		awayFromPlayer.y = 0;
 
 		if(BackFromPlayerTimer < Parameters.GoAroundTimer) // GO AROUND
 		{
@@ -606,19 +606,19 @@ public class ShieldCrabController : EnemyControllerBase
 			agetDestTimer = 0.5f;
 
             // Rotates 20 to 45 degrees, toward the side given by GoAroundSide.
-            trg2 = Quaternion.Euler(0, (UnityEngine.Random.value* 25 + 20) * State.GoAroundSide, 0) * trg;
+            aroundStep = Quaternion.Euler(0, (UnityEngine.Random.value* 25 + 20) * State.GoAroundSide, 0) * awayFromPlayer;
 
-		    if (CheckWall(trg2))
-		        trg2 = Quaternion.Euler(0, (UnityEngine.Random.value* 25 + 20) * State.GoAroundSide, 0) * trg;
+		    if (CheckWall(aroundStep))
+		        aroundStep = Quaternion.Euler(0, (UnityEngine.Random.value* 25 + 20) * State.GoAroundSide, 0) * awayFromPlayer;
 
 		    //как там, есть стена?
-		    var NEWtrg = CheckWallInStep(trg2);
+		    var wallPoint = CheckWallInStep(aroundStep);
 
 		    // A non-zero wall result becomes the target, pulled back one unit along the step.
-		    if (NEWtrg!=Vector3.zero && agent.enabled)
+		    if (wallPoint!=Vector3.zero && agent.enabled)
 		    {
 				print("DestBackFromPlayer");
-				agent.SetDestination(NEWtrg-trg2.normalized);
+				agent.SetDestination(wallPoint-aroundStep.normalized);
 				return;
 			}
                 
@@ -628,10 +628,10 @@ public class ShieldCrabController : EnemyControllerBase
 
 
 		// Outside the go-around phase, the target is offset from the player, not from the crab.
-		var trg3 = GameManager.Instance.Player.transform.position + trg2;
+		var destination = GameManager.Instance.Player.transform.position + aroundStep;
         print("DestBackFromPlayer22222");
 		if(agent.enabled)
-		    agent.SetDestination(trg3);
+		    agent.SetDestination(destination);
 
 	}
 
@@ -650,16 +650,16 @@ public class ShieldCrabController : EnemyControllerBase
             
             var randomPoint3d = center + new Vector3(randomPoint.x, 0, randomPoint.y) * range;
 
-            var trg2 = randomPoint3d - transform.position;
-            var NEWtrg = CheckWallInStep(trg2);
+            var toPoint = randomPoint3d - transform.position;
+            var wallPoint = CheckWallInStep(toPoint);
         
-            if (NEWtrg == Vector3.zero) {
+            if (wallPoint == Vector3.zero) {
                 result = randomPoint3d;
 
                 return agent.enabled;
-            } else if ((NEWtrg - trg2.normalized).magnitude > 5) {
+            } else if ((wallPoint - toPoint.normalized).magnitude > 5) {
                 
-                result = NEWtrg - trg2.normalized;
+                result = wallPoint - toPoint.normalized;
 
                 return agent.enabled;
             }
@@ -765,10 +765,10 @@ public class ShieldCrabController : EnemyControllerBase
 		DoAfterJumpTimer();
 		agent.velocity = Vector3.zero;
 		
-		var trg = transform.position;
+		var groundPos = transform.position;
 
-		trg.y = 0;
-		Instantiate(jumpSpawnObj, trg, new Quaternion(0,0,0,0));
+		groundPos.y = 0;
+		Instantiate(jumpSpawnObj, groundPos, new Quaternion(0,0,0,0));
 		
 		SoundManager.Instance.PlaySoundByName("snd_BombGrounded", transform.position);
 
@@ -781,11 +781,11 @@ public class ShieldCrabController : EnemyControllerBase
 
 	public override void ShieldRestore()
 	{
-		var trg = transform.position;
-		trg.y = 0;
+		var groundPos = transform.position;
+		groundPos.y = 0;
         // Parented under poolForEnemyes so Reboot removes it. AddEnemy keeps the room's count in
         // step.
-        Instantiate(ShieldUpSpawnObj, trg, new Quaternion(0, 0, 0, 0),poolForEnemyes.transform);
+        Instantiate(ShieldUpSpawnObj, groundPos, new Quaternion(0, 0, 0, 0),poolForEnemyes.transform);
         GameManager.Instance.roomManager.AddEnemy();
     }
 
