@@ -91,26 +91,26 @@ public class LaserCasterController : EnemyControllerBase
 		if (!agent.enabled)
 			return;
 
-		// d is frame time divided by a fixed reference step, so per-frame factors scale with frame
-		// length. For a frame exactly that long, d is 1.
-		float d = Time.deltaTime / 0.01656635f;
+		// frameScale is frame time divided by a fixed reference step, so per-frame factors scale with frame
+		// length. For a frame exactly that long, frameScale is 1.
+		float frameScale = Time.deltaTime / 0.01656635f;
 
 		// Knockback is applied through the agent rather than the transform.
-		agent.Move(ImpulseForce * d);
+		agent.Move(ImpulseForce * frameScale);
 		// While stunned the impulse keeps 90% per reference step, and the enemy turns to face
 		// along the sideways slide.
 		if (State.IsStanned)
 		{
-			ImpulseForce.x *= 1 - 0.1f * d;
-			ImpulseForce.z *= 1 - 0.1f * d;
+			ImpulseForce.x *= 1 - 0.1f * frameScale;
+			ImpulseForce.z *= 1 - 0.1f * frameScale;
 			flipIf(ImpulseForce.x < 0);
 		}
 		else
 		{
 			// Otherwise ImpulseForceKoef is the fraction kept per reference step. For example, 0.8
-			// with d = 1 multiplies the force by 0.8 each frame.
-			ImpulseForce.x *= 1 - (1 - ImpulseForceKoef) * d;
-			ImpulseForce.z *= 1 - (1 - ImpulseForceKoef) * d;
+			// with frameScale = 1 multiplies the force by 0.8 each frame.
+			ImpulseForce.x *= 1 - (1 - ImpulseForceKoef) * frameScale;
+			ImpulseForce.z *= 1 - (1 - ImpulseForceKoef) * frameScale;
 		}
 
 		// Once the push falls under 0.1, the kick counts as finished.
@@ -273,13 +273,13 @@ public class LaserCasterController : EnemyControllerBase
 			}
 		}
 
-		float d = Time.deltaTime / 0.01656635f;
+		float frameScale = Time.deltaTime / 0.01656635f;
 
 		// Stamina regenerates only outside dashes and attacks. For example, StaminaRegenSpeed 0.5
-		// with d = 1 adds 0.5 per frame, so starting from 0 it passes 50 after 101 frames.
+		// with frameScale = 1 adds 0.5 per frame, so starting from 0 it passes 50 after 101 frames.
 		if (!State.Dashing && !State.MeleeAttacking)
 		{
-			Stamina += Parameters.StaminaRegenSpeed * d;
+			Stamina += Parameters.StaminaRegenSpeed * frameScale;
 			Stamina = Mathf.Clamp(Stamina, 0.0f, Parameters.MaxStamina);
 
 			if (State.AIStatus != "Attack" && State.AIStatus != "GoToAttack")

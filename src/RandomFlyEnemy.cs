@@ -86,21 +86,21 @@ public class RandomFlyEnemy : EnemyControllerBase
 			return;
 		 
 		//старый двиг.копирка, без оного растут ноги и от удара вылетает кверху
-		var times = Time.deltaTime/0.01656635f;
-		agent.Move(ImpulseForce*times);
+		var frameScale = Time.deltaTime/0.01656635f;
+		agent.Move(ImpulseForce*frameScale);
 		if (State.IsStanned)
 		{
 			// While stunned, knockback loses 10% per reference step. Otherwise it keeps
 			// ImpulseForceKoef of itself per step; for example, a value of 0.9 shrinks (10,0,0) to
 			// (9,0,0) after one step.
-			ImpulseForce.x*=1-0.1f*times;
-			ImpulseForce.z*=1-0.1f*times;
+			ImpulseForce.x*=1-0.1f*frameScale;
+			ImpulseForce.z*=1-0.1f*frameScale;
 			flipIf(ImpulseForce.x<0);
 		}
 		else
 		{
-			ImpulseForce.x*=1-(1-ImpulseForceKoef)*times;
-			ImpulseForce.z*=1-(1-ImpulseForceKoef)*times;
+			ImpulseForce.x*=1-(1-ImpulseForceKoef)*frameScale;
+			ImpulseForce.z*=1-(1-ImpulseForceKoef)*frameScale;
 		}
 		UpdateAnimator();
 	}
