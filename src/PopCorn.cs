@@ -93,24 +93,24 @@ public class PopCorn : HitObject, CanTakeDamage {
 		// The turn is _rot*side degrees per frame and is not scaled by deltaTime, so the turn rate
 		// depends on frame rate.
 		_direction = Quaternion.Euler(0, _rot*side,0) * _direction;
-		var _xzVecNorm = basePoint-this.transform.position;
+		var toHome = basePoint-this.transform.position;
 		// This is a leash. Once the object is more than 3 units from basePoint, it heads straight
 		// back and gets new turn and speed values.
-		if (_xzVecNorm.magnitude>3)
+		if (toHome.magnitude>3)
 		{
-			_direction = _xzVecNorm.normalized;
+			_direction = toHome.normalized;
 			side = -side;
 			_rot = 1 * Random.Range(1, 1.4f);
 			speed = 1 * Random.Range(0.9f, 1.3f);
 			changeDirectTimer = changeDirectTime * Random.Range(1,1.3f);
 		}
-		var xzVecNorm = CheckWallInStep_normal(_direction*0.3f);
-		if (xzVecNorm!=Vector3.zero)
+		var wallNormal = CheckWallInStep_normal(_direction*0.3f);
+		if (wallNormal!=Vector3.zero)
 		{
 			// Adding the wall normal twice bends the heading away from the wall. For example,
 			// heading (1,0,0) into a wall with normal (0,0,-1) gives (1,0,-2), which normalizes to
 			// about (0.45,0,-0.89). A head-on normal (-1,0,0) reverses the heading.
-			_direction =  (_direction+xzVecNorm+xzVecNorm).normalized;
+			_direction =  (_direction+wallNormal+wallNormal).normalized;
 			_rot = 1 * Random.Range(1, 1.4f);
 			speed = 1 * Random.Range(0.9f, 1.3f);
 		}
@@ -166,9 +166,9 @@ public class PopCorn : HitObject, CanTakeDamage {
 	
 	public void ActionAfterDeath()
 	{
-		var acs = this.GetComponents<ActionAfter>();
-		foreach (var ac in acs)
-			ac.DoIt();
+		var actions = this.GetComponents<ActionAfter>();
+		foreach (var action in actions)
+			action.DoIt();
 	}
 	
 	public virtual Vector3 CheckWallInStep_normal(Vector3 someVec)

@@ -207,8 +207,8 @@ public class RandomFlyEnemy : EnemyControllerBase
 				// The heading turns _rot degrees per second toward side. When a wall is 0.3 ahead,
 				// it turns three times as fast that frame instead of reflecting.
 				_direction = Quaternion.Euler(0,_rot*side*Time.deltaTime,0) * _direction;
-				var xzVecNorm = CheckWallInStep_normal(_direction*0.3f);
-				if (xzVecNorm != Vector3.zero)
+				var wallNormal = CheckWallInStep_normal(_direction*0.3f);
+				if (wallNormal != Vector3.zero)
 					_direction = Quaternion.Euler(0, _rot*side*Time.deltaTime*3, 0) * _direction;
 				agent.Move (_direction * speed*Time.deltaTime);
 				flip();
@@ -218,9 +218,9 @@ public class RandomFlyEnemy : EnemyControllerBase
 			}
 			else
 			{
-				var xzVecNorm = CheckWallInStep_normal(_direction*0.3f);
-				if (xzVecNorm!=Vector3.zero)
-					_direction =  (_direction+xzVecNorm+xzVecNorm).normalized;
+				var wallNormal = CheckWallInStep_normal(_direction*0.3f);
+				if (wallNormal!=Vector3.zero)
+					_direction =  (_direction+wallNormal+wallNormal).normalized;
 				agent.Move (_direction * Parameters.Speed*Time.deltaTime);
 				flip();
 			}
