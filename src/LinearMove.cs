@@ -9,7 +9,7 @@ public class LinearMove : MonoBehaviour {
     Vector3 startPoint;
     public float speed = 0.5f;
     bool ifMove = false;
-    int ifBack = 1;
+    int direction = 1;
 
     Vector3 moveVec;
     float way;
@@ -21,9 +21,9 @@ public class LinearMove : MonoBehaviour {
     void Awake()
     {
         startPoint = transform.position;
-        Vector3 temp = endPoint.position - startPoint;
-        way = temp.magnitude;
-        moveVec = temp.normalized;
+        Vector3 path = endPoint.position - startPoint;
+        way = path.magnitude;
+        moveVec = path.normalized;
     }
     
     public void StartMove()
@@ -34,7 +34,7 @@ public class LinearMove : MonoBehaviour {
     public void Reboot()
     {
         transform.position = startPoint;
-        ifBack = 1;
+        direction = 1;
         ifMove = true;
     }
 
@@ -44,22 +44,22 @@ public class LinearMove : MonoBehaviour {
         {
             // The step has no deltaTime, so speed is units per frame: 0.5 at 60 fps is 30 units
             // per second.
-            transform.position += moveVec * (speed * ifBack);
+            transform.position += moveVec * (speed * direction);
 
-            if (ifBack == 1)
+            if (direction == 1)
             {
                 // It reverses only after passing the path length, so it can overshoot each end by
                 // up to one step.
                 if (way < (transform.position - startPoint).magnitude)
                 {
-                    ifBack = -1;
+                    direction = -1;
                 }
 
             } else
             {
                 if (way < (transform.position - endPoint.position).magnitude)
                 {
-                    ifBack = 1;
+                    direction = 1;
                 }
             }
         }

@@ -67,25 +67,25 @@ public class RoomManager : MonoBehaviour {
         if (someBool)
         {
             // Opening also reactivates each door object before moving it.
-            foreach (DoorBase a in Doors)
+            foreach (DoorBase door in Doors)
             {
-                if (!(a is DoorWithAnima))
+                if (!(door is DoorWithAnima))
                 {
-                    a.gameObject.SetActive(true);
+                    door.gameObject.SetActive(true);
                     // openDoor gets the negation of the stored state: opening passes false,
                     // closing passes true.
-                    a.openDoor(!DoorsOpened, true);
+                    door.openDoor(!DoorsOpened, true);
                 }
             }
         }
         else
         {
-            foreach (DoorBase a in Doors)
+            foreach (DoorBase door in Doors)
             {
-                if (!(a is DoorWithAnima))
+                if (!(door is DoorWithAnima))
                 {
             
-                    a.openDoor(!DoorsOpened, true);
+                    door.openDoor(!DoorsOpened, true);
                 }
             }
         }

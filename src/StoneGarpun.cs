@@ -49,11 +49,11 @@ public class StoneGarpun : HitObject
 
 			// Returns the wall hit point, or zero when nothing lies within the probe. The probe is
 			// 1.3 long whatever the speed.
-			Vector3 wallNorm = CheckWallInStep(TargetVectorMove.normalized * 1.3f);
-			if(wallNorm != Vector3.zero) {
+			Vector3 wallPoint = CheckWallInStep(TargetVectorMove.normalized * 1.3f);
+			if(wallPoint != Vector3.zero) {
 				// Backs off 1.25, about half a cell, from the hit point and re-snaps, so the stone
 				// stops on the cell in front of the wall.
-				transform.position = wallNorm - TargetVectorMove.normalized * 1.25f;
+				transform.position = wallPoint - TargetVectorMove.normalized * 1.25f;
 				transform.position = new Vector3(2.56f * (int)((transform.position.x + 1.28f) / 2.56f), 0, 2.56f * (int)((transform.position.z + 1.28f) / 2.56f));
 				ifMove = false;
 				ifTargeting = false;
@@ -231,14 +231,14 @@ public class StoneGarpun : HitObject
 		{
 			return;
 		}
-		HealthPlayer enemy = collider.gameObject.GetComponent<HealthPlayer>();
-		if (enemy == null)
+		HealthPlayer playerHealth = collider.gameObject.GetComponent<HealthPlayer>();
+		if (playerHealth == null)
 		{
 			return;
 		}
 		// Cleared so one launch hurts the player at most once.
 		ifHurt = false;
-		enemy.TakeDamage(20, UnityEngine.Random.value, 0.5f, -1);
+		playerHealth.TakeDamage(20, UnityEngine.Random.value, 0.5f, -1);
 		// The push is the travel direction turned 90 degrees about y, so sliding along +x pushes
 		// the player along -z.
 		GameManager.Instance.Player.addImpulseFromEnemy(Quaternion.Euler(0, 90, 0) * TargetVector.normalized * pushPower,UnityEngine.Random.value);
