@@ -354,16 +354,16 @@ public class FollovingBombJump : EnemyControllerBase
             // Requires the room manager to be a DreamRoomManager. A kick on a stunned bomb is
             // aimed at the first enemy within 20° of the hit direction.
             EnemyControllerBase[] myEnemyes = ((DreamRoomManager)GameManager.Instance.roomManager).enemyes;
-            Vector3 vecMine = someVec.normalized;
+            Vector3 hitDirection = someVec.normalized;
 
             for (int i = 0; i < myEnemyes.Length; i++)
             {
-                Vector3 Vect = myEnemyes[i].transform.position - transform.position;
-                Vect = Vect.normalized;
-                float angle = Vector3.Angle(Vect, vecMine);
+                Vector3 toEnemy = myEnemyes[i].transform.position - transform.position;
+                toEnemy = toEnemy.normalized;
+                float angle = Vector3.Angle(toEnemy, hitDirection);
                 if (Mathf.Abs(angle) < 20f)
                 {
-                    someVec = Vect * someKickPower;
+                    someVec = toEnemy * someKickPower;
                     break;
                 }
             }

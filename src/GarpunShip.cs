@@ -82,11 +82,11 @@ public class GarpunShip : MoveGarpunBase
 
     public virtual Vector3 CheckWallInStep_normal(Vector3 someVec)
     {
-        RaycastHit hit1;
+        RaycastHit hit;
         // Cast from 0.2 above the pivot.
-        if (Physics.Raycast(transform.position + Vector3.up * 0.2f, someVec, out hit1, 1, CollisionWallMask.value))
+        if (Physics.Raycast(transform.position + Vector3.up * 0.2f, someVec, out hit, 1, CollisionWallMask.value))
         {
-            return hit1.normal;
+            return hit.normal;
         }
 
         return Vector3.zero;

@@ -105,7 +105,7 @@ public class GroundPeak : MonoBehaviour
         if (HpEnemy != null)
         {
             //знакомимся с контроллером
-            EnemyControllerBase PController = collider.gameObject.GetComponent<EnemyControllerBase>();
+            EnemyControllerBase enemyController = collider.gameObject.GetComponent<EnemyControllerBase>();
 
 
             RandomNum = UnityEngine.Random.value;
@@ -118,7 +118,7 @@ public class GroundPeak : MonoBehaviour
                 velosity.y = 0;
 
                 //говорим ему куда его толкнули.
-                PController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0);
+                enemyController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0);
 
                 // The effect is spawned one unit above the enemy's pivot.
                 GameObject Go = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);

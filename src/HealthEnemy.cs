@@ -323,19 +323,19 @@ public class HealthEnemy : MonoBehaviour, CanTakeDamage {
         }
     }
     public void AddBuff(GameObject someBuff) {
-        var someB = someBuff.GetComponent<Buff>();
+        var buff = someBuff.GetComponent<Buff>();
         // Frost takes priority, so a buff with both a frostKoef below 1 and poison applies only
         // frost.
-        if(someB.frostKoef < 1)
+        if(buff.frostKoef < 1)
         {
-            _AIcontroller.State.frostKoef = someB.frostKoef;
-            _AIcontroller.State.frostTimer = someB.buffTimer;
+            _AIcontroller.State.frostKoef = buff.frostKoef;
+            _AIcontroller.State.frostTimer = buff.buffTimer;
             _AIcontroller.AddFrost_bg();
         }
-        else if(someB.poisonPower >0)
+        else if(buff.poisonPower >0)
         {
-            _AIcontroller.State.poisonPower = someB.poisonPower;
-            _AIcontroller.State.poisonTimer = someB.buffTimer;
+            _AIcontroller.State.poisonPower = buff.poisonPower;
+            _AIcontroller.State.poisonTimer = buff.buffTimer;
             _AIcontroller.AddPoison_bg();
         }
     }

@@ -51,8 +51,8 @@ public class Laser : MonoBehaviour {
             
             if (healthPlayer.TakeDamage(Damage, RandomNum , ShockTime,-1,false))
             {
-                PlayerCotroller pleer;
-                pleer = collider.GetComponent<PlayerCotroller>();
+                PlayerCotroller player;
+                player = collider.GetComponent<PlayerCotroller>();
 
                 if (HitEffect != null)
                 {

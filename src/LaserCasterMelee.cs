@@ -61,8 +61,8 @@ public class LaserCasterMelee : EnemyMeleeBase
 		// A negative timer stops Update's countdown block, so the warning does not fire again
 		// while the beam is on.
 		changeAttackSideTimer = -1;
-		LaserWeapon LW = Magic.GetComponent<LaserWeapon>();
-		LW.RotateBullet(_AIcontroller._direction);
+		LaserWeapon laser = Magic.GetComponent<LaserWeapon>();
+		laser.RotateBullet(_AIcontroller._direction);
 		Magic.SetActive(true);
 		ifLaser = true;
 		SoundManager.Instance.PlaySoundByName("snd_LaserHeadAttack", transform.position);

@@ -91,8 +91,8 @@ public class LaserWeapon : MonoBehaviour {
 			// HitObject.
 			if (player.TakeDamage(Damage, RandomNum, ShockTime, -1, false))
 			{
-				PlayerCotroller PC = collider.gameObject.GetComponent<PlayerCotroller>();
-				PC.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum); 
+				PlayerCotroller playerController = collider.gameObject.GetComponent<PlayerCotroller>();
+				playerController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum); 
 				if (HitEffect != null)
 				{
 					GameObject HitEffectObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);

@@ -85,17 +85,17 @@ public class MoveSaw : MonoBehaviour
 
 		if (tmpHealth != null)
 		{
-			PlayerCotroller c = collider.gameObject.GetComponent<PlayerCotroller>();
+			PlayerCotroller player = collider.gameObject.GetComponent<PlayerCotroller>();
 			tmpHealth.TakeDamage(Damage, RandomNum, ShockTime, 0, false);
 			
-			velosity = (c.transform.position - transform.position).normalized;
-			c.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum);
+			velosity = (player.transform.position - transform.position).normalized;
+			player.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum);
 		}
 
 		
 		HealthEnemy health = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
 		if (health != null) { 
-			EnemyControllerBase c = collider.gameObject.GetComponent<EnemyControllerBase>();
+			EnemyControllerBase enemy = collider.gameObject.GetComponent<EnemyControllerBase>();
 
 			// With this flag set, enemies get neither damage nor a hit effect.
 			if (noDemageToEnemy== true) {
