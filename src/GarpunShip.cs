@@ -109,7 +109,7 @@ public class GarpunShip : MoveGarpunBase
                 // The damage is the enemy's current health minus one, dealt as colour 2.
                 if (((HealthEnemy)Hp).TakeDamage(((HealthEnemy)Hp).CurrentHealth - 1, RandomNum, ShockTime, 2))
                 {
-                    GameObject Go = Instantiate(HitEffect, transform.position, transform.rotation);
+                    Instantiate(HitEffect, transform.position, transform.rotation);
                 }
             }
         }

@@ -121,7 +121,7 @@ public class GroundPeak : MonoBehaviour
                 enemyController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum, 0);
 
                 // The effect is spawned one unit above the enemy's pivot.
-                GameObject Go = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+                Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
             }
         }
 

@@ -56,7 +56,7 @@ public class Laser : MonoBehaviour {
 
                 if (HitEffect != null)
                 {
-                    GameObject TempObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1f, transform.rotation);
+                    Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1f, transform.rotation);
                 }
             }
         }

@@ -95,7 +95,7 @@ public class LaserWeapon : MonoBehaviour {
 				playerController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum); 
 				if (HitEffect != null)
 				{
-					GameObject HitEffectObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+					Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
 				}
 			}
 		}
@@ -109,7 +109,7 @@ public class LaserWeapon : MonoBehaviour {
 			_MovingObject.addImpulse(velosity * KnockBackForce*0.02f, RandomNum);
             if (HitEffect != null)
             {
-                GameObject HitEffectObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+                Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
             }
 
             return;

@@ -126,7 +126,7 @@ public class LavaZone : MonoBehaviour
 
 				if (HitEffect != null)
 				{
-					GameObject effect = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+					Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
 				}
 			}
 		}

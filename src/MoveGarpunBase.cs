@@ -112,7 +112,7 @@ public class MoveGarpunBase : HitObject
         TargetCursorObj = Instantiate(TargetCursor, Vector3.right, new Quaternion(0, 0, 0, 0));
         TargetCursorObj.transform.parent = transform;
         TargetCursorObj.transform.localPosition = Vector3.zero;
-        GameObject CatchObj = Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
+        Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
     }
     public virtual void MoveTargetCursor(Vector3 someVec)
     {

@@ -107,7 +107,7 @@ public class MoveSaw : MonoBehaviour
 				velosity = (health.transform.position - transform.position).normalized;
 				velosity.y = 0f;
 			
-				GameObject _HitEffect = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up*1, transform.rotation);
+				Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up*1, transform.rotation);
 			}
 		}
     }

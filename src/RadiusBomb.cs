@@ -114,7 +114,7 @@ public class RadiusBomb : BaseMagic
             if (healthEnemy.TakeDamage(Damage, RandomNum, ShockTime, -1))
             {
                 // The effect spawns at the bomb's x and z but at the animation object's height.
-                GameObject newHit = Instantiate(HitEffect, new Vector3(transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
+                Instantiate(HitEffect, new Vector3(transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
             }
         }
 
@@ -126,7 +126,7 @@ public class RadiusBomb : BaseMagic
         {
             if (healthPlayer.TakeDamage(Damage, RandomNum, ShockTime, -1))
             {
-                GameObject newHit = Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
+                Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
             }
         }
 

@@ -54,7 +54,7 @@ public class RandomFlyMelee : EnemyMeleeBase
 		var spawnpos = _AIcontroller.transform.position;
 		// Flattening y to 0 places the bomb on the ground plane, whatever the flyer's height.
 		spawnpos.y = 0;
-		var magicExp = Instantiate(Bomb,
+		Instantiate(Bomb,
 		                           spawnpos ,
 		                           new Quaternion(0.0f, 0.0f, 0.0f, 0.0f)
 		                           );

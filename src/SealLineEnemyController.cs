@@ -75,7 +75,7 @@ public class SealLineEnemyController : EnemyController
                     TaleTimer = TaleTime/ImpulseForce.magnitude;
                     Vector3 pos = transform.position;
                     pos.y = 0;
-                    GameObject tale = Instantiate(weaponTale, pos, new Quaternion(0, 0, 0, 0));
+                    Instantiate(weaponTale, pos, new Quaternion(0, 0, 0, 0));
                 }
             }
         }

@@ -170,7 +170,7 @@ public class StoneGarpun : HitObject
 		TargetVector = Vector3.right;
 		TargetCursorObj = Instantiate(TargetCursor, TargetVector, new Quaternion(0, 0, 0, 0));
 		TargetCursorObj.transform.parent = transform;
-		GameObject CatchEffectObj = Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
+		Instantiate(CatchEffect, transform.position, new Quaternion(0, 0, 0, 0));
 		TargetCursorObj.transform.localPosition = Vector3.zero;
 	}
 
