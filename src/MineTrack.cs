@@ -30,14 +30,14 @@ public class MineTrack : HitObject
     public float speedMin = 3;
 
 
-    Vector3 prewPos = Vector3.zero;
+    Vector3 prevPos = Vector3.zero;
 
 
     public void Start()
     {
         // Needs at least one waypoint, and it starts on waypoint 0.
         transform.position = wayPoints[nowWayPoint].position;
-        prewPos = transform.position;
+        prevPos = transform.position;
         CalcWay();
         trackEmpty.SetActive(!ifFull);
         trackFull.SetActive(ifFull);
@@ -74,7 +74,7 @@ public class MineTrack : HitObject
         Vector3 MoveVec = TargetVector.normalized * speed * Time.deltaTime;
         transform.position += MoveVec;
 
-        wayLeft -= (prewPos - transform.position).magnitude;
+        wayLeft -= (prevPos - transform.position).magnitude;
 
         // On overshoot the cart snaps onto the next waypoint and stops, and another hit is needed.
         if (wayLeft < 0)
@@ -101,7 +101,7 @@ public class MineTrack : HitObject
             }
         }
 
-        prewPos = transform.position;
+        prevPos = transform.position;
     }
 
     public override bool TakeDamage(int damage, float attackNum, float _stanTime, int someIntColor, bool ifFrost = false)

@@ -72,8 +72,8 @@ public class RadiusBomb : BaseMagic
 
                 // The step is scaled by frame time relative to 0.01656635 s. A frame twice that
                 // long moves twice as far, but never past the target.
-                float timeD = Time.deltaTime / 0.01656635f;
-                transform.position += Vector3.ClampMagnitude(velosity * speed * timeD, (endPos - transform.position).magnitude);
+                float frameScale = Time.deltaTime / 0.01656635f;
+                transform.position += Vector3.ClampMagnitude(velosity * speed * frameScale, (endPos - transform.position).magnitude);
 
                 CheckWall();
             }

@@ -125,19 +125,19 @@ public class ShieldCrabController : EnemyControllerBase
 	    if(!agent.enabled) return;
         // Treats 0.01656635 s as one reference frame. At 30 fps, deltaTime 0.0333 gives a scale of
         // about 2, so decay is applied twice over.
-        var frameScalef = Time.deltaTime / 0.01656635f;
+        var frameScale = Time.deltaTime / 0.01656635f;
 
-        agent.Move(ImpulseForce * frameScalef);
+        agent.Move(ImpulseForce * frameScale);
         // While stunned, the impulse loses 10% per reference frame. Otherwise it decays by 1 -
         // ImpulseForceKoef.
         if (State.IsStanned) {
-            ImpulseForce.x *= 1 - (0.1f * frameScalef);
-            ImpulseForce.z *= 1 - (0.1f * frameScalef);
+            ImpulseForce.x *= 1 - (0.1f * frameScale);
+            ImpulseForce.z *= 1 - (0.1f * frameScale);
             flipIf((ImpulseForce.x < 0));
         }
         else {
-            ImpulseForce.x *= 1 - (1 - ImpulseForceKoef) * frameScalef;
-            ImpulseForce.z *= 1 - (1 - ImpulseForceKoef) * frameScalef;
+            ImpulseForce.x *= 1 - (1 - ImpulseForceKoef) * frameScale;
+            ImpulseForce.z *= 1 - (1 - ImpulseForceKoef) * frameScale;
         }
         // Knockback counts as over once the impulse drops below 0.1.
         if (Mathf.Abs(ImpulseForce.magnitude) < 0.1) ifKicked = false;
@@ -229,7 +229,7 @@ public class ShieldCrabController : EnemyControllerBase
 			return;
 		}
 
-		var modifyTime = Time.deltaTime/0.01656635f;
+		var frameScale = Time.deltaTime/0.01656635f;
 
 
 		// Support enemies roll 0 to 2 instead of 0 to 1, so the < 0.3 checks pass 15% of the time
@@ -342,7 +342,7 @@ public class ShieldCrabController : EnemyControllerBase
 		if(!State.Dashing && !State.MeleeAttacking)
 		{
 			//some stamina
-			Stamina += Parameters.StaminaRegenSpeed * modifyTime;
+			Stamina += Parameters.StaminaRegenSpeed * frameScale;
 		    Stamina = Mathf.Clamp(Stamina, 0, Parameters.MaxStamina);
 		    
 		    

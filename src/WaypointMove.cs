@@ -27,10 +27,10 @@ public class WaypointMove : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float pathR = agent.remainingDistance;
+        float remaining = agent.remainingDistance;
         // remainingDistance can be Infinity or stale until the path is complete, so both are
         // checked before treating the agent as arrived.
-        if (pathR != float.PositiveInfinity && agent.pathStatus == NavMeshPathStatus.PathComplete && pathR < 0.1f)
+        if (remaining != float.PositiveInfinity && agent.pathStatus == NavMeshPathStatus.PathComplete && remaining < 0.1f)
         {
             DoStay();
 
