@@ -82,11 +82,11 @@ public class GarpunShip : MoveGarpunBase
 
     public virtual Vector3 CheckWallInStep_normal(Vector3 someVec)
     {
-        RaycastHit hit1;
+        RaycastHit hit;
         // Cast from 0.2 above the pivot.
-        if (Physics.Raycast(transform.position + Vector3.up * 0.2f, someVec, out hit1, 1, CollisionWallMask.value))
+        if (Physics.Raycast(transform.position + Vector3.up * 0.2f, someVec, out hit, 1, CollisionWallMask.value))
         {
-            return hit1.normal;
+            return hit.normal;
         }
 
         return Vector3.zero;
@@ -109,7 +109,7 @@ public class GarpunShip : MoveGarpunBase
                 // The damage is the enemy's current health minus one, dealt as colour 2.
                 if (((HealthEnemy)Hp).TakeDamage(((HealthEnemy)Hp).CurrentHealth - 1, RandomNum, ShockTime, 2))
                 {
-                    GameObject Go = (GameObject)Instantiate(HitEffect, transform.position, transform.rotation);
+                    Instantiate(HitEffect, transform.position, transform.rotation);
                 }
             }
         }

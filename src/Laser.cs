@@ -51,12 +51,12 @@ public class Laser : MonoBehaviour {
             
             if (healthPlayer.TakeDamage(Damage, RandomNum , ShockTime,-1,false))
             {
-                PlayerCotroller pleer;
-                pleer = collider.GetComponent<PlayerCotroller>();
+                PlayerCotroller player;
+                player = collider.GetComponent<PlayerCotroller>();
 
                 if (HitEffect != null)
                 {
-                    GameObject TempObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1f, transform.rotation);
+                    Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1f, transform.rotation);
                 }
             }
         }

@@ -91,11 +91,11 @@ public class LaserWeapon : MonoBehaviour {
 			// HitObject.
 			if (player.TakeDamage(Damage, RandomNum, ShockTime, -1, false))
 			{
-				PlayerCotroller PC = collider.gameObject.GetComponent<PlayerCotroller>();
-				PC.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum); 
+				PlayerCotroller playerController = collider.gameObject.GetComponent<PlayerCotroller>();
+				playerController.addImpulseFromEnemy(velosity * KnockBackForce, RandomNum); 
 				if (HitEffect != null)
 				{
-					GameObject HitEffectObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+					Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
 				}
 			}
 		}
@@ -109,7 +109,7 @@ public class LaserWeapon : MonoBehaviour {
 			_MovingObject.addImpulse(velosity * KnockBackForce*0.02f, RandomNum);
             if (HitEffect != null)
             {
-                GameObject HitEffectObj = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
+                Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, transform.rotation);
             }
 
             return;

@@ -72,8 +72,8 @@ public class RadiusBomb : BaseMagic
 
                 // The step is scaled by frame time relative to 0.01656635 s. A frame twice that
                 // long moves twice as far, but never past the target.
-                float timeD = Time.deltaTime / 0.01656635f;
-                transform.position += Vector3.ClampMagnitude(velosity * speed * timeD, (endPos - transform.position).magnitude);
+                float frameScale = Time.deltaTime / 0.01656635f;
+                transform.position += Vector3.ClampMagnitude(velosity * speed * frameScale, (endPos - transform.position).magnitude);
 
                 CheckWall();
             }
@@ -114,7 +114,7 @@ public class RadiusBomb : BaseMagic
             if (healthEnemy.TakeDamage(Damage, RandomNum, ShockTime, -1))
             {
                 // The effect spawns at the bomb's x and z but at the animation object's height.
-                GameObject newHit = Instantiate(HitEffect, new Vector3(transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
+                Instantiate(HitEffect, new Vector3(transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
             }
         }
 
@@ -126,7 +126,7 @@ public class RadiusBomb : BaseMagic
         {
             if (healthPlayer.TakeDamage(Damage, RandomNum, ShockTime, -1))
             {
-                GameObject newHit = Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
+                Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
             }
         }
 

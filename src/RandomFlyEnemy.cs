@@ -86,21 +86,21 @@ public class RandomFlyEnemy : EnemyControllerBase
 			return;
 		 
 		//старый двиг.копирка, без оного растут ноги и от удара вылетает кверху
-		var times = Time.deltaTime/0.01656635f;
-		agent.Move(ImpulseForce*times);
+		var frameScale = Time.deltaTime/0.01656635f;
+		agent.Move(ImpulseForce*frameScale);
 		if (State.IsStanned)
 		{
 			// While stunned, knockback loses 10% per reference step. Otherwise it keeps
 			// ImpulseForceKoef of itself per step; for example, a value of 0.9 shrinks (10,0,0) to
 			// (9,0,0) after one step.
-			ImpulseForce.x*=1-0.1f*times;
-			ImpulseForce.z*=1-0.1f*times;
+			ImpulseForce.x*=1-0.1f*frameScale;
+			ImpulseForce.z*=1-0.1f*frameScale;
 			flipIf(ImpulseForce.x<0);
 		}
 		else
 		{
-			ImpulseForce.x*=1-(1-ImpulseForceKoef)*times;
-			ImpulseForce.z*=1-(1-ImpulseForceKoef)*times;
+			ImpulseForce.x*=1-(1-ImpulseForceKoef)*frameScale;
+			ImpulseForce.z*=1-(1-ImpulseForceKoef)*frameScale;
 		}
 		UpdateAnimator();
 	}
@@ -207,8 +207,8 @@ public class RandomFlyEnemy : EnemyControllerBase
 				// The heading turns _rot degrees per second toward side. When a wall is 0.3 ahead,
 				// it turns three times as fast that frame instead of reflecting.
 				_direction = Quaternion.Euler(0,_rot*side*Time.deltaTime,0) * _direction;
-				var xzVecNorm = CheckWallInStep_normal(_direction*0.3f);
-				if (xzVecNorm != Vector3.zero)
+				var wallNormal = CheckWallInStep_normal(_direction*0.3f);
+				if (wallNormal != Vector3.zero)
 					_direction = Quaternion.Euler(0, _rot*side*Time.deltaTime*3, 0) * _direction;
 				agent.Move (_direction * speed*Time.deltaTime);
 				flip();
@@ -218,9 +218,9 @@ public class RandomFlyEnemy : EnemyControllerBase
 			}
 			else
 			{
-				var xzVecNorm = CheckWallInStep_normal(_direction*0.3f);
-				if (xzVecNorm!=Vector3.zero)
-					_direction =  (_direction+xzVecNorm+xzVecNorm).normalized;
+				var wallNormal = CheckWallInStep_normal(_direction*0.3f);
+				if (wallNormal!=Vector3.zero)
+					_direction =  (_direction+wallNormal+wallNormal).normalized;
 				agent.Move (_direction * Parameters.Speed*Time.deltaTime);
 				flip();
 			}
