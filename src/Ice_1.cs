@@ -9,8 +9,8 @@ public class Ice_1 : BaseMagic
     {
         // The direction is the aim vector turned someAngle degrees about Y. The 3.5 scale is lost
         // to normalization in setVelosity.
-        var vector = Quaternion.Euler(0f, someAngle, 0f) * GameManager.Instance.TargetVector * 3.5f;
-        setVelosity(vector);
+        var direction = Quaternion.Euler(0f, someAngle, 0f) * GameManager.Instance.TargetVector * 3.5f;
+        setVelosity(direction);
     }
 
     public override void setVelosity(Vector3 someVec)
@@ -22,10 +22,10 @@ public class Ice_1 : BaseMagic
 
     public override void RotateBullet()
     {
-        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
-        if (velosity.z > 0f) num = -num;
+        var angle = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        if (velosity.z > 0f) angle = -angle;
         transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-        transform.Rotate(0f, num, 0f);
+        transform.Rotate(0f, angle, 0f);
     }
 
     public override void Update()

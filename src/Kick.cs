@@ -16,12 +16,12 @@ public class Kick : BaseMagic
 
     public override void RotateBullet()
     {
-        var num = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
+        var angle = Vector3.Angle(new Vector3(1f, 0f, 0f), velosity);
         // The sign test is opposite to the other bullets. After the 90° X tilt, heading is applied
         // on Z, which turns the other way.
-        if (velosity.z < 0f) num = -num;
+        if (velosity.z < 0f) angle = -angle;
         transform.rotation = new Quaternion(0f, 0f, 0f, 0f);
-        transform.Rotate(90f, 0f, num);
+        transform.Rotate(90f, 0f, angle);
     }
 
     public override void Update()
@@ -42,20 +42,20 @@ public class Kick : BaseMagic
     {
         if (ifEnd) return;
         if ((CollisionMask.value & (1 << collider.gameObject.layer)) == 0) return;
-        var component = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
-        if (component != null)
+        var healthEnemy = (HealthEnemy)collider.gameObject.GetComponent(typeof(HealthEnemy));
+        if (healthEnemy != null)
         {
             // Any object with HealthEnemy must also carry EnemyControllerBase, or this throws.
-            var component2 = collider.gameObject.GetComponent<EnemyControllerBase>();
+            var enemyController = collider.gameObject.GetComponent<EnemyControllerBase>();
             // The impulse is the unit direction times kickPower, for example length 2.2 by
             // default.
-            component2.addImpulseFromEnemy(velosity * kickPower, RandomNum, kickPower);
+            enemyController.addImpulseFromEnemy(velosity * kickPower, RandomNum, kickPower);
         }
 
-        var component3 = (MovingObject)collider.gameObject.GetComponent(typeof(MovingObject));
-        if (component3 != null)
+        var movingObject = (MovingObject)collider.gameObject.GetComponent(typeof(MovingObject));
+        if (movingObject != null)
         {
-            component3.addImpulse(velosity * kickPower, RandomNum);
+            movingObject.addImpulse(velosity * kickPower, RandomNum);
             return;
         }
     }
