@@ -267,8 +267,8 @@ public class LorlabexWeapon : MonoBehaviour {
         }
         int mainOrderNum = mainTS[0].sortingOrderNum;
 
-        TestScript[] mainQuestObjects  = hitParticle.GetComponentsInChildren<TestScript>();
-        mainQuestObjects[0].gameObject.GetComponent<SpriteRenderer>().sortingOrder = mainOrderNum + 40;
+        TestScript[] effectScripts  = hitParticle.GetComponentsInChildren<TestScript>();
+        effectScripts[0].gameObject.GetComponent<SpriteRenderer>().sortingOrder = mainOrderNum + 40;
     }
 
     /// <summary>

@@ -57,24 +57,24 @@ public class MindCarousel : MonoBehaviour
     /// </summary>
     public void removeButton(GameObject someBut2, String butName)
     {
-        GameObject rr = null;
+        GameObject buttonToRemove = null;
         int index = 0;
         for (int i = 0; i < buttonS.Count; i++)
         {
             print(butName + "  " + buttonS[i].GetComponent<ActionButRW>().butName);
             if (buttonS[i].GetComponent<ActionButRW>().butName == butName)
             {
-                rr = buttonS[i];
+                buttonToRemove = buttonS[i];
                 index = i;
                 break;
             }
         }
 
-        if (rr == null)
+        if (buttonToRemove == null)
         {
             return;
         }
-        Destroy(rr);
+        Destroy(buttonToRemove);
         // Both lists lose the same index so they stay aligned.
         buttonS.RemoveAt(index);
         buttonS_pos.RemoveAt(index);

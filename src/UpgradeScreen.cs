@@ -66,7 +66,7 @@ public class UpgradeScreen : UpgradeScrBase
 		// Upgrade handling is skipped while nothing has focus.
 		if(GUIManager.Instance.eventSystem.currentSelectedGameObject == null)
 			return;
-		string str = GUIManager.Instance.eventSystem.currentSelectedGameObject.name;
+		string selectedName = GUIManager.Instance.eventSystem.currentSelectedGameObject.name;
 
 		//upgrading attacks
 		if(ifUpgrading)
@@ -78,11 +78,11 @@ public class UpgradeScreen : UpgradeScrBase
 				return;
 			}
 
-			print(str);
+			print(selectedName);
 
 			// The focused button's GameObject name selects the attack, so scene names must match
 			// these strings.
-			switch(str)
+			switch(selectedName)
 			{
 			case "But_Upgrade_att1":
 					UpgradeAtack1();
