@@ -66,7 +66,7 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		if (GameManager.Instance.ifDemoVersion)
 		{
 			// Demo damage is halved and rounded up: 7 becomes 4, and 1 stays 1.
-			damage = (int)Mathf.Ceil((float)damage * 0.5f);
+			damage = (int)Mathf.Ceil(damage * 0.5f);
 		}
 		CurrentHealth -= damage;
 		StartCoroutine(Flicker(Color.white, new Color32(255, 20, 20, 255), 0.05f));

@@ -37,7 +37,7 @@ public class MainMenu : MonoBehaviour
             Destroy(thing.gameObject);
         }
 
-        PixelCrushers.DialogueSystem.DialogueSystemController[] controllers = FindObjectsOfType<PixelCrushers.DialogueSystem.DialogueSystemController>() as PixelCrushers.DialogueSystem.DialogueSystemController[];
+        PixelCrushers.DialogueSystem.DialogueSystemController[] controllers = FindObjectsOfType<PixelCrushers.DialogueSystem.DialogueSystemController>();
         foreach(var thing in controllers){
             Destroy(thing.gameObject);
         }

@@ -93,7 +93,7 @@ public class MindCarousel : MonoBehaviour
             }
         }
 
-        GameObject newButton = (GameObject)Instantiate(someBut, Vector3.zero, transform.rotation);
+        GameObject newButton = Instantiate(someBut, Vector3.zero, transform.rotation);
         newButton.transform.SetParent(transform, false);
         newButton.transform.localScale = Vector3.one;
         newButton.transform.rotation = transform.rotation;

@@ -653,7 +653,7 @@ public class PlayerCotroller : MonoBehaviour
             postImage = postImage_l;
         }
 
-        GameObject newPostIm = (GameObject)Instantiate(postImage, transform.position, postImage.transform.localRotation);
+        GameObject newPostIm = Instantiate(postImage, transform.position, postImage.transform.localRotation);
         // Alpha is 0.5 for the first image, rising by 0.1 and capped at 1.1 from the seventh.
         if (someImgNum > 5)
         {

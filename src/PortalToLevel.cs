@@ -19,7 +19,7 @@ public class PortalToLevel : MonoBehaviour
         // An empty levelName makes the portal do nothing.
         if (levelName == string.Empty) return;
         GameManager.Instance.Player.OnConversationStart(transform);
-        GameObject preload = (GameObject) Instantiate(Preloader, Vector3.zero, Quaternion.identity);
+        GameObject preload = Instantiate(Preloader, Vector3.zero, Quaternion.identity);
         // The preloader is placed under the GUI manager and centered in it before loading starts.
         preload.transform.SetParent(GUIManager.Instance.transform);
         preload.transform.localPosition = Vector3.zero;

@@ -14,7 +14,7 @@ public class ShopCell : MonoBehaviour, ISelectHandler
 		// Removes the previous item at once so the cell holds a single item child.
 		DestroyImmediate(nowItem);
 
-			nowItem = (GameObject)Instantiate(
+			nowItem = Instantiate(
 			someObj,
 			Vector3.zero,
 			transform.rotation);
