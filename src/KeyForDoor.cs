@@ -23,7 +23,7 @@ public class KeyForDoor : MonoBehaviour
 
         if (pickEffect != null)
         {
-            GameObject keyLove = (GameObject)Instantiate(pickEffect, transform.position, transform.rotation);
+            Instantiate(pickEffect, transform.position, transform.rotation);
         }
 
         Destroy(gameObject);

@@ -212,7 +212,7 @@ public class LorlabexWeapon : MonoBehaviour {
                     if( damageComponent.TakeDamage(damaToDo, RandomNum, ShockTime, colorNum, false))
                     {
                         GameManager.Instance.AddWeaponExpa(colorNum, 1);
-                        GameObject HitEffectCurrent = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, new Quaternion(0, 1, 0, Random.Range(0, 3.14f)));
+                        Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, new Quaternion(0, 1, 0, Random.Range(0, 3.14f)));
                     }
                 }
                 return;

@@ -90,7 +90,7 @@ public class MirrowUpgrade : MonoBehaviour {
 
         if(EffectAfterTake != null)
         {
-            GameObject Effect = Instantiate(EffectAfterTake, transform.position, new Quaternion());
+            Instantiate(EffectAfterTake, transform.position, new Quaternion());
         }
 
         // Only the first set flag counts, checked in the order green, blue, red; the ids are green

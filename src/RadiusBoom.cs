@@ -57,9 +57,8 @@ public class RadiusBoom : BaseMagic
                 // enemy. For example, velosity (1,0,0) and an enemy at (0,0,1) from the centre
                 // push along (0.71,0,0.71).
                 Vector3 vecToExplosion = collider.gameObject.transform.position - transform.position;
-                float forceK = KnockBackForce;
-                enemyControllerBase.addImpulseFromEnemy((velosity + vecToExplosion).normalized * forceK, RandomNum, 0);
-                GameObject newHit = Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
+                enemyControllerBase.addImpulseFromEnemy((velosity + vecToExplosion).normalized * KnockBackForce, RandomNum, 0);
+                Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
             }
         }
         else
