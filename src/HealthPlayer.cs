@@ -70,7 +70,7 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		}
 		CurrentHealth -= damage;
 		StartCoroutine(Flicker(Color.white, new Color32(255, 20, 20, 255), 0.05f));
-		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", base.transform.position);
+		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", transform.position);
 		// Health is clamped at 0. A killing hit skips the stun below.
 		if (CurrentHealth <= 0)
 		{
@@ -107,7 +107,7 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		}
 		CurrentHealth -= damage;
 		StartCoroutine(Flicker(Color.white, new Color32(255, 20, 20, 255), 0.05f));
-		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", base.transform.position);
+		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", transform.position);
 		if (CurrentHealth <= 0)
 		{
 			CurrentHealth = 0;
