@@ -34,7 +34,7 @@ public abstract class HubTest : EngineTest
     }
 }
 
-/// <summary>J22-J29: loot, the upgrade menu, pickups, upgrades, coins, keys and doors, the trader.</summary>
+/// <summary>Loot, the upgrade menu, pickups, upgrades, coins, keys and doors, the trader.</summary>
 public class ItemTests : HubTest
 {
     static GameObject ItemPrefab(ItemCodeName code, string info)
@@ -47,7 +47,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J22_loot_goes_into_inventory_Lua_and_the_upgrade_screen()
+    public void loot_goes_into_inventory_Lua_and_the_upgrade_screen()
     {
         ItemPrefab(ItemCodeName.Ricin, "Ricin: poison");
         ItemPrefab(ItemCodeName.Chili, "Chili");
@@ -91,7 +91,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J23_upgrade_menu_pages_item_info_and_X_upgrade()
+    public void upgrade_menu_pages_item_info_and_X_upgrade()
     {
         ItemPrefab(ItemCodeName.Ricin, "Ricin");
         ItemPrefab(ItemCodeName.Chili, "Chili");
@@ -174,7 +174,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J24_weapon_pickups_hold_A_press_A_and_the_cut_in()
+    public void weapon_pickups_hold_A_press_A_and_the_cut_in()
     {
         var weapon = Zone<GetWeapon>("RedWeapon");
         weapon.weaponToGet = 2;
@@ -246,7 +246,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J25_HP_upgrade_dropped_by_an_enemy_counts_toward_max_HP()
+    public void HP_upgrade_dropped_by_an_enemy_counts_toward_max_HP()
     {
         Game.upg_HP = 4;
         KilledEnemy(enemy =>
@@ -280,7 +280,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J26_mirror_held_gives_the_first_flagged_colour_XP_zoom_glitch_and_pose()
+    public void mirror_held_gives_the_first_flagged_colour_XP_zoom_glitch_and_pose()
     {
         var mirror = Zone<MirrowUpgrade>("Mirror");
         mirror.iconAnima = Icon(mirror);
@@ -322,7 +322,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J27_coins_from_a_dead_enemy_home_in_to_money_HP_and_XP()
+    public void coins_from_a_dead_enemy_home_in_to_money_HP_and_XP()
     {
         Player._HealthPlayer.CurrentHealth = 50;
         KilledEnemy(enemy =>
@@ -369,7 +369,7 @@ public class ItemTests : HubTest
     static bool Closed(DoorWithAnima door) => !door.anima.GetBool("DoorOpen") && door.boxCol.enabled;
 
     [Fact]
-    public void J28_blue_key_opens_the_blue_and_keyless_doors_only()
+    public void blue_key_opens_the_blue_and_keyless_doors_only()
     {
         var key = Zone<KeyForDoor>("BlueKey");
         key.keyColor = 2;
@@ -433,7 +433,7 @@ public class ItemTests : HubTest
     }
 
     [Fact]
-    public void J29_trader_zone_opens_the_shop_and_Tab_closes_it()
+    public void trader_zone_opens_the_shop_and_Tab_closes_it()
     {
         GameObject trader = Scenes.Obj("Trader", null, new Vector3(0, 0, 6));
         Zone<Npc_Trader>("TradeZone", new Vector3(0, 0, 6)).transform.SetParent(trader.transform, true);

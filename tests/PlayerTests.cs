@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J12 move, J13 dash, J16 aim, J17 hits, traps and heals, J20 developer keys, J21 interaction.</summary>
+/// <summary>Move, dash, aim, hits, traps and heals, developer keys, interaction.</summary>
 public class PlayerTests : PlayerTest
 {
     static CharacterBehaviorState State => Player.BehaviorState;
@@ -20,7 +20,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J12_Keys_walk_the_player_turn_it_and_play_the_run_sound()
+    public void Keys_walk_the_player_turn_it_and_play_the_run_sound()
     {
         Target(-8f);
         HoldFor("a", 30);
@@ -58,7 +58,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J13_Space_with_a_direction_dashes_leaving_after_images()
+    public void Space_with_a_direction_dashes_leaving_after_images()
     {
         Target(-8f);
         Assert.True(Dash("a"));
@@ -98,7 +98,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J16_The_aim_cursor_follows_the_stick_and_keeps_its_last_direction()
+    public void The_aim_cursor_follows_the_stick_and_keeps_its_last_direction()
     {
         Target(-8f);
         Transform cursor = Game.TargetCursorObj.transform;
@@ -132,7 +132,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J17_An_enemy_hit_costs_HP_stuns_the_player_and_knocks_it_back()
+    public void An_enemy_hit_costs_HP_stuns_the_player_and_knocks_it_back()
     {
         // The start room's enemy walks up and strikes: damage 10, stun 0.3 s.
         Transform enemy = Object.FindObjectOfType<EnemyController>().transform;
@@ -199,7 +199,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J20_Developer_keys_fly_heal_level_zoom_arm_teleport_and_reload()
+    public void Developer_keys_fly_heal_level_zoom_arm_teleport_and_reload()
     {
         Target(-8f);
         Press("o");
@@ -234,7 +234,7 @@ public class PlayerTests : PlayerTest
     }
 
     [Fact]
-    public void J21_A_on_the_registered_object_holds_it_and_the_release_lets_go_with_the_prompt_icon_shown_inside()
+    public void A_on_the_registered_object_holds_it_and_the_release_lets_go_with_the_prompt_icon_shown_inside()
     {
         Target(-8f);
         GetWeapon pickup = null;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J14 melee and J15 finishers and spells, against the start room's enemy.</summary>
+/// <summary>Melee, and finishers and spells, against the start room's enemy.</summary>
 public class SpellTests : PlayerTest
 {
     public SpellTests()
@@ -14,7 +14,7 @@ public class SpellTests : PlayerTest
     static int Count(string type) => Object.FindObjectsOfType<MonoBehaviour>().Count(m => m.GetType().Name == type);
 
     [Fact]
-    public void J14_X_hits_the_enemy_for_XP_knockback_and_a_hit_effect_until_the_clip_ends()
+    public void X_hits_the_enemy_for_XP_knockback_and_a_hit_effect_until_the_clip_ends()
     {
         HealthEnemy enemy = Target(1.5f);
         UnityHost.Tap("mouse 0");
@@ -59,7 +59,7 @@ public class SpellTests : PlayerTest
     }
 
     [Fact]
-    public void J15_XXB_throws_three_claws_that_fly_hit_and_expire()
+    public void XXB_throws_three_claws_that_fly_hit_and_expire()
     {
         Game.XXB = true;
         Combo("XX");

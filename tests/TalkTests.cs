@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J30-J31: conversations and quests, their reactions, and the named events.</summary>
+/// <summary>Conversations and quests, their reactions, and the named events.</summary>
 public class TalkTests : HubTest
 {
     static readonly CharacterInfo Stan = new CharacterInfo { nameInDatabase = "Stan_autsider", portrait = new Texture2D(64, 64) { name = "stan" } };
@@ -31,7 +31,7 @@ public class TalkTests : HubTest
     static Image UiImage(string name) => Scenes.Obj<Image>(name, DialogueManager.Instance.transform);
 
     [Fact]
-    public void J30_use_zone_conversation_freezes_the_player_and_its_lines_and_end_react()
+    public void use_zone_conversation_freezes_the_player_and_its_lines_and_end_react()
     {
         Conversation("Mail");
         var portraits = DialogueManager.Instance.gameObject.AddComponent<DialogImageChanger>();
@@ -175,7 +175,7 @@ public class TalkTests : HubTest
     }
 
     [Fact]
-    public void J31_named_events_from_a_zone_and_a_line_reach_DangerZone_and_GameEventsController()
+    public void named_events_from_a_zone_and_a_line_reach_DangerZone_and_GameEventsController()
     {
         Conversation("Last");
         CollideAndUseZone npc = UseZone("Npc", new Vector3(0, 0, 6));
