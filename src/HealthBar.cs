@@ -36,12 +36,11 @@ public class HealthBar : MonoBehaviour
             someLine.localScale = new Vector3(1, 1, 1);
             return;
         }
-        int nextLev = somePrices[someLev + 1];
-        int thisExp = someExpa;
+        int nextPrice = somePrices[someLev + 1];
 
         // Multiplying by 1f forces float division. Integer division would give 0 until the line is
         // full.
-        someLine.localScale = new Vector3(thisExp * 1f / nextLev, 1, 1);
+        someLine.localScale = new Vector3(someExpa * 1f / nextPrice, 1, 1);
     }
 
     public void Update()

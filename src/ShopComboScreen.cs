@@ -45,10 +45,8 @@ public class ShopComboScreen : UpgradeScrBase
 
 		// Unlike UpgradeScreen, this divides by the next price alone. For example, expa 30 with a
 		// next price of 60 gives a scale of 0.5.
-		int deltaMoney = somePrices[ someLev + 1 ];
+		int nextPrice = somePrices[ someLev + 1 ];
 
-		int deltaExpa = someExpa;
-
-		someLine.localScale = new Vector3((float)deltaExpa / deltaMoney,1,1);
+		someLine.localScale = new Vector3((float)someExpa / nextPrice,1,1);
 	}
 }

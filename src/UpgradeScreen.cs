@@ -183,11 +183,9 @@ public class UpgradeScreen : UpgradeScrBase
 		}
 		// Experience restarts at 0 on each level (AddWeaponExpa), so the bar is experience over the
 		// next price, as on the HUD. For example, expa 30 with a next price of 60 gives 0.5.
-		int deltaMoney = somePrices[ someLev + 1 ];
+		int nextPrice = somePrices[ someLev + 1 ];
 
-		int deltaExpa = someExpa;
-
-		someLine.localScale = new Vector3((float)deltaExpa / deltaMoney ,1,1);
+		someLine.localScale = new Vector3((float)someExpa / nextPrice ,1,1);
 	}
 
 	void UpdateEnergyAttLerp(int someLev, int[] somePrices, int someExpa, But_imgChanger someImg,
@@ -199,14 +197,12 @@ public class UpgradeScreen : UpgradeScrBase
 			someLine.localScale = new Vector3(1,1,1);
 			return;
 		}
-			int deltaMoney = somePrices[ someLev + 1 ];
-
-			int deltaExpa = someExpa;
+			int nextPrice = somePrices[ someLev + 1 ];
 
 			// Closes about deltaTime*6 of the remaining gap each frame, so the bar eases toward
 			// its target.
 			someLine.localScale = new Vector3(Mathf.Lerp(someLine.localScale.x, 
-			                                             (float)deltaExpa / deltaMoney , 
+			                                             (float)someExpa / nextPrice , 
 			                                             Time.deltaTime*6),1,1);
 
 	}
