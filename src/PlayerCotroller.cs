@@ -551,8 +551,8 @@ public class PlayerCotroller : MonoBehaviour
     {
         float time = 0.0f;
 
-        int someNum = 0;
-        float postImCount = boostDuration / 3;
+        int postImNum = 0;
+        float postImInterval = boostDuration / 3;
 
         if (BehaviorState.Dashing)
         {
@@ -566,11 +566,11 @@ public class PlayerCotroller : MonoBehaviour
 
                 // After-images spawn on the first frame and then every boostDuration/3. For a 0.3
                 // s dash that is at about 0, 0.1 and 0.2 s.
-                if (time > postImCount * someNum)
+                if (time > postImInterval * postImNum)
                 {
 
-                    AddPostImages(someNum, someVec);
-                    someNum++;
+                    AddPostImages(postImNum, someVec);
+                    postImNum++;
                 }
 
 
