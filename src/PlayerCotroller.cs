@@ -594,7 +594,7 @@ public class PlayerCotroller : MonoBehaviour
                 }
                 else
                 {
-                    gameObject.transform.position = gameObject.transform.position += someNewStep;
+                    gameObject.transform.position += someNewStep;
                 }
                 yield return 0;
             }
