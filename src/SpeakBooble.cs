@@ -13,10 +13,10 @@ public class SpeakBooble : MonoBehaviour
     private void Start()
     {
         //sortingLayerName
-        Renderer r = textMesh.gameObject.GetComponent<Renderer>();
+        Renderer textRenderer = textMesh.gameObject.GetComponent<Renderer>();
 
-        r.sortingLayerName = "Particles";
-        r.sortingOrder = 0;
+        textRenderer.sortingLayerName = "Particles";
+        textRenderer.sortingOrder = 0;
 
         // The text stays fully transparent until something on a masked layer enters the trigger.
         textMesh.color = new Color(1, 1, 1, 0);
