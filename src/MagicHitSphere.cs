@@ -28,7 +28,6 @@ public class MagicHitSphere : MonoBehaviour
 
         if (healthEnemy != null)
         {
-            EnemyControllerBase enemyControllerBase = collider.gameObject.GetComponent<EnemyControllerBase>();
             if (healthEnemy.TakeDamage(Damage, RandomNum, ShockTime, -1))
             {
             }
