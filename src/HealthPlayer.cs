@@ -66,11 +66,11 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		if (GameManager.Instance.ifDemoVersion)
 		{
 			// Demo damage is halved and rounded up: 7 becomes 4, and 1 stays 1.
-			damage = (int)Mathf.Ceil((float)damage * 0.5f);
+			damage = (int)Mathf.Ceil(damage * 0.5f);
 		}
 		CurrentHealth -= damage;
 		StartCoroutine(Flicker(Color.white, new Color32(255, 20, 20, 255), 0.05f));
-		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", base.transform.position);
+		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", transform.position);
 		// Health is clamped at 0. A killing hit skips the stun below.
 		if (CurrentHealth <= 0)
 		{
@@ -107,7 +107,7 @@ public class HealthPlayer : MonoBehaviour, CanTakeDamage
 		}
 		CurrentHealth -= damage;
 		StartCoroutine(Flicker(Color.white, new Color32(255, 20, 20, 255), 0.05f));
-		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", base.transform.position);
+		SoundManager.Instance.PlaySoundByName("snd_ggGetDamage", transform.position);
 		if (CurrentHealth <= 0)
 		{
 			CurrentHealth = 0;
