@@ -4,7 +4,7 @@ using UnityEngine;
 public class FireBall : BaseMagic
 {
     public float lifeTime = 1f;
-    private float rundomNumTimer = 0.3f;
+    private float randomNumTimer = 0.3f;
 
     private void Awake()
     {
@@ -22,10 +22,10 @@ public class FireBall : BaseMagic
     {
         // RandomNum is re-rolled every 0.3 s, so hits within one window pass the same value to
         // TakeDamage.
-        rundomNumTimer -= Time.deltaTime;
-        if (rundomNumTimer < 0f)
+        randomNumTimer -= Time.deltaTime;
+        if (randomNumTimer < 0f)
         {
-            rundomNumTimer = 0.3f;
+            randomNumTimer = 0.3f;
             RandomNum = UnityEngine.Random.value;
         }
 

@@ -9,7 +9,7 @@ public class FireOnGround : BaseMagic
 {
     bool ifBoom = true;
     public float EndTimer = 1f;
-    float rundomNumTimer = 0.3f;
+    float randomNumTimer = 0.3f;
 
     public Collider boxCollider { get; set; }
 
@@ -24,12 +24,12 @@ public class FireOnGround : BaseMagic
 
     public override void Update()
     {
-        rundomNumTimer -= Time.deltaTime;
+        randomNumTimer -= Time.deltaTime;
         // Every 0.3 s RandomNum is rerolled and the collider is off for one frame. Turning it back
         // on lets targets still inside enter the trigger again, so damage repeats.
-        if (rundomNumTimer < 0)
+        if (randomNumTimer < 0)
         {
-            rundomNumTimer = 0.3f;
+            randomNumTimer = 0.3f;
             RandomNum = Random.value;
             boxCollider.enabled = false;
         } else

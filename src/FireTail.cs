@@ -8,7 +8,7 @@ public class FireTail : BaseMagic {
     public float removeTime = 3;
     BoxCollider boxCollider;
     float removeTimer = 0;
-    float rundomNumTimer = 0.3f;
+    float randomNumTimer = 0.3f;
     public SpriteRenderer spriteRenderer;
     // Use this for initialization
     void Start () {
@@ -19,12 +19,12 @@ public class FireTail : BaseMagic {
 
     public override void Update()
     {
-        rundomNumTimer -= Time.deltaTime;
-        if (rundomNumTimer < 0)
+        randomNumTimer -= Time.deltaTime;
+        if (randomNumTimer < 0)
         {
             // The first cycle lasts 0.3 s and later cycles 0.5 s. The collider is off for one
             // frame so a player still inside is hit again.
-            rundomNumTimer = 0.5f;
+            randomNumTimer = 0.5f;
             RandomNum = Random.value;
             boxCollider.enabled = false;
         } else

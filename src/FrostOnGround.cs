@@ -6,7 +6,7 @@ using Object = UnityEngine.Object;
 
 public class FrostOnGround : Frost
 {
-    private float rundomNumTimer = 0.3f;
+    private float randomNumTimer = 0.3f;
 
     /// <summary>
     /// Empty override, so the base Awake logic does not run.
@@ -40,13 +40,13 @@ public class FrostOnGround : Frost
 
     public override void Update()
     {
-        rundomNumTimer -= Time.deltaTime;
+        randomNumTimer -= Time.deltaTime;
         // The collider is off for one frame every 0.3 s. Turning it back on raises OnTriggerEnter
         // again for anything still inside, so standing in the patch repeats the damage with a
         // fresh RandomNum.
-        if (rundomNumTimer < 0f)
+        if (randomNumTimer < 0f)
         {
-            rundomNumTimer = 0.3f;
+            randomNumTimer = 0.3f;
             RandomNum = UnityEngine.Random.value;
             boxCollider.enabled = false;
         } else {

@@ -24,7 +24,7 @@ public class GarpunBomb : MoveGarpunBase
     public SpriteRenderer bgArt;
 
     public float lifeTime = 2;
-    float rundomNumTimer = 0.3f;
+    float randomNumTimer = 0.3f;
 
     void Awake()
     {

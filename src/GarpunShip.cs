@@ -27,7 +27,7 @@ public class GarpunShip : MoveGarpunBase
     /// <summary>
     /// Hits within one 0.3 s window pass the same attack number.
     /// </summary>
-    float rundomNumTimer = 0.3f;
+    float randomNumTimer = 0.3f;
 
     public void Awake()
     {
@@ -42,10 +42,10 @@ public class GarpunShip : MoveGarpunBase
         {
             return;
         }
-        rundomNumTimer -= Time.deltaTime;
-        if (rundomNumTimer < 0)
+        randomNumTimer -= Time.deltaTime;
+        if (randomNumTimer < 0)
         {
-            rundomNumTimer = 0.3f;
+            randomNumTimer = 0.3f;
             RandomNum = UnityEngine.Random.value;
         }
 

@@ -12,7 +12,7 @@ public class GraviOnGround : BaseMagic
     public float CollideEndAfter = 1f;
     bool ifBoom = true;
     public float EndTimer = 1f;
-    float rundomNumTimer = 0.1f;
+    float randomNumTimer = 0.1f;
     public Collider boxCollider { get; set; }
     public bool ifBig = false;
     public virtual void Start()

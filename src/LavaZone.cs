@@ -45,7 +45,7 @@ public class LavaZone : MonoBehaviour
 	/// <summary>
 	/// Seconds until the next frame with the collider off.
 	/// </summary>
-	private float rundomNumTimer = 0.3f;
+	private float randomNumTimer = 0.3f;
 	
 	void Awake()
 	{
@@ -67,10 +67,10 @@ public class LavaZone : MonoBehaviour
 		if(!ifEnableHitZone)
 			return;
 
-		rundomNumTimer -= Time.deltaTime;
-		if (rundomNumTimer < 0.0f)
+		randomNumTimer -= Time.deltaTime;
+		if (randomNumTimer < 0.0f)
 		{
-			rundomNumTimer = 0.3f;
+			randomNumTimer = 0.3f;
 			RandomNum = Random.value;
 			boxCollider.enabled = false;
 		}

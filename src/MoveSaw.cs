@@ -21,7 +21,7 @@ public class MoveSaw : MonoBehaviour
 	[Range(0, 0.98f)]
 	public float wayPercent;
 	public float ShockTime = 0.1f;
-	private float rundomNumTimer = 0.3f;
+	private float randomNumTimer = 0.3f;
 	[Header("отталкивание врага ударом")]
 	public float KnockBackForce = 0.5f;
 	public Vector3 velosity = Vector3.zero;
@@ -63,9 +63,9 @@ public class MoveSaw : MonoBehaviour
 
 		// Every 0.3 s a new attack id is drawn and the collider is off for one frame, so targets
 		// still inside trigger again and can take damage again.
-		rundomNumTimer -= Time.deltaTime;
-		if (rundomNumTimer < 0) {
-			rundomNumTimer = 0.3f;
+		randomNumTimer -= Time.deltaTime;
+		if (randomNumTimer < 0) {
+			randomNumTimer = 0.3f;
 			RandomNum = Random.value;
 			boxCollider.enabled = false;
 		}else{

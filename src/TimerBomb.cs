@@ -44,7 +44,7 @@ public class TimerBomb : MonoBehaviour
     public float ShakePower = 0.1f;
     public float ShakeTime = 0.2f;
 
-    float rundomNumTimer = 0.3f;
+    float randomNumTimer = 0.3f;
     private void Start()
     {
         RandomNum = UnityEngine.Random.value;
@@ -74,10 +74,10 @@ public class TimerBomb : MonoBehaviour
         if (ifEnd)
         {
             // After the blast, RandomNum is re-rolled every 0.3 s.
-            rundomNumTimer -= Time.deltaTime;
-            if (rundomNumTimer < 0)
+            randomNumTimer -= Time.deltaTime;
+            if (randomNumTimer < 0)
             {
-                rundomNumTimer = 0.3f;
+                randomNumTimer = 0.3f;
                 RandomNum = UnityEngine.Random.value;
             }
             return;
