@@ -38,7 +38,7 @@ public class AbbysPortal : MonoBehaviour {
 			
 			GameManager.Instance.Player.OnConversationStart( transform ); 
 		
-			GameObject	pr = (GameObject)Instantiate( Preloader, Vector3.zero, Quaternion.identity ); 
+			GameObject	pr = Instantiate( Preloader, Vector3.zero, Quaternion.identity ); 
 			// The preloader lives under the GUI root, with its local position zeroed so it sits at
 			// that root's origin.
 			pr.transform.SetParent( GUIManager.Instance.transform );

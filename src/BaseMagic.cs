@@ -91,7 +91,7 @@ public class BaseMagic : MonoBehaviour {
 
                 // The effect takes its x and z from the projectile and its height from anima, so
                 // anima must be assigned.
-                GameObject tmpEffect = (GameObject)Instantiate(HitEffect, new Vector3( transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
+                GameObject tmpEffect = Instantiate(HitEffect, new Vector3( transform.position.x, anima.transform.position.y, transform.position.z), new Quaternion(0, 0, 0, 0));
                 Destroy(gameObject);
             }
         }
@@ -104,7 +104,7 @@ public class BaseMagic : MonoBehaviour {
         if ( tmpHealthPlayer != null && tmpHealthPlayer.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
         {
 
-            GameObject tmpEffect =(GameObject)Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
+            GameObject tmpEffect =Instantiate(HitEffect, collider.gameObject.transform.position, new Quaternion(0, 0, 0, 0));
             Destroy(gameObject);
         }
 	}

@@ -14,7 +14,7 @@ public class CionsAfterDeath : ActionAfterDeath {
 			GameObject	spawnObject;
 			
 			for( int i = 0; i < spawnObjNum; i++){			
-				spawnObject = (GameObject)Instantiate( spawnObj, spawnPos , transform.rotation );
+				spawnObject = Instantiate( spawnObj, spawnPos , transform.rotation );
 				spawnObject.transform.SetParent ( transform.parent, false );
 			}
 			
@@ -32,14 +32,14 @@ public class CionsAfterDeath : ActionAfterDeath {
 			
 			GameObject	spawnObject;
 			for(int i = 0; i < numIn10; i++){	
-				spawnObject = (GameObject)Instantiate( spawnObj, spawnPos , transform.rotation );
+				spawnObject = Instantiate( spawnObj, spawnPos , transform.rotation );
 				spawnObject.transform.localScale = Vector3.one * 2f; 
 				spawnObject.SendMessage("SetCost", 10);
 				spawnObject.transform.SetParent ( transform.parent, false );
 			}
 			
 			for(int i = 0; i < numRest; i++){	
-				spawnObject = (GameObject)Instantiate( spawnObj, spawnPos , transform.rotation );
+				spawnObject = Instantiate( spawnObj, spawnPos , transform.rotation );
 				spawnObject.transform.SetParent ( transform.parent, false );
 			}
 		}

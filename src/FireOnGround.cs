@@ -99,7 +99,7 @@ public class FireOnGround : BaseMagic
         {
             if (checkObject.TakeDamage(Damage, RandomNum, ShockTime, colorNum, false))
             {
-                GameObject tmpEffect = (GameObject)Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, new Quaternion(0, 1, 0, Random.Range(0f, 3.14f)));
+                GameObject tmpEffect = Instantiate(HitEffect, collider.gameObject.transform.position + Vector3.up * 1, new Quaternion(0, 1, 0, Random.Range(0f, 3.14f)));
             }
             return;
         }

@@ -52,7 +52,7 @@ public class Fire_1 : BaseMagic {
             if (tmpHealth.TakeDamage(Damage, RandomNum, ShockTime, -1, false))
             {
                 
-                GameObject tmpEffect = (GameObject)Instantiate(boomEffect, transform.position, transform.rotation);
+                GameObject tmpEffect = Instantiate(boomEffect, transform.position, transform.rotation);
                 Destroy(gameObject);
             }
         }
@@ -64,7 +64,7 @@ public class Fire_1 : BaseMagic {
         // Casts along the actual Rigidbody velocity over 0.3 units.
         if (Physics.Raycast(transform.position + Vector3.up * 0.2f, rigidBody.velocity, out hit, 0.3f, CollisionWallMask.value))
         {
-            GameObject tmpEffect = (GameObject)Instantiate(boomEffect, transform.position, transform.rotation);
+            GameObject tmpEffect = Instantiate(boomEffect, transform.position, transform.rotation);
             Destroy(gameObject);
         }
     }

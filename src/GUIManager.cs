@@ -126,7 +126,7 @@ public class GUIManager : MonoBehaviour
         {
             CloseAll();
             GameManager.Instance.Player.OnConversationStart(transform);
-            popUpScr = (GameObject)Instantiate(somePopUpObj, Vector3.zero, transform.rotation);
+            popUpScr = Instantiate(somePopUpObj, Vector3.zero, transform.rotation);
             // Passing false keeps the prefab's local layout under this transform.
             popUpScr.gameObject.transform.SetParent(transform, false);
         }
@@ -144,7 +144,7 @@ public class GUIManager : MonoBehaviour
         {
             CloseAll();
             GameManager.Instance.Player.OnConversationStart(transform);
-            upgradeScr = ((GameObject)Instantiate(upgradeScr_obj, Vector3.zero, transform.rotation)).GetComponent<UpgInvParentScreen>();
+            upgradeScr = Instantiate(upgradeScr_obj, Vector3.zero, transform.rotation).GetComponent<UpgInvParentScreen>();
             upgradeScr.gameObject.transform.SetParent(transform, false);
 
             // Must come after CloseAll, which resets the time scale. In the reverse order the
@@ -187,7 +187,7 @@ public class GUIManager : MonoBehaviour
         if (restartScr == null)
         {
             CloseAll();
-            restartScr = ((GameObject)Instantiate(restartScr_obj, Vector3.zero, transform.rotation)).GetComponent<RestartScreen>();
+            restartScr = Instantiate(restartScr_obj, Vector3.zero, transform.rotation).GetComponent<RestartScreen>();
             restartScr.gameObject.transform.SetParent(transform, false);
 
             eventSystem.SetSelectedGameObject(restartScr.FirstBut);
@@ -198,7 +198,7 @@ public class GUIManager : MonoBehaviour
         if (finalScr == null)
         {
             CloseAll();
-            finalScr = ((GameObject)Instantiate(finalScr_obj, Vector3.zero, transform.rotation)).GetComponent<FinalScreen>();
+            finalScr = Instantiate(finalScr_obj, Vector3.zero, transform.rotation).GetComponent<FinalScreen>();
             finalScr.gameObject.transform.SetParent(transform, false);
 
             eventSystem.SetSelectedGameObject(finalScr.FirstBut);
@@ -217,7 +217,7 @@ public class GUIManager : MonoBehaviour
             GameManager.Instance.Player.OnConversationStart(transform);
             // Because of SetParent(..., false), the position passed here becomes the local
             // position: 400 units left of this transform's origin.
-            mobileScr = ((GameObject)Instantiate(mobileScr_obj, new Vector3(-400, 0, 0), transform.rotation)).GetComponent<MobileUI>();
+            mobileScr = Instantiate(mobileScr_obj, new Vector3(-400, 0, 0), transform.rotation).GetComponent<MobileUI>();
             mobileScr.gameObject.transform.SetParent(transform, false);
 
             eventSystem.SetSelectedGameObject(mobileScr.FirstBut);
@@ -229,7 +229,7 @@ public class GUIManager : MonoBehaviour
         if (pauseScr == null)
         {
             CloseAll();
-            pauseScr = ((GameObject)Instantiate(pauseScr_obj, Vector3.zero, transform.rotation)).GetComponent<PauseScreen>();
+            pauseScr = Instantiate(pauseScr_obj, Vector3.zero, transform.rotation).GetComponent<PauseScreen>();
             pauseScr.gameObject.transform.SetParent(transform, false);
 
             eventSystem.SetSelectedGameObject(pauseScr.FirstBut);
@@ -242,7 +242,7 @@ public class GUIManager : MonoBehaviour
     public void AddQteScren(GameObject someQte)
     {
         CloseAll();
-        QteScr = ((GameObject)Instantiate(someQte, Vector3.zero, transform.rotation)).GetComponent<Qte>();
+        QteScr = Instantiate(someQte, Vector3.zero, transform.rotation).GetComponent<Qte>();
         QteScr.gameObject.transform.SetParent(transform, false);
 
         eventSystem.SetSelectedGameObject(QteScr.FirstBut);
@@ -252,7 +252,7 @@ public class GUIManager : MonoBehaviour
     /// </summary>
     public void AddQteBigAnima(GameObject someQte)
     {
-        QteBigAnima = (GameObject)Instantiate(someQte, Vector3.zero, transform.rotation);
+        QteBigAnima = Instantiate(someQte, Vector3.zero, transform.rotation);
         QteBigAnima.transform.SetParent(transform, false);
     }
     public void CloseQteBigAnima()
@@ -267,7 +267,7 @@ public class GUIManager : MonoBehaviour
     {
         CloseAll();
         // The boss QTE gets no parent and stays at somePos in world space. No button is selected.
-        QteScr = ((GameObject)Instantiate(someQte, somePos, transform.rotation)).GetComponent<Qte>();
+        QteScr = Instantiate(someQte, somePos, transform.rotation).GetComponent<Qte>();
     }
 
     /// <summary>

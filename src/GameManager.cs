@@ -399,20 +399,20 @@ public class GameManager : MonoBehaviour
         // colour.
         if (rgb == 0)
         {
-            LvlAnimation = (GameObject)Instantiate(lvlUP_r,
+            LvlAnimation = Instantiate(lvlUP_r,
                 Player.gameObject.transform.position + Vector3.forward * 2,
                 new Quaternion(0, 0, 0,
                     0));
         } else if (rgb == 1)
         {
-            LvlAnimation = (GameObject)Instantiate(lvlUP_g,
+            LvlAnimation = Instantiate(lvlUP_g,
                 Player.gameObject.transform.position + Vector3.forward * 2,
                 new Quaternion(0, 0, 0,
                     0));
         }
         else
         {
-            LvlAnimation = (GameObject)Instantiate(lvlUP_b,
+            LvlAnimation = Instantiate(lvlUP_b,
                 Player.gameObject.transform.position + Vector3.forward * 2,
                 new Quaternion(0, 0, 0,
                     0));
@@ -654,7 +654,7 @@ public class GameManager : MonoBehaviour
     {
         // Starts aiming the way the player faces, which is the sign of the x scale.
         TargetVector = new Vector3(Mathf.Sign(Instance.Player.gameObject.transform.localScale.x), 0, 0);
-        TargetCursorObj = (GameObject)Instantiate(TargetCursor, Vector3.right, Player.gameObject.transform.rotation);
+        TargetCursorObj = Instantiate(TargetCursor, Vector3.right, Player.gameObject.transform.rotation);
         // Once parented and zeroed locally, the spawn position no longer matters.
         TargetCursorObj.transform.parent = Instance.Player.gameObject.transform;
         TargetCursorObj.transform.localPosition = Vector3.zero;

@@ -66,8 +66,8 @@ public class GetWeapon : MonoBehaviour {
 		
 		
 		// Effects spawn one unit forward of the player at each DoIt.
-		powerInObj = (GameObject)Instantiate( powerIn, GameManager.Instance.Player.transform.position + Vector3.forward, powerIn.transform.localRotation ); 
-		powerEndObj = (GameObject)Instantiate( powerEnd, GameManager.Instance.Player.transform.position + Vector3.forward, powerEnd.transform.localRotation ); 
+		powerInObj = Instantiate( powerIn, GameManager.Instance.Player.transform.position + Vector3.forward, powerIn.transform.localRotation ); 
+		powerEndObj = Instantiate( powerEnd, GameManager.Instance.Player.transform.position + Vector3.forward, powerEnd.transform.localRotation ); 
 	}
 	
 	private void Update () {
