@@ -93,14 +93,14 @@ public class CharacterMelee : MonoBehaviour
 
 	public void addMagic()
 	{
-		GameObject magicObject = Object.Instantiate(Magic[magicNowNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+		GameObject magicObject = Object.Instantiate(Magic[magicNowNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 		if (magicNowNum == 1)
 		{
-			SoundManager.Instance.PlaySoundByName("snd_XXA_stay", base.transform.position);
+			SoundManager.Instance.PlaySoundByName("snd_XXA_stay", transform.position);
 		}
 		else if (magicNowNum == 2)
 		{
-			SoundManager.Instance.PlaySoundByName("snd_BBA_stay", base.transform.position);
+			SoundManager.Instance.PlaySoundByName("snd_BBA_stay", transform.position);
 		}
 		BaseMagic baseMagic = magicObject.GetComponent<BaseMagic>();
 		if (baseMagic != null)
@@ -119,14 +119,14 @@ public class CharacterMelee : MonoBehaviour
 	{
 		if (combosRuleNow == "XXB")
 		{
-			SoundManager.Instance.PlaySoundByName("snd_XXB", base.transform.position);
+			SoundManager.Instance.PlaySoundByName("snd_XXB", transform.position);
 			// Three claws fan out from the player at 0, -30 and +30 degrees around the aim
 			// direction.
-			GameObject claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			GameObject claw = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 0f);
-			claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			claw = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, -30f);
-			claw = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			claw = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			claw.GetComponent<Ice_1>().SetVelosityAndRotate(GameManager.Instance.TargetVector, 30f);
 		}
 		else if (combosRuleNow == "BBA")
@@ -138,8 +138,8 @@ public class CharacterMelee : MonoBehaviour
 			{
 				return;
 			}
-			SoundManager.Instance.PlaySoundByName("snd_BBA", base.transform.position);
-			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			SoundManager.Instance.PlaySoundByName("snd_BBA", transform.position);
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
 			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
 			// Moves the effect 2.5 units ahead along the aim, whatever the length of TargetVector.
@@ -152,8 +152,8 @@ public class CharacterMelee : MonoBehaviour
 			{
 				return;
 			}
-			SoundManager.Instance.PlaySoundByName("snd_XXA", base.transform.position);
-			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			SoundManager.Instance.PlaySoundByName("snd_XXA", transform.position);
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
 			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
 			finisher.transform.position += GameManager.Instance.TargetVector.normalized * 2.5f;
@@ -168,13 +168,13 @@ public class CharacterMelee : MonoBehaviour
 			// spawn combos[comboHitNum].
 			if (combosRuleNow == "YXX")
 			{
-				SoundManager.Instance.PlaySoundByName("snd_ggCircleFrost", base.transform.position);
+				SoundManager.Instance.PlaySoundByName("snd_ggCircleFrost", transform.position);
 			}
 			else if (combosRuleNow == "XXY")
 			{
-				SoundManager.Instance.PlaySoundByName("snd_ggFrostAttack", base.transform.position);
+				SoundManager.Instance.PlaySoundByName("snd_ggFrostAttack", transform.position);
 			}
-			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+			GameObject finisher = Object.Instantiate(combos[comboHitNum], new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 			BaseMagic finisherMagic = finisher.GetComponent<BaseMagic>();
 			finisherMagic.setVelosity(GameManager.Instance.TargetVector);
 		}
@@ -238,7 +238,7 @@ public class CharacterMelee : MonoBehaviour
 
 	private void addKick()
 	{
-		GameObject kickObject = Object.Instantiate(kick, new Vector3(base.transform.parent.transform.position.x, 0f, base.transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
+		GameObject kickObject = Object.Instantiate(kick, new Vector3(transform.parent.transform.position.x, 0f, transform.parent.transform.position.z), new Quaternion(0f, 0f, 0f, 0f));
 		kickObject.GetComponent<Kick>().setVelosity(GameManager.Instance.TargetVector);
 	}
 
@@ -256,7 +256,7 @@ public class CharacterMelee : MonoBehaviour
 		_controller.m_Animator.SetTrigger("DoQte");
 		LorlabexWeapon qteWeapon = QteAttack.GetComponent<LorlabexWeapon>();
 		qteWeapon.RotateBullet(GameManager.Instance.TargetVector);
-		Vector3 slashPosition = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
+		Vector3 slashPosition = transform.parent.transform.position + GameManager.Instance.TargetVector;
 		slashPosition.y = 0f;
 		GameObject slash = Object.Instantiate(qteWeapon.SlashEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
 		ChildRotator slashRotator = slash.GetComponent<ChildRotator>();
@@ -388,45 +388,45 @@ public class CharacterMelee : MonoBehaviour
 			{
 				if (ComboStyleNum() == 0)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack1", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack1", transform.position);
 				}
 				if (ComboStyleNum() == 1)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack2", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack2", transform.position);
 				}
 				if (ComboStyleNum() == 2)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack3", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack3", transform.position);
 				}
 			}
 			else if (nowButNum == 1)
 			{
 				if (ComboStyleNum() == 0)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack1_green", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack1_green", transform.position);
 				}
 				if (ComboStyleNum() == 1)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack2_green", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack2_green", transform.position);
 				}
 				if (ComboStyleNum() == 2)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack3_green", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack3_green", transform.position);
 				}
 			}
 			else if (nowButNum == 2)
 			{
 				if (ComboStyleNum() == 0)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack1_red", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack1_red", transform.position);
 				}
 				if (ComboStyleNum() == 1)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack2_red", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack2_red", transform.position);
 				}
 				if (ComboStyleNum() == 2)
 				{
-					SoundManager.Instance.PlaySoundByName("snd_ggAttack3_red", base.transform.position);
+					SoundManager.Instance.PlaySoundByName("snd_ggAttack3_red", transform.position);
 				}
 			}
 			if (nowButNum == 1)
@@ -652,7 +652,7 @@ public class CharacterMelee : MonoBehaviour
 			weapon = NowColliders[ComboStyleNum()].GetComponent<LorlabexWeapon>();
 		}
 		weapon.RotateBullet(GameManager.Instance.TargetVector);
-		Vector3 slashPosition = base.transform.parent.transform.position + GameManager.Instance.TargetVector;
+		Vector3 slashPosition = transform.parent.transform.position + GameManager.Instance.TargetVector;
 		slashPosition.y = 0f;
 		if (nowButNum == 1)
 		{
@@ -662,7 +662,7 @@ public class CharacterMelee : MonoBehaviour
 		}
 		if (nowButNum == 2)
 		{
-			Object.Instantiate(position: base.transform.parent.transform.position + Vector3.forward * 0.5f, original: weapon.PreSlashEffect, rotation: new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
+			Object.Instantiate(position: transform.parent.transform.position + Vector3.forward * 0.5f, original: weapon.PreSlashEffect, rotation: new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
 		}
 		GameObject slash = Object.Instantiate(weapon.SlashEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
 		ChildRotator rotator = slash.GetComponent<ChildRotator>();
