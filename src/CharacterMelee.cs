@@ -662,7 +662,7 @@ public class CharacterMelee : MonoBehaviour
 		}
 		if (nowButNum == 2)
 		{
-			Object.Instantiate(position: transform.parent.transform.position + Vector3.forward * 0.5f, original: weapon.PreSlashEffect, rotation: new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
+			Object.Instantiate(weapon.PreSlashEffect, transform.parent.transform.position + Vector3.forward * 0.5f, new Quaternion(0f, 1f, 0f, Random.Range(0f, 3.14f) - 1.6f));
 		}
 		GameObject slash = Object.Instantiate(weapon.SlashEffect, slashPosition, new Quaternion(0f, 0f, 0f, 0f));
 		ChildRotator rotator = slash.GetComponent<ChildRotator>();
